@@ -1,0 +1,167 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Data;
+using Products.BusinessObjects;
+using System.Data.SqlClient;
+
+using AjaxControlToolkit;
+
+namespace Products.WebPages
+{
+    public partial class Department : Page
+    {    
+        private User_Group _userGroup = new User_Group();
+        private UserGroup_Lab_Relation _ulr = new UserGroup_Lab_Relation();
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            try
+            {
+                if (!Page.IsPostBack)
+                {
+                    if (Session["User"] == null)
+                    {
+                        this.Response.Redirect("../WebPages/LoginPage.aspx", false);
+                    }
+
+                    LoadGroup();
+
+                    int iGroupId = Convert.ToInt32(ddlGroups.SelectedIndex) + 1;
+
+                    LoadAvailableGroups(iGroupId);
+                    LoadLinkedGroups(iGroupId);
+                }
+            }
+            catch (Exception ex)
+            {
+                ExceptionRedirect(ex);
+            }
+        }
+
+        private void ExceptionRedirect(Exception ex)
+        {
+            this.Response.Redirect("../WebPages/ErrorPage.aspx?ErrorMessage=" + ex.Message.Replace('\n', ' '), false);
+        }
+
+        private void LoadGroup()
+        {
+            ddlGroups.DataSource = _userGroup.GetRecords();
+            ddlGroups.DataTextField = "Name";
+            ddlGroups.DataValueField = "ID";
+            ddlGroups.DataBind();
+        }
+
+        private void LoadAvailableGroups(int groupId)
+        {
+            try
+            {
+                trvAvailableGroups.Nodes.Clear();
+                _ulr.GroupId = groupId;
+
+                DataTable dtbl = _ulr.GetNotLinkedGroups();
+                foreach (DataRow dr in dtbl.Rows)
+                    trvAvailableGroups.Nodes.Add(new TreeNode(dr["Name"].ToString().Trim(), dr["ID"].ToString().Trim()));
+            }
+            catch (Exception ex)
+            {
+                ExceptionRedirect(ex);
+            }
+        }
+
+        private void LoadLinkedGroups(int groupId)
+        {
+            try
+            {
+                trvAssignedGroup.Nodes.Clear();
+
+                _ulr.GroupId = groupId;
+                DataTable dtbl = _ulr.GetRecords();
+                
+                foreach (DataRow dr in dtbl.Rows)
+                    trvAssignedGroup.Nodes.Add(new TreeNode(dr["Name"].ToString().Trim(), dr["ID"].ToString().Trim()));
+            }
+            catch (Exception ex)
+            {
+                ExceptionRedirect(ex);
+            }
+        }
+        protected void btnAddEmployee_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                if (Session["CurrentUser"] != null)
+                {
+                    _ulr.GroupId = Convert.ToInt32(ddlGroups.SelectedValue.ToString().Trim());
+                    foreach (TreeNode tn in trvAvailableGroups.Nodes)
+                    {
+                        _ulr.Id = 0;
+
+                        if (chbSelectAllAvailable.Checked)
+                        {
+                            _ulr.LabId = Convert.ToInt32(tn.Value.Trim());
+                            _ulr.InsertOrUpdate();
+                        }
+                        else
+                        {
+                            if (tn.Checked)
+                            {
+                                _ulr.LabId = Convert.ToInt32(tn.Value.Trim());
+                                _ulr.InsertOrUpdate();
+                            }
+                        }
+                    }
+                    if (chbSelectAllAvailable.Checked)
+                    {
+                        chbSelectAllAvailable.Checked = false;
+                    }
+                }
+                else
+                    this.Response.Redirect("../WebPages/LoginPage.aspx", false);
+            }
+            catch (Exception ex)
+            {
+                ExceptionRedirect(ex);
+            }
+        }
+
+        protected void btnRemoveEmployee_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                if (Session["CurrentUser"] != null)
+                {
+                    _ulr.GroupId = Convert.ToInt32(ddlGroups.SelectedValue.ToString().Trim());
+                    foreach (TreeNode tn in trvAssignedGroup.Nodes)
+                    {
+                        if (chbSelectAllAssigned.Checked)
+                        {
+                            _ulr.LabId = Convert.ToInt32(tn.Value.Trim());
+                            _ulr.DeleteRecord(_ulr.GroupId, _ulr.LabId);
+                        }
+                        else
+                        {
+                            if (tn.Checked)
+                            {
+                                _ulr.LabId = Convert.ToInt32(tn.Value.Trim());                           
+                                _ulr.DeleteRecord(_ulr.GroupId,_ulr.LabId);
+                            }
+                        }
+                    }
+                    if (chbSelectAllAssigned.Checked)
+                    {
+                        chbSelectAllAssigned.Checked = false;
+                    }
+                }
+                else
+                    this.Response.Redirect("../WebPages/LoginPage.aspx", false);
+            }
+            catch (Exception ex)
+            {
+                ExceptionRedirect(ex);
+            }
+        }
+
+    }
+}

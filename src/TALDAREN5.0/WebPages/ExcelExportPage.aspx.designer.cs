@@ -1,0 +1,7 @@
+namespace Products.WebPages
+{
+    public partial class ExcelExportPage
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Products.WebPages
+{
+    public partial class AnalysisGroup
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    }
+}

@@ -1,0 +1,43 @@
+using System.Data;
+using System.Web;
+using System.Data.SqlClient;
+using Products.BusinessLogic;
+
+namespace Products.BusinessLogic
+{
+    public class csDashBoard
+    {
+        private Products.DataLayer.DatabaseAccessClass _db = new Products.DataLayer.DatabaseAccessClass(true);
+
+        private string fy;
+        public string Flag
+        {
+            get { return fy; }
+            set { fy = value; }
+        }
+
+        private int fz;
+        public int Id
+        {
+            get { return fz; }
+            set { fz = value; }
+        }
+
+        public csDashBoard() { }
+
+        public DataTable LoadToDoList(string currentUser,char transType)
+        {
+            return _db.DBDataset("sp_TALDAREN_DashBoard 0," + _db.DBFormatString(currentUser) + "," + transType).Tables[0];
+        }
+
+        public void UpdateCalendar(int id,string currentUser,string flag)
+        {
+            _db.DBInsert("sp_TALDAREN_DashBoard " + id + "," + _db.DBFormatString(currentUser) + ",'CC'," + _db.DBFormatString(flag));
+        }
+
+        public void UpdateForum(int id, string currentUser)
+        {
+            _db.DBInsert("sp_TALDAREN_DashBoard " + id + "," + _db.DBFormatString(currentUser) + ",'CM'");
+        }
+    }
+}
