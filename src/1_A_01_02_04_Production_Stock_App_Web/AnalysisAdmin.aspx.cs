@@ -14,7 +14,7 @@ namespace Products.WebPages
     public partial class AnalysisAdmin : System.Web.UI.Page
     {
         #region MemberVariables
-        private AnalysisGroup _ag = new AnalysisGroup();
+        private Products.BusinessObjects.AnalysisGroup _ag = new Products.BusinessObjects.AnalysisGroup();
 
 
         #endregion

@@ -13,7 +13,7 @@ namespace Products.WebPages
     public partial class Dashboard : System.Web.UI.Page
     {
         private Products.BusinessObjects.Dashboard _cdb = new Products.BusinessObjects.Dashboard();
-        private csUtilities _util = new csUtilities();
+        private Products.DataLayer.csUtilities _util = new Products.DataLayer.csUtilities();
         private UserClass _ucl = new UserClass();
         private int CompanyID = 0;
 

@@ -15,7 +15,7 @@ namespace Products.WebPages
 {
     public partial class Search : System.Web.UI.Page
     {
-        Report _report = new Report();
+        Products.BusinessObjects.Report _report = new Products.BusinessObjects.Report();
         Products.DataLayer.csUtilities _util = new Products.DataLayer.csUtilities();
         private static int _tempRecordIndex;
        

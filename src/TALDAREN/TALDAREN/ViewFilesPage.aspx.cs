@@ -9,7 +9,7 @@ namespace Products.WebPages
     public partial class ViewFilesPage : System.Web.UI.Page
     {
         #region Variables
-        Report _report = new Report();
+        Products.BusinessObjects.Report _report = new Products.BusinessObjects.Report();
         private static int requestId;
         private static int _tempRecordIndex;
         #endregion

@@ -21,7 +21,7 @@ namespace Products.WebPages
         /// <summary>
         /// The csUtilities class object is instantitaed
         /// </summary>
-        private csUtilities _util = new csUtilities();
+        private Products.BusinessLogic.csUtilities _util = new Products.BusinessLogic.csUtilities();
 
         protected void Page_Load(object sender, EventArgs e)
         {

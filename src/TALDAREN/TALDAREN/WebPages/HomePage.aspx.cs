@@ -15,7 +15,7 @@ namespace Products.WebPages
         CalendarClass _cal = new CalendarClass();
         csForum _cf = new csForum();
         csDashBoard _cdb = new csDashBoard();
-        csUtilities _util = new csUtilities();
+        Products.DataLayer.csUtilities _util = new Products.DataLayer.csUtilities();
         Specification _spec = new Specification();
         History _his = new History();
         #endregion Variables

@@ -12,7 +12,7 @@ using System.Net.Mail;
 using Products.BusinessObjects;
 using Products.DataLayer;
 
-namespace TALDAREN.WebPages
+namespace Products.WebPages
 {
     public partial class taldarenCalendar : System.Web.UI.Page
     {

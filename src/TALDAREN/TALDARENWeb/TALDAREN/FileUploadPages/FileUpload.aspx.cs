@@ -7,7 +7,7 @@ using System.Web.UI.WebControls.WebParts;
 using Products.BusinessLogic;
 using Products.BusinessObjects;
 
-namespace TALDAREN.WebPages.FileUploadPages
+namespace Products.WebPages.FileUploadPages
 {
     public partial class FileUpload
     {

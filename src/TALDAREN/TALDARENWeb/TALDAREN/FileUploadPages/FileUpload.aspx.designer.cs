@@ -1,4 +1,4 @@
-namespace TALDAREN.WebPages.FileUploadPages
+namespace Products.WebPages.FileUploadPages
 {
     public partial class FileUpload
     {
