@@ -110,7 +110,11 @@ namespace Products.WebPages
                 Response.Redirect("../WebPages/LoginPage.aspx", false);
             }
             else
-            LoadSamples(Session["User"].ToString().Trim());
+            {
+                _ucl.UserId = Convert.ToInt32(Session["UserId"]);
+                CompanyID = _ucl.GetCompanyId();
+                LoadTopAnalysis(Session["User"].ToString().Trim());
+            }
         }
     }
 }
