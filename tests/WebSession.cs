@@ -4,7 +4,6 @@ using System.Data;
 using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
-using System.Web;
 using Products.DataLayer;
 
 namespace Products.Tests
@@ -66,18 +65,18 @@ namespace Products.Tests
                 fields["__EVENTARGUMENT"] = eventArgument;
             }
             Match action = Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"");
-            Uri target = new Uri(Url, HttpUtility.HtmlDecode(action.Groups[1].Value));
+            Uri target = new Uri(Url, WebUtility.HtmlDecode(action.Groups[1].Value));
             return Read(_client.PostAsync(target, new FormUrlEncodedContent(fields)).Result);
         }
 
         /// <summary>
-        /// The full name of the form field whose name is the id given or ends with "$" + id.
+        /// The full name of the form field or postback target whose name is the id given or ends with "$" + id.
         /// </summary>
         public string FieldName(string id)
         {
             if (id.StartsWith("__"))
                 return id;
-            Match m = Regex.Match(Html, "name=\"([^\"]*\\$)?" + Regex.Escape(id) + "\"");
+            Match m = Regex.Match(Html, "(?:name=\"|__doPostBack\\(&#39;)([^\"&]*\\$)?" + Regex.Escape(id) + "(?:\"|&#39;)");
             return m.Success ? m.Groups[1].Value + id : id;
         }
 
@@ -99,17 +98,17 @@ namespace Products.Tests
                 Match selected = Regex.Match(m.Groups[2].Value, "<option[^>]*selected=\"selected\"[^>]*value=\"([^\"]*)\"");
                 Match first = Regex.Match(m.Groups[2].Value, "<option[^>]*value=\"([^\"]*)\"");
                 if (selected.Success || first.Success)
-                    fields[HttpUtility.HtmlDecode(m.Groups[1].Value)] = HttpUtility.HtmlDecode((selected.Success ? selected : first).Groups[1].Value);
+                    fields[WebUtility.HtmlDecode(m.Groups[1].Value)] = WebUtility.HtmlDecode((selected.Success ? selected : first).Groups[1].Value);
             }
             foreach (Match m in Regex.Matches(Html, "<textarea[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</textarea>", RegexOptions.Singleline))
-                fields[HttpUtility.HtmlDecode(m.Groups[1].Value)] = HttpUtility.HtmlDecode(m.Groups[2].Value.TrimStart('\r', '\n'));
+                fields[WebUtility.HtmlDecode(m.Groups[1].Value)] = WebUtility.HtmlDecode(m.Groups[2].Value.TrimStart('\r', '\n'));
             return fields;
         }
 
         private static string Attribute(string tag, string name)
         {
             Match m = Regex.Match(tag, "\\s" + name + "=\"([^\"]*)\"");
-            return m.Success ? HttpUtility.HtmlDecode(m.Groups[1].Value) : null;
+            return m.Success ? WebUtility.HtmlDecode(m.Groups[1].Value) : null;
         }
 
         private string Read(HttpResponseMessage response)
