@@ -128,7 +128,7 @@ namespace Products.BusinessObjects
             else
                 _db.DBInsert(strQuery);
 
-            if (strTransType == "I")
+            if (strTransType == "I" && strRetVal == "SUCCESS")
                 _id = GetId(_name);
 
             return strRetVal;

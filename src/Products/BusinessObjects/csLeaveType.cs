@@ -112,7 +112,7 @@ namespace Products.BusinessObjects
             else
                 _db.DBInsert(BuildSqlString(strTransType));
 
-            if (strTransType == "I")
+            if (strTransType == "I" && strRetVal == "SUCCESS")
                 _id = GetId(_name);
 
             return strRetVal;

@@ -40,6 +40,7 @@ namespace Products.WebPages
                             //Ensures the current form is in a cleared state ready for selection or creation of a new record
                             //by mimmicing the click of the clear button.
                             btnClear_Click(null, null);
+                            ddlEmployee_SelectedIndexChanged(null, null);
                             //Applies the access rights granted to the current user.
                             LoadAccessRights();
                         }
@@ -118,10 +119,15 @@ namespace Products.WebPages
                         _em.CurrentUser = ((String[])Session["CurrentUser"])[1].Trim();
                         _em.Id = System.Convert.ToInt32(ddlEmployee.SelectedValue.ToString().Trim());
                         _em.EmploymentDate =
-                            DateTime.ParseExact(txtDateEmployed.Text.Trim().Replace('-', '/'), "dd/MM/yyyy",
+                            DateTime.ParseExact(txtDateEmployed.Text.Trim().Replace('-', '/'), "yyyy/MM/dd",
                                                 System.Globalization.CultureInfo.InvariantCulture,
                                                 System.Globalization.DateTimeStyles.NoCurrentDateDefault);
                         _em.EmployeeLeft = chbResigned.Checked;
+                        if (_em.EmployeeLeft && txtDateResigned.Text.Trim().Length > 0)
+                            _em.ResignationDate =
+                                DateTime.ParseExact(txtDateResigned.Text.Trim().Replace('-', '/'), "yyyy/MM/dd",
+                                                    System.Globalization.CultureInfo.InvariantCulture,
+                                                    System.Globalization.DateTimeStyles.NoCurrentDateDefault);
                         if (_em.EmployeeLeft && _em.ResignationDate < _em.EmploymentDate)
                             lblMessage.Text = "Employment date must be earlier than resignation date.";
                         else
@@ -130,12 +136,6 @@ namespace Products.WebPages
                                 lblMessage.Text = "Please capture resignation date.";
                             else
                             {
-                                if (_em.EmployeeLeft && txtDateResigned.Text.Trim().Length > 0)
-                                    _em.ResignationDate =
-                                        DateTime.ParseExact(txtDateResigned.Text.Trim().Replace('-', '/'), "dd/MM/yyyy",
-                                                            System.Globalization.CultureInfo.InvariantCulture,
-                                                            System.Globalization.DateTimeStyles.NoCurrentDateDefault);
-
                                 string result = _em.InsertOrUpdate();
                                 lblMessage.Text = (result == "SUCCESS") ? "" : result;
 

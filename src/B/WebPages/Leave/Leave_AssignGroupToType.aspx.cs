@@ -127,7 +127,7 @@ namespace Products.WebPages
                     //Number of days
                     if (txtNoDays.Text.Trim().Length > 0)
                     {
-                        if (u.RemoveWhiteSpace(txtNoDays.Text.Trim()) != 0)
+                        if (double.TryParse(txtNoDays.Text.Trim(), out double noDays) && noDays != 0)
                             _cgtr.NumberOfDays = Convert.ToDouble(txtNoDays.Text.Trim());
                         else
                         {
