@@ -126,6 +126,7 @@ namespace Products.WebPages
                     _ag.UpdateInsertRetrieveRecord();
                     ClearFields();
                 }
+                loadGroups();
             }
             catch (Exception ex)
             {
@@ -249,6 +250,7 @@ namespace Products.WebPages
             txtDesc.Text = "";
             txtWeight.Text = "";
             txtQAcode.Text = "";
+            btnSave.Text = "Save";
         }
         protected void btnRemove_Click(object sender, EventArgs e)
         {

@@ -320,8 +320,8 @@ namespace Products.BusinessObjects
             StringBuilder objSBuilder = new StringBuilder();
 
             objSBuilder.Append("SELECT fld_AnalysisGroup_ID AS [ID],");
-            objSBuilder.Append("fld_AnalysisGroup_Code [Code], ");
-            objSBuilder.Append("fld_AnalysisGroup_Name [Name] ");
+            objSBuilder.Append("fld_AnalysisGroup_Code [Group Code], ");
+            objSBuilder.Append("fld_AnalysisGroup_Name [Group Name] ");
             objSBuilder.Append("FROM tblAnalysis_Group ");
             objSBuilder.Append("WHERE fld_AnalysisGroup_Code LIKE '%" + (code ?? "").Replace("'", "''") + "%'");
 

@@ -254,6 +254,7 @@ namespace Products.WebPages
                     _itemDetail.UpdateInsertRetrieveRecord();
                     ClearFields();
                 }
+                LoadTests();
             }
             catch (Exception ex)
             {
@@ -304,6 +305,7 @@ namespace Products.WebPages
                 cmbSpec.SelectedValue = Convert.ToString(_itemDetail.SpecRule);
                 cmbTypeOfSample.SelectedValue = Convert.ToString(_itemDetail.SampleType);
                 cmbPriority.SelectedValue = Convert.ToString(_itemDetail.SamplePriority);
+                cmbSampCondition.SelectedValue = Convert.ToString(_itemDetail.SampleCondition);
 
 
                 LoadSelectedTests();
@@ -323,13 +325,13 @@ namespace Products.WebPages
                 //displays tests selected for this item in "trvSelectedAnalysis"
                 foreach (DataRow dr in dtSelected.Rows)
                 {
-                    trvSelectedAnalysis.Nodes.Add(new TreeNode(dr["fld_AnalysisGroup_Name"].ToString().Trim()));
+                    trvSelectedAnalysis.Nodes.Add(new TreeNode(dr["fld_AnalysisGroup_Code"].ToString().Trim()));
                 }
 
                 int labId = Convert.ToInt32(ddlLaboratory.SelectedValue);
 
                 //Loads all available test to "trvAnalysis"
-                DataTable dtTest = _itemDetail.GetAvailableTests(labId);
+                DataTable dtTest = _itemDetail.GetAvailableTests(labId, itemID);
 
                 int m0 = -1; int m1 = -1;
 
@@ -399,6 +401,7 @@ namespace Products.WebPages
             cmbTypeOfSample.SelectedIndex = -1;
             cmbPriority.SelectedIndex = -1;
             cmbType.SelectedIndex = -1;
+            btnSave.Text = "Save";
         }
         protected void btnClear_Click(object sender, EventArgs e)
         {
@@ -569,6 +572,7 @@ namespace Products.WebPages
                             int GroupId = _iR.GetGroupId(_iR.QA);
                             _iR.GroupId = GroupId;
                             _iR.Flag = 'I';
+                            _iR.UpdateInsertRetrieveRecord();
                             _iR.Insert_Test(p.Text,Convert.ToInt32(_iR.ItemID));
                         }
                     }
@@ -584,7 +588,7 @@ namespace Products.WebPages
         {
             try
             {
-                Response.Redirect("../WebPages/Products.aspx", false);
+                Response.Redirect("../WebPages/HomePage.aspx", false);
             }
             catch (Exception ex)
             {

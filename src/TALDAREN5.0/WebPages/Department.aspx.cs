@@ -28,7 +28,7 @@ namespace Products.WebPages
 
                     LoadGroup();
 
-                    int iGroupId = Convert.ToInt32(ddlGroups.SelectedIndex) + 1;
+                    int iGroupId = Convert.ToInt32(ddlGroups.SelectedValue);
 
                     LoadAvailableGroups(iGroupId);
                     LoadLinkedGroups(iGroupId);
@@ -87,6 +87,22 @@ namespace Products.WebPages
                 ExceptionRedirect(ex);
             }
         }
+
+        protected void ddlGroups_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            try
+            {
+                int iGroupId = Convert.ToInt32(ddlGroups.SelectedValue);
+
+                LoadAvailableGroups(iGroupId);
+                LoadLinkedGroups(iGroupId);
+            }
+            catch (Exception ex)
+            {
+                ExceptionRedirect(ex);
+            }
+        }
+
         protected void btnAddEmployee_Click(object sender, EventArgs e)
         {
             try
@@ -116,6 +132,8 @@ namespace Products.WebPages
                     {
                         chbSelectAllAvailable.Checked = false;
                     }
+                    LoadAvailableGroups(_ulr.GroupId);
+                    LoadLinkedGroups(_ulr.GroupId);
                 }
                 else
                     this.Response.Redirect("../WebPages/LoginPage.aspx", false);
@@ -153,6 +171,8 @@ namespace Products.WebPages
                     {
                         chbSelectAllAssigned.Checked = false;
                     }
+                    LoadAvailableGroups(_ulr.GroupId);
+                    LoadLinkedGroups(_ulr.GroupId);
                 }
                 else
                     this.Response.Redirect("../WebPages/LoginPage.aspx", false);

@@ -137,9 +137,9 @@ namespace Products.BusinessObjects
         /// <returns>Returns an integer</returns>
         public int GetId(int groupId, int labId)
         {
-            string id = _dbAccessClass.DBGetValue("SELECT fldUser_Group_ID " +
-                                                  "FROM tblUser_Group_Relation " +
-                                                  "WHERE fld_Group_ID=" + groupId + " AND fld_User_ID= " + labId);
+            string id = _dbAccessClass.DBGetValue("SELECT fld_ID " +
+                                                  "FROM tblUserGroup_Lab_Relation " +
+                                                  "WHERE fld_Group_ID=" + groupId + " AND fld_Lab_Id= " + labId);
             if (id.Length > 0)
                 return Convert.ToInt32(id);
             else

@@ -579,10 +579,10 @@ namespace Products.BusinessObjects
             sqlstring = "SELECT A.fld_AnalysisGroup_Code GroupCode,A.ShortDesc,A.fld_AnalysisGroup_Name GroupName, A.fld_AnalysisGroup_ID ID,AG.fld_Parent_Group_ID ParentId FROM tblAnalysis_Group A LEFT JOIN tblAnalysisGroupToGroup_Relation AG ON A.fld_AnalysisGroup_ID=AG.fld_Group_ID WHERE Left(Ltrim(fld_AnalysisGroup_Code),3)<>'QA_' AND Left(Ltrim(fld_AnalysisGroup_Code),2)<>'B_' AND Left(Ltrim(fld_AnalysisGroup_Code),2)<>'P_' " + sqlstring + "  AND A.fld_Is_Deleted='N' ORDER BY A.fld_AnalysisGroup_Code ASC";
             return _db.DBDataset(sqlstring).Tables[0];
         }
-        public DataTable GetAvailableTests(int labId)
+        public DataTable GetAvailableTests(int labId, int itemId)
         {
             string sqlstring = (labId > 0) ? " AND labId=" + labId : "";
-            sqlstring = "SELECT A.fld_AnalysisGroup_Code GroupCode,A.ShortDesc,A.fld_AnalysisGroup_Name GroupName, A.fld_AnalysisGroup_ID ID,AG.fld_Parent_Group_ID ParentId FROM tblAnalysis_Group A LEFT JOIN tblAnalysisGroupToGroup_Relation AG ON A.fld_AnalysisGroup_ID=AG.fld_Group_ID WHERE Left(Ltrim(fld_AnalysisGroup_Code),3)<>'QA_' AND Left(Ltrim(fld_AnalysisGroup_Code),2)<>'B_' AND Left(Ltrim(fld_AnalysisGroup_Code),2)<>'P_' " + sqlstring + "  AND A.fld_Is_Deleted='N' AND fld_AnalysisGroup_ID NOT IN(SELECT fld_Group_ID FROM tblItem_AnalysisGroup_Relation) ORDER BY A.fld_AnalysisGroup_Code ASC ";
+            sqlstring = "SELECT A.fld_AnalysisGroup_Code GroupCode,A.ShortDesc,A.fld_AnalysisGroup_Name GroupName, A.fld_AnalysisGroup_ID ID,AG.fld_Parent_Group_ID ParentId FROM tblAnalysis_Group A LEFT JOIN tblAnalysisGroupToGroup_Relation AG ON A.fld_AnalysisGroup_ID=AG.fld_Group_ID WHERE Left(Ltrim(fld_AnalysisGroup_Code),3)<>'QA_' AND Left(Ltrim(fld_AnalysisGroup_Code),2)<>'B_' AND Left(Ltrim(fld_AnalysisGroup_Code),2)<>'P_' " + sqlstring + "  AND A.fld_Is_Deleted='N' AND fld_AnalysisGroup_ID NOT IN(SELECT fld_Group_ID FROM tblItem_AnalysisGroup_Relation WHERE fld_ItemDetail_ID=" + itemId + ") ORDER BY A.fld_AnalysisGroup_Code ASC ";
             return _db.DBDataset(sqlstring).Tables[0];
         }
 
@@ -692,7 +692,7 @@ namespace Products.BusinessObjects
 
         public int GetLastItemId()
         {
-            string sqlString = "SELECT MAX(fld_ItemDetail_ID) FROM tblItem_Detail";
+            string sqlString = "SELECT ISNULL(MAX(fld_ItemDetail_ID),0) FROM tblItem_Detail";
             return Convert.ToInt32(_db.DBGetValue(sqlString));
         }
 
