@@ -148,6 +148,7 @@ namespace Products.WebPages
                     if (lblId.Text.Trim().Length > 0)
                     {
                         this._la.RecallLeave(Convert.ToInt32(lblId.Text.Trim()));
+                        LoadAllLeaves(Convert.ToInt32(ddlEmployee.SelectedValue));
                     }
                     else
                         this.lblMessage.Text = "Please select a valid employee.";
@@ -172,7 +173,7 @@ namespace Products.WebPages
             {
                 if (Session["CurrentUser"] != null)
                 {
-                    if (ddlEmployee.SelectedIndex > 0)
+                    if (ddlEmployee.SelectedIndex >= 0)
                     {
                         pnlLeavePeriod.Visible = false;
                         if (txtDays.Text.Trim().Length > 0 || chbHalfDay.Checked)
@@ -201,11 +202,12 @@ namespace Products.WebPages
                                     this._la.EndDate = System.DateTime.ParseExact(this.txtDateTo.Text.Trim().Replace('-', '/'), "yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.NoCurrentDateDefault);
                                     this._la.LeaveTypeId = Convert.ToInt32(ddlType.SelectedValue.ToString().Trim());
                                     this._la.Comment = this.txtComment.Text.Trim();
-                                    if (ckCancel.Checked)
+                                    if (!chkIsActive.Checked)
                                         this._la.IsActive = false;
                                     else
                                         this._la.IsActive = true;
                                     this._la.Id = lblId.Text.Trim().Length > 0 ? Convert.ToInt32(lblId.Text.Trim()) : 0;
+                                    bool isNewApplication = this._la.Id == 0;
                                     string message = _la.InsertOrUpdate();
                                     lblMessage.Text = (message == "SUCCESS") ? "" : message;
                                     lblId.Text=_la.Id.ToString();
@@ -240,11 +242,9 @@ namespace Products.WebPages
                                         
                                     }
 
-                                    if(_la.Id==0)
+                                    if(isNewApplication && RetrieveSupervisorEmail().Length > 0)
                                     {
-                                        Thread thr = new Thread(SendEmail);
-                                        thr.IsBackground = true;
-                                        thr.Start();
+                                        SendEmail();
                                     }
                                     btnAdd.Text = "Update";
                                     pnlUnpaid.Visible = false;
@@ -306,7 +306,7 @@ namespace Products.WebPages
         /// </summary>        
         private void LoadAllLeaves(int id)
         {
-            if (ddlEmployee.SelectedIndex>0)
+            if (ddlEmployee.SelectedIndex>=0)
             {
                 this._la.CurrentUser = ((String[])Session["CurrentUser"])[1].Trim();
                 Session["Primary_DGT"] = this._la.GetRecords(id != 0 ? id : Convert.ToInt32(((String[])Session["CurrentUser"])[0]));
@@ -357,7 +357,7 @@ namespace Products.WebPages
                     this.chkIsActive.Visible = false;
                     this.txtSupervisorName.Text = this._la.SupervisorName;
                     this.txtSupervisorComment.Text = this._la.SupervisorComment;
-                    this.txtStatus.Text = this._la.Status == "A" ? "Accepted" : this._la.Status == "R"?"Recalled":"Rejected";
+                    this.txtStatus.Text = this._la.Status == "A" ? "Accepted" : this._la.Status == "X"?"Recalled":"Rejected";
                     this.pnlSupervisorSection.Visible = true;
                     btnAdd.Visible = false;
                     btnRecall.Visible = true;

@@ -100,7 +100,7 @@ namespace Products.WebPages
                                 _lb.LeaveTypeId = Convert.ToInt32(ddlType.SelectedValue.ToString().Trim());
                                 _lb.Description = txtComment.Text.Trim();
 
-                                if (ckCancel.Checked)
+                                if (!chkIsActive.Checked)
                                     _lb.IsActive = false;
                                 else
                                     _lb.IsActive = true;

@@ -247,6 +247,7 @@ namespace Products.WebPages
                 case "Leave_Requests.aspx":
                     RemDataSet = false;
                     break;
+                case "Leave_Balance.aspx":
                 case "Leave_Apply.aspx":
                     RemDataSet = false;
                     break;
@@ -260,7 +261,7 @@ namespace Products.WebPages
         {
             string pName = Page.Request.FilePath.Trim().Substring(Page.Request.FilePath.Trim().IndexOf("/WebPages/") + 10);
             if (pName.Trim().Substring(0,5) == "Leave") HR.Attributes.Add("class", "activePage");
-            if (pName.Trim().Substring(0, 5) == "Dashb") Dash.Attributes.Add("class", "activePage");
+            if (pName.Trim().Substring(0, 5) == "DashB") Dash.Attributes.Add("class", "activePage");
             else if (pName.Trim().Substring(0, 5) == "Repor") Repo.Attributes.Add("class", "activePage");
             else if (pName.Trim().Substring(0, 5) == "Searc") Sear.Attributes.Add("class", "activePage");
         }

@@ -12,7 +12,7 @@ namespace Products.BusinessLogic
     {
         public bool IsNumber(String strNumber)
         {
-            Regex objNotNumberPattern = new Regex("^[R]*[0-9.-]");
+            Regex objNotNumberPattern = new Regex("[^0-9.-]");
 
             Regex objTwoDotPattern = new Regex("[0-9]*[.][0-9]*[.][0-9]*");
 

@@ -77,12 +77,12 @@ namespace Products.WebPages
                 lblId.Text = _la.Id.ToString().Trim();
                 _la.CurrentUser = ((String[])Session["CurrentUser"])[1].Trim();
                 txtReferenceCode.Text = _la.ReferenceCode.Trim();
-                DataTable dT = new csLeaveApplication().GetDaysRemaining(_u.UserId, _la.LeaveTypeId, DateTime.ParseExact(txtDateFrom.Text.Trim().Replace('-', '/'), "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault), DateTime.ParseExact(txtDateTo.Text.Trim().Replace('-', '/'), "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault));
+                DataTable dT = new csLeaveApplication().GetDaysRemaining(_u.UserId, _la.LeaveTypeId, DateTime.ParseExact(txtDateFrom.Text.Trim().Replace('-', '/'), "yyyy/MM/dd", CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault), DateTime.ParseExact(txtDateTo.Text.Trim().Replace('-', '/'), "yyyy/MM/dd", CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault));
                 int status = Convert.ToInt32(dT.Rows[0].ItemArray[1]);
                 double unPaidDays = _la.UnpaidDays;
                 if (Convert.ToInt32(dT.Rows[0].ItemArray[1]) > 0 || _la.UnpaidDays > 0)
                 {
-                    ddlDecision.SelectedIndex = 0;
+                    ddlDecision.SelectedIndex = 0; ddlDecision.Enabled = true;
                 }
                 else
                 {
@@ -163,6 +163,7 @@ namespace Products.WebPages
                         {
                             _la.SupervisorId = Convert.ToInt32(((String[])Session["CurrentUser"])[0]);
                             _la.UpdateLeaveRequest((lblId.Text.Trim().Length > 0) ? Convert.ToInt32(lblId.Text.Trim()) : 0, ddlDecision.SelectedValue, txtSupervisorCom.Text, DateTime.Now, ((String[])Session["CurrentUser"])[1].Trim(), false, "I");
+                            SendEmail();
                             LoadAllLeaveApps(0, ((String[])Session["CurrentUser"])[1].Trim());
                             btnUpdate.Enabled = false;
                         }
@@ -336,9 +337,9 @@ namespace Products.WebPages
         {
             StringBuilder emailBody = new StringBuilder();
             emailBody.Append(txtEmployee.Text + " has requested to take time off from ");
-            emailBody.Append(DateTime.ParseExact(txtDateFrom.Text.Trim().Replace('-', '/'), "dd/MM/yyyy",
+            emailBody.Append(DateTime.ParseExact(txtDateFrom.Text.Trim().Replace('-', '/'), "yyyy/MM/dd",
                         CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault).ToString("dd MMM yyyy"));
-            emailBody.Append(" to " + DateTime.ParseExact(txtDateTo.Text.Trim().Replace('-', '/'), "dd/MM/yyyy",
+            emailBody.Append(" to " + DateTime.ParseExact(txtDateTo.Text.Trim().Replace('-', '/'), "yyyy/MM/dd",
                         CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault).ToString("dd MMM yyyy"));
             emailBody.Append(" using their " + txtLeaveType.Text + ".\nThe total days amount to ");
             emailBody.Append(Convert.ToDouble(txtDays.Text) + ".\n\n");

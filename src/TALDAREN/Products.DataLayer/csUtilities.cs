@@ -35,7 +35,7 @@ namespace Products.DataLayer
         }
         public DataTable GetAllStaffWithCycleDateRange()
         {
-            string sql = "Select DISTINCT fld_First_Name + ' '+fld_last_Name as Staff, fld_EmploymentDate From tblUser Where fld_Is_user='Y' AND ISNULL(ContLeft,0)=0 AND DATEPART(m,fld_EmploymentDate)=DATEPART(m,GETDATE()) AND DATEDIFF(month,fld_EmploymentDate,GETDATE()) BETWEEN 55 AND 59";
+            string sql = "Select DISTINCT fld_First_Name + ' '+fld_last_Name as Staff, fld_EmploymentDate From tblUser Where fld_Is_user='Y' AND ISNULL(ContLeft,0)=0 AND DATEPART(m,fld_EmploymentDate)=DATEPART(m,GETDATE()) AND DATEDIFF(month,fld_EmploymentDate,GETDATE()) % 60 = 0 AND fld_EmploymentDate < DATEADD(year,-1,GETDATE())";
             return _db.DBDataset(sql).Tables[0];
         }
         public string GetAdminSetting(string code, bool labSpecific, string labId)

@@ -22,7 +22,7 @@ namespace Products.WebPages.FileUploadPages
                     _uf.Flag = 'D';
                     _uf.SelectRecord();
                     String communalDownloadFolder =
-                        Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonDesktopDirectory).Remove(Environment.GetFolderPath(Environment.SpecialFolder.CommonDesktopDirectory).Length - 8), "TALDAREN-FileDownloads");
+                        Path.Combine(Path.GetTempPath(), "TALDAREN-FileDownloads");
                     if (!Directory.Exists(communalDownloadFolder))
                     {
                         Directory.CreateDirectory(communalDownloadFolder);
