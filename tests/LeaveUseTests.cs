@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Net.Http;
-using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using Products.DataLayer;
@@ -91,7 +90,7 @@ namespace Products.Tests
         /// <summary>Uploads a file through the FileUpload page, in the session's cookies, without leaving the session's page.</summary>
         private static void Upload(WebSession session, string fileName, string content)
         {
-            HttpClient client = (HttpClient)typeof(WebSession).GetField("_client", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(session);
+            HttpClient client = session.Client;
             string url = WebSession.BaseUrl + "FileUploadPages/FileUpload.aspx";
             MultipartFormDataContent form = new MultipartFormDataContent();
             foreach (Match m in Regex.Matches(client.GetStringAsync(url).Result, "<input type=\"hidden\" name=\"([^\"]*)\" id=\"[^\"]*\" value=\"([^\"]*)\""))

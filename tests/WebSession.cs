@@ -19,6 +19,7 @@ namespace Products.Tests
 
         private HttpClient _client;
 
+        public HttpClient Client { get { return _client; } }
         public string Html { get; private set; }
         public Uri Url { get; private set; }
 
