@@ -267,7 +267,7 @@ namespace Products.BusinessObjects
         public int GetSupplierId(int id)
         {
             System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
-            strBuilder.Append("Select fld_supplierID ");
+            strBuilder.Append("Select ISNULL(MAX(fld_supplierID),-1) ");
             strBuilder.Append("FROM tblstock ");
             strBuilder.Append("WHERE fld_productId = " + id + " ");
 
@@ -278,7 +278,7 @@ namespace Products.BusinessObjects
         public int GetHierarchyId(int id)
         {
             System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
-            strBuilder.Append("Select fld_hierarchyId ");
+            strBuilder.Append("Select ISNULL(MAX(fld_hierarchyId),-1) ");
             strBuilder.Append("FROM tblproducthierarchy ");
             strBuilder.Append("WHERE fld_productId = " + id + " ");
 

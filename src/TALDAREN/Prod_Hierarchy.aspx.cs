@@ -48,7 +48,7 @@ namespace Products.WebPages
 
         private void PopulateClassParent()
         {
-            _hierarchy.Level = "Class";
+            _hierarchy.Level = "Department";
             _hierarchy.Name = cmbLevel.SelectedItem.Text;
             cmbParent.DataSource = _hierarchy.LoadParent();
             cmbParent.DataTextField = "Name";
@@ -59,7 +59,7 @@ namespace Products.WebPages
 
         private void PopulateDepartmentParent()
         {
-            _hierarchy.Level = "Department";
+            _hierarchy.Level = "Division";
             _hierarchy.Name = cmbLevel.SelectedItem.Text;
             cmbParent.DataSource = _hierarchy.LoadParent();
             cmbParent.DataTextField = "Name";
@@ -70,7 +70,7 @@ namespace Products.WebPages
 
         private void PopulateDivisionParent()
         {
-            _hierarchy.Level = "Division";
+            _hierarchy.Level = "";
             _hierarchy.Name = cmbLevel.SelectedItem.Text;
             cmbParent.DataSource = _hierarchy.LoadParent();
             cmbParent.DataTextField = "Name";
@@ -280,7 +280,7 @@ namespace Products.WebPages
         {
             if (e.Node.Checked == true)
             {
-                Response.Redirect("../WebPages/Products.aspx?HierarchyId=" + e.Node.Value.ToString().Trim(), false);
+                Response.Redirect("../WebPages/HomePage.aspx?HierarchyId=" + e.Node.Value.ToString().Trim(), false);
                
             }
         }

@@ -193,6 +193,7 @@ namespace Products.WebPages
                     ClearFields();
                     LoadProductHistory(Session["User"].ToString().Trim());
                     btnAddLoc.Text = "Add";
+                    cmbProduct.Enabled = true;
                     cpxNewCatPanel.Collapsed = false;
                     cpxNewCatPanel.ClientState = "true";
                 }
@@ -253,6 +254,7 @@ namespace Products.WebPages
                 
                 if (e.CommandName.Equals("SelectRow"))
                 {
+                    btnAddLoc.Text = "Save Update";
                     cpxNewCatPanel.Collapsed = true;
                     cpxNewCatPanel.ClientState = "false";
                     LoadHistoryDetails(Convert.ToInt32(grvProdHistory.DataKeys[Convert.ToInt32(e.CommandArgument.ToString())].Value.ToString()));
@@ -298,6 +300,7 @@ namespace Products.WebPages
         {
             ClearFields();
             btnAddLoc.Text = "Add";
+            cmbProduct.Enabled = true;
             cpxNewCatPanel.Collapsed = false;
             cpxNewCatPanel.ClientState = "true";
         }

@@ -109,9 +109,9 @@ namespace Products.WebPages
                 int record = Convert.ToInt32(e.CommandArgument.ToString());
                 lblSupplierId.Text = Convert.ToString(_prod.GetSupplierId(record));
                 lblHierachyId.Text = Convert.ToString(_prod.GetHierarchyId(record));
-                btnAddCat.Text = "Save Update";
                 if (e.CommandName.Equals("Edit"))
                 {
+                    btnAddCat.Text = "Save Update";
                     ClearFields();
                     LoadProductDetails(record);
                 }
@@ -128,7 +128,7 @@ namespace Products.WebPages
                         Response.Redirect("../WebPages/LoginPage.aspx", false);
                     }
                     else
-                    LoadAllProducts(Session["User"].ToString().Trim());
+                    LoadAllProducts(Request.QueryString["HierarchyId"]);
                 }
                                  
             }
@@ -142,7 +142,7 @@ namespace Products.WebPages
             try
             {
                 lvProducts.EditIndex = e.NewEditIndex;
-                LoadAllProducts(Session["User"].ToString().Trim());
+                LoadAllProducts(Request.QueryString["HierarchyId"]);
                 Populate_ProductTypeItem();
             }
             catch (Exception ex)
@@ -184,7 +184,7 @@ namespace Products.WebPages
                     Response.Redirect("../WebPages/LoginPage.aspx", false);
                 }
                 else
-                LoadAllProducts(Session["User"].ToString().Trim());
+                LoadAllProducts(Request.QueryString["HierarchyId"]);
             }
             catch (Exception ex)
             {
@@ -203,7 +203,7 @@ namespace Products.WebPages
                 Response.Redirect("../WebPages/LoginPage.aspx", false);
             }
             else
-            LoadAllProducts(Session["User"].ToString().Trim());
+            LoadAllProducts(Request.QueryString["HierarchyId"]);
         }
         protected void OnPagePropertiesChanging(object sender, PagePropertiesChangingEventArgs e)
         {
@@ -215,7 +215,7 @@ namespace Products.WebPages
                 Response.Redirect("../WebPages/LoginPage.aspx", false);
             }
             else
-            LoadAllProducts(Session["User"].ToString().Trim());
+            LoadAllProducts(Request.QueryString["HierarchyId"]);
         }
         protected void lvProducts_PagePropertiesChanged(object sender, EventArgs e)
         {
@@ -224,7 +224,7 @@ namespace Products.WebPages
                 Response.Redirect("../WebPages/LoginPage.aspx", false);
             }
             else
-            LoadAllProducts(Session["User"].ToString().Trim());
+            LoadAllProducts(Request.QueryString["HierarchyId"]);
         }
         protected void btnSave_Click(object sender, EventArgs e)
         {
@@ -271,8 +271,11 @@ namespace Products.WebPages
                         _prod.Flag = 'U';  
                         _prod.UpdateInsertRetrieveRecord(_prod.Flag);
                         ClearFields();
+                        btnAddCat.Text = "Add";
                     }
                 }
+                lvProducts.EditIndex = -1;
+                LoadAllProducts(Request.QueryString["HierarchyId"]);
             }
             catch (Exception ex)
             {

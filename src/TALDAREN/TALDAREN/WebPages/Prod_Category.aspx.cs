@@ -80,6 +80,7 @@ namespace Products.WebPages
                     _cat.Flag = 'U';
                     _cat.UpdateInsertRetrieveRecord();
                     ClearFields();
+                    btnAddCat.Text = "Add";
                     loadCategories(Session["User"].ToString().Trim());
                     cpxNewCatPanel.Collapsed = false;
                     cpxNewCatPanel.ClientState = "true";
@@ -122,13 +123,12 @@ namespace Products.WebPages
 
         private void LoadCategoryDetails(int id)
         {
-            lblId.Text = id.ToString();
-
             _cat.InitializeById(id);
 
             if (_cat.Id > 0)
             {
                 ClearFields();
+                lblId.Text = id.ToString();
 
                 txtCatName.Text = _cat.Name.ToString().Trim();
                 txtCatCode.Text = _cat.Code.ToString().Trim();

@@ -79,7 +79,10 @@ namespace Products.BusinessObjects
 
         public DataTable GetHistory()
         {
-            return _dbAccessClass.DBDataset("sp_UIR_History 0,'',0,'','',0,0,0,'','A'").Tables[0];
+            return _dbAccessClass.DBDataset("SELECT H.fld_Id [ID],P.fld_name [Product],H.fld_Description [Description],H.fld_Status [Status]," +
+                                            "RTRIM(U.fld_First_Name + ' ' + U.fld_Last_Name) [Assigned To],L.fld_name [Location],C.fld_name [Category] " +
+                                            "FROM tblHistory H LEFT JOIN tblProduct P ON P.fld_Id=H.fld_ProductId LEFT JOIN tblUser U ON U.fld_User_ID=H.fld_Responsible " +
+                                            "LEFT JOIN tblLocation L ON L.fld_Id=H.fld_LocationId LEFT JOIN tblCategory C ON C.fld_Id=H.fld_CategoryId ORDER BY H.fld_Id DESC").Tables[0];
         }
 
         public DataTable LoadAllLocations()
