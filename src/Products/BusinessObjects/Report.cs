@@ -129,9 +129,9 @@ namespace Products.BusinessObjects
 
                 if (DateFrom < DateFrom.AddDays(1))
                 {
-                    sql_or = sql_or.Length > 0 ? "AND" : "";
+                    sql_or = sql_or.Length > 0 ? ") AND (" : "";
                     string fromDate = string.Format(@"{0:MM/dd/yyyy}", DateFrom);
-                    string toDate = string.Format(@"{0:MM/dd/yyyy}", DateTo);
+                    string toDate = string.Format(@"{0:MM/dd/yyyy}", DateTo) + " 23:59:59";
                     sqlStr += sql_or + " RD.fld_Request_Date BETWEEN '" + fromDate + "' AND '" + toDate + "')";
 
                     sql_or = "OR";
@@ -231,9 +231,9 @@ namespace Products.BusinessObjects
                 {
                     if (datFrom < datFrom.AddDays(1))
                     {
-                        sql_or = sql_or.Length > 0 ? "AND" : "";
+                        sql_or = sql_or.Length > 0 ? ") AND (" : "";
                         string fromDate = string.Format(@"{0:MM/dd/yyyy}", datFrom);
-                        string toDate = string.Format(@"{0:MM/dd/yyyy}", datTo);
+                        string toDate = string.Format(@"{0:MM/dd/yyyy}", datTo) + " 23:59:59";
                         sqlStr += sql_or + " RD.fld_Request_Date BETWEEN '" + fromDate + "' AND '" + toDate + "')";
 
                         sql_or = "OR";

@@ -201,7 +201,10 @@ namespace Products.WebPages
             try
             {                
                 grvReports.PageIndex = e.NewPageIndex;
-                LoadAllReports(Convert.ToInt32(ddlCompany.SelectedValue));
+                if (txtLabNo.Text.Trim().Length > 0)
+                    LoadSample("");
+                else
+                    LoadAllReports(Convert.ToInt32(ddlCompany.SelectedValue));
             }
             catch (Exception ex)
             {

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="false" Inherits="Products.WebPages.DownloadsPage" %><form id="form1" runat="server" visible="false"></form>
