@@ -1,8 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Text;
 using System.Text.RegularExpressions;
 using Products.DataLayer;
 
@@ -67,7 +68,8 @@ namespace Products.Tests
             }
             Match action = Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"");
             Uri target = new Uri(Url, WebUtility.HtmlDecode(action.Groups[1].Value));
-            return Read(_client.PostAsync(target, new FormUrlEncodedContent(fields)).Result);
+            string body = string.Join("&", fields.Select(f => WebUtility.UrlEncode(f.Key) + "=" + WebUtility.UrlEncode(f.Value)));
+            return Read(_client.PostAsync(target, new StringContent(body, Encoding.UTF8, "application/x-www-form-urlencoded")).Result);
         }
 
         /// <summary>
