@@ -70,10 +70,18 @@ namespace Products.Tests
         [Fact]
         public void AnalysesPagerShowsTheNextPage()
         {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            Products.DataLayer.DatabaseAccessClass db = WebSession.Db();
+            db.DBInsert("INSERT INTO tblRequest_Detail (fld_Lab_Ref, fld_Company_ID) VALUES ('P" + tag + "', 1)");
+            db.DBInsert("INSERT INTO tblItem_Detail (fld_Request_ID, fld_Batch_Code) SELECT fld_Request_ID, 'P" + tag + "' FROM tblRequest_Detail WHERE fld_Lab_Ref = 'P" + tag + "'");
+            for (int i = 0; i < 4; i++)
+            {
+                db.DBInsert("INSERT INTO tblAnalysis (fld_Analysis_Code, fld_Analysis_Name) VALUES ('P" + tag + i + "', 'Analysis')");
+                db.DBInsert("INSERT INTO tblResult (fld_ItemDetail_ID, fld_Analysis_ID) SELECT i.fld_ItemDetail_ID, a.fld_Analysis_ID FROM tblItem_Detail i, tblAnalysis a WHERE i.fld_Batch_Code = 'P" + tag + "' AND a.fld_Analysis_Code = 'P" + tag + i + "'");
+            }
+
             WebSession session = WebSession.SignedIn();
             string firstPage = Regex.Match(session.Html, "<table id=\"tblTopAnalysis\">.*?</table>", RegexOptions.Singleline).Value;
-            if (!session.Html.Contains("lvAnlDataPager$ctl00$ctl01"))
-                return;
             string html = session.Post("lvAnlDataPager$ctl00$ctl01");
             string secondPage = Regex.Match(html, "<table id=\"tblTopAnalysis\">.*?</table>", RegexOptions.Singleline).Value;
             Assert.Contains("<td>", secondPage);
