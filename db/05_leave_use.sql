@@ -62,7 +62,8 @@ INSERT INTO tblAdmin (fld_Code, fld_Value, fld_Name, LabId) VALUES
     ('EMAIL_ACCUSER', 'taldaren@taldaren.local', 'E-mail account', 0),
     ('EMAIL_ACCPASS', '', 'E-mail password', 0);
 
--- Days of a leave type for an employee: allocated (days of the employee's groups plus active starting balances),
+-- Days of a leave type for an employee: allocated (days of the employee's groups, active starting balances and the days
+-- of an active special type the employee is assigned to),
 -- taken (accepted, paid, starting by asat when given) and pending decision.
 CREATE FUNCTION fn_TALDAREN_LeaveDays(employeeid int, leavetypeid int, asat timestamp)
 RETURNS TABLE(allocated numeric, taken numeric, pending numeric) AS $$
@@ -71,7 +72,10 @@ RETURNS TABLE(allocated numeric, taken numeric, pending numeric) AS $$
             JOIN tbl_TALDAREN_LeaveGroupLeaveTypeRelation r ON r.fld_LeaveGroupId = e.fld_LeaveGroupId AND r.fld_IsActive
             WHERE e.fld_EmployeeId = employeeid AND r.fld_LeaveTypeId = leavetypeid), 0.0)
         + COALESCE((SELECT SUM(fld_StartingBalance) FROM tbl_TALDAREN_LeaveBalance
-            WHERE fld_UserId = employeeid AND fld_LeaveTypeId = leavetypeid AND fld_IsActive), 0.0),
+            WHERE fld_UserId = employeeid AND fld_LeaveTypeId = leavetypeid AND fld_IsActive), 0.0)
+        + COALESCE((SELECT SUM(t.fld_AllocatedDays) FROM tbl_TALDAREN_SpecialLeaveManagement s
+            JOIN tbl_TALDAREN_LeaveType t ON t.fld_Id = s.fld_LeaveTypeId AND t.fld_SpecialLeave AND t.fld_IsActive
+            WHERE s.fld_EmployeeId = employeeid AND s.fld_LeaveTypeId = leavetypeid), 0.0),
         COALESCE(SUM(fld_TotalDays - fld_UnpaidDays) FILTER (WHERE fld_Status = 'A' AND (asat IS NULL OR fld_StartDate < asat)), 0.0),
         COALESCE(SUM(fld_TotalDays - fld_UnpaidDays) FILTER (WHERE fld_Status = 'P'), 0.0)
     FROM tbl_TALDAREN_LeaveApplication
@@ -220,7 +224,9 @@ RETURNS TABLE("Employee" text, "LeaveType" text, "DaysAllocated" numeric, "DaysT
     SELECT RTRIM(u.fld_First_Name || ' ' || u.fld_Last_Name), t.fld_Name::text, d.allocated, d.taken, d.pending, d.allocated - d.taken
     FROM (SELECT e.fld_EmployeeId AS employeeid, r.fld_LeaveTypeId AS leavetypeid FROM tbl_TALDAREN_LeaveGroupEmployeeRelation e
             JOIN tbl_TALDAREN_LeaveGroupLeaveTypeRelation r ON r.fld_LeaveGroupId = e.fld_LeaveGroupId AND r.fld_IsActive
-          UNION SELECT fld_UserId, fld_LeaveTypeId FROM tbl_TALDAREN_LeaveBalance WHERE fld_IsActive) p
+          UNION SELECT fld_UserId, fld_LeaveTypeId FROM tbl_TALDAREN_LeaveBalance WHERE fld_IsActive
+          UNION SELECT s.fld_EmployeeId, s.fld_LeaveTypeId FROM tbl_TALDAREN_SpecialLeaveManagement s
+            JOIN tbl_TALDAREN_LeaveType t ON t.fld_Id = s.fld_LeaveTypeId AND t.fld_SpecialLeave AND t.fld_IsActive) p
     JOIN tblUser u ON u.fld_User_ID = p.employeeid
     JOIN tbl_TALDAREN_LeaveType t ON t.fld_Id = p.leavetypeid
     CROSS JOIN LATERAL fn_TALDAREN_LeaveDays(p.employeeid, p.leavetypeid, CASE WHEN flag = 'D' THEN datetoo + interval '1 day' END) d

@@ -152,6 +152,22 @@ namespace Products.Tests
         }
 
         [Fact]
+        public void AnalysisAdminPagingUnderInactiveOrAllPagesThatList()
+        {
+            for (int i = 0; i < 11; i++)
+                AddGroup("Q" + i + _key, "Y");
+            WebSession session = WebSession.SignedIn();
+            session.Get("AnalysisAdmin.aspx");
+            session.Post("ctl00$cphMainPan$radioInActive", new Dictionary<string, string> { { "Show", "radioInActive" } });
+            Assert.Contains("<td>Q0" + _key + "</td>", session.Post(Grid, null, "Page$2"));
+
+            session = WebSession.SignedIn();
+            session.Get("AnalysisAdmin.aspx");
+            session.Post("ctl00$cphMainPan$radioAll", new Dictionary<string, string> { { "Show", "radioAll" } });
+            Assert.Contains("<td>Q0" + _key + "</td>", session.Post(Grid, null, "Page$2"));
+        }
+
+        [Fact]
         public void ItemDetailFillsThePickListsAndSaveInsertsASampleCodedFromTheCounter()
         {
             WebSession session = WebSession.SignedIn();

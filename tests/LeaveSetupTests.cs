@@ -223,6 +223,23 @@ namespace Products.Tests
         }
 
         [Fact]
+        public void ClearShowsTheSignedInUsersOwnDatesAndSaveKeepsThem()
+        {
+            int employeeId = NewEmployee("Sipho");
+            _db.DBInsert("UPDATE tblUser SET ContLeft = true, fld_ResignationDate = '06/30/2024' WHERE fld_User_ID = " + employeeId);
+            WebSession session = WebSession.SignedIn();
+            session.Get("Leave_Manage.aspx");
+            string own = Input(session.Html, "txtDateEmployed");
+            session.Post("ddlEmployee", new Dictionary<string, string> { { "ddlEmployee", employeeId.ToString() } });
+            string html = session.Post("btnClear");
+            Assert.Equal(own, Input(html, "txtDateEmployed"));
+            Assert.DoesNotContain("value=", Input(html, "txtDateResigned"));
+            Assert.DoesNotContain("checked", Input(html, "chbResigned"));
+            session.Post("btnAdd");
+            Assert.Equal(1, Count("tblUser", "fld_User_Name = 'admin' AND NOT ContLeft AND fld_ResignationDate IS NULL AND fld_EmploymentDate = '01/15/2020'"));
+        }
+
+        [Fact]
         public void ResignationBeforeEmploymentIsRefused()
         {
             int employeeId = NewEmployee("Sipho");

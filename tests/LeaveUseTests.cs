@@ -289,6 +289,28 @@ namespace Products.Tests
         }
 
         [Fact]
+        public void SpecialLeaveAssignedCountsItsAllocatedDaysInApplyRequestsAndReport()
+        {
+            string specialId = _db.DBGetValue("INSERT INTO tbl_TALDAREN_LeaveType (fld_Name, fld_SpecialLeave, fld_AllocatedDays) VALUES ('Study " + _key + "', true, 4) RETURNING fld_Id");
+            _db.DBInsert("INSERT INTO tbl_TALDAREN_SpecialLeaveManagement (fld_LeaveTypeId, fld_EmployeeId) VALUES (" + specialId + ", " + _employeeId + ")");
+            Assert.Contains("4 Days Remaining / 0 Days Pending Decision", ApplyFor().Post("ddlType", new Dictionary<string, string> { { "ddlType", specialId } }));
+            WebSession session = WebSession.SignedIn();
+            session.Get("Leave_Apply.aspx");
+            Assert.Contains("0 Days Remaining / 0 Days Pending Decision", session.Post("ddlType", new Dictionary<string, string> { { "ddlType", specialId } }));
+
+            string id = _db.DBGetValue("INSERT INTO tbl_TALDAREN_LeaveApplication (fld_EmployeeId, fld_LeaveTypeId, fld_TotalDays, fld_StartDate, fld_EndDate, fld_Reference) VALUES ("
+                + _employeeId + ", " + specialId + ", 2, '" + Text(Monday(30), "MM/dd/yyyy") + "', '" + Text(Monday(30).AddDays(1), "MM/dd/yyyy") + "', 'S" + _key + "') RETURNING fld_Id");
+            WebSession manager = Manager();
+            manager.Post("ctl00$cphMainPan$grvLeaveRequests", null, "SelectRow$0");
+            manager.Post("btnUpdate", new Dictionary<string, string> { { "ddlDecision", "A" }, { "txtSupervisorCom", "Study well" } });
+            Assert.Equal("A", _db.DBGetValue("SELECT fld_Status FROM tbl_TALDAREN_LeaveApplication WHERE fld_Id = " + id));
+
+            Assert.Contains("2 Days Remaining / 0 Days Pending Decision", ApplyFor().Post("ddlType", new Dictionary<string, string> { { "ddlType", specialId } }));
+            session.Get("Leave_Report.aspx");
+            Assert.Contains("<td>Naledi " + _key + "</td><td>Study " + _key + "</td><td>4.0</td><td>2.0</td><td>0.0</td><td>2.0</td>", session.Post("btnExportToExcel"));
+        }
+
+        [Fact]
         public void ReportShowsBalancesForTodayAsAtADateAndExportsToExcel()
         {
             Application("A", Monday(30), 3);

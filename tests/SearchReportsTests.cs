@@ -120,6 +120,35 @@ namespace Products.Tests
         }
 
         [Fact]
+        public void SearchRunsWithTheDatesShownWhenOnlyToIsChanged()
+        {
+            WebSession session = NewUser();
+            AddRequest("R" + _key + "past", 3);
+            AddRequest("R" + _key + "today", 0);
+            session.Get("Search.aspx");
+            string html = session.Post("btnSearch", new Dictionary<string, string> { { "txtLabNo", "R" + _key }, { "txtDateTo", DateTime.Today.AddDays(-1).ToString("dd/MM/yyyy") } });
+            Assert.Contains("R" + _key + "past", html);
+            Assert.DoesNotContain("R" + _key + "today", html);
+            Assert.Contains("1 Records Found", html);
+        }
+
+        [Fact]
+        public void SearchPagesADateOnlySearch()
+        {
+            WebSession session = NewUser();
+            for (int i = 0; i < 12; i++)
+                AddRequest("R" + _key + "-" + i, 2);
+            AddRequest("X" + _key, 1);
+            session.Get("Search.aspx");
+            string day = DateTime.Today.AddDays(-2).ToString("dd/MM/yyyy");
+            Assert.Contains("12 Records Found", session.Post("btnSearch", new Dictionary<string, string> { { "txtDateFrom", day }, { "txtDateTo", day } }));
+            string html = session.Post("grvReports", null, "Page$2");
+            Assert.Contains("12 Records Found", html);
+            Assert.Equal(2, Rows(html, "R" + _key));
+            Assert.Equal(0, Rows(html, "X" + _key));
+        }
+
+        [Fact]
         public void ViewFilesDownloadSendsTheFileAsPdf()
         {
             WebSession session = NewUser();
@@ -216,6 +245,19 @@ namespace Products.Tests
             Assert.Equal(10, Rows(html, "R" + _key));
             html = session.Post("grvReports", null, "Page$2");
             Assert.Equal(2, Rows(html, "R" + _key));
+        }
+
+        [Fact]
+        public void ReportPagesTheSearchAfterASearch()
+        {
+            WebSession session = NewUser();
+            int item = Id("INSERT INTO tblItem_Detail (fld_Request_ID, fld_Lab_NO, fld_Batch_Code) VALUES (" + AddRequest("R" + _key, 0) + ", 'L" + _key + "', 'B" + _key + "') RETURNING fld_ItemDetail_ID");
+            for (int i = 0; i < 12; i++)
+                _db.DBInsert("INSERT INTO tblResult (fld_ItemDetail_ID, fld_Analysis_ID, fld_Result) VALUES (" + item + ", "
+                    + Id("INSERT INTO tblAnalysis (fld_Analysis_Code, fld_Analysis_Name) VALUES ('X', 'A" + _key + "-" + i + "') RETURNING fld_Analysis_ID") + ", '" + i + "')");
+            session.Get("Report.aspx");
+            Assert.Contains("12 Records Found", session.Post("btnSearch", new Dictionary<string, string> { { "ddlReports", "stp_Report_Requests" }, { "txtLabNo", "L" + _key } }));
+            Assert.Equal(2, Rows(session.Post("grvReports", null, "Page$2"), "A" + _key));
         }
 
         [Fact]

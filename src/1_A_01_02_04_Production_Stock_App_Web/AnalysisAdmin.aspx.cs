@@ -278,7 +278,7 @@ namespace Products.WebPages
             try
             {
                 grvGroups.PageIndex = e.NewPageIndex;
-                grvGroups.DataSource = _ag.GetActiveGroups();
+                grvGroups.DataSource = radioAll.Checked ? _ag.GetAllGroups() : radioInActive.Checked ? _ag.GetInActiveGroups() : _ag.GetActiveGroups();
                 grvGroups.DataBind();
             }
             catch (Exception ex)

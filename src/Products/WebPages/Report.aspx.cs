@@ -115,6 +115,7 @@ namespace Products.WebPages
             {
                 Button btn = (Button)sender;
                 string CommandName = btn.CommandName;
+                ViewState["CommandName"] = CommandName;
 
                 if (CommandName == "REPORT")
                     GetReport(false);
@@ -329,7 +330,7 @@ namespace Products.WebPages
             try
             {
                 grvReports.PageIndex = e.NewPageIndex;
-                grvReports.DataSource = GetReport(false);
+                grvReports.DataSource = "SEARCH".Equals(ViewState["CommandName"]) ? GetSearchedReport() : GetReport(false);
                 grvReports.DataBind();
             }
             catch (Exception ex)

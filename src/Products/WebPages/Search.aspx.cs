@@ -113,6 +113,8 @@ namespace Products.WebPages
         {
             try
             {
+                txtDateFrom_TextChanged(null, null);
+                txtDateTo_TextChanged(null, null);
                 if (_report.DateFrom < _report.DateTo || _report.DateFrom == _report.DateTo)
                     LoadSample("");
             }
@@ -126,6 +128,7 @@ namespace Products.WebPages
         {
             try
             {
+                ViewState["Searched"] = true;
                 DateTime _searchDateFrom = txtDateFrom.Text.Length > 0 ? DateTime.ParseExact(txtDateFrom.Text.Trim().Replace('-', '/'), "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault) : DateTime.Now;
                 DateTime _searchDateTo = txtDateTo.Text.Length > 0 ? DateTime.ParseExact(txtDateTo.Text.Trim().Replace('-', '/'), "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault) : DateTime.Now;
                 bool bsearchByDate = txtDateFrom.Text.Length > 0 && txtDateTo.Text.Length > 0 && DateTime.ParseExact(txtDateFrom.Text.Trim().Replace('-', '/'), "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault) < DateTime.ParseExact(txtDateFrom.Text.Trim().Replace('-', '/'), "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault).AddHours(1);
@@ -201,7 +204,7 @@ namespace Products.WebPages
             try
             {                
                 grvReports.PageIndex = e.NewPageIndex;
-                if (txtLabNo.Text.Trim().Length > 0)
+                if (ViewState["Searched"] != null)
                     LoadSample("");
                 else
                     LoadAllReports(Convert.ToInt32(ddlCompany.SelectedValue));

@@ -237,6 +237,8 @@ namespace Products.WebPages
                     Session.Remove("UploadedFiles");
                     Session.Remove("UploadedFiles_DGT");
                     lblMessage.Text = "";
+                    if (sender != null)
+                        ddlEmployee_SelectedIndexChanged(null, null);
                 }
                 else
                     GoToLogIn();
