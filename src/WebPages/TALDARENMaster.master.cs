@@ -5,6 +5,15 @@ namespace Products.WebPages
 {
     public partial class TALDARENMaster : System.Web.UI.MasterPage
     {
+        protected void Page_Init(object sender, EventArgs e)
+        {
+            // Ends the request before the content page loads or handles a postback.
+            if (Session["User"] == null)
+            {
+                Response.Redirect("../WebPages/LoginPage.aspx", true);
+            }
+        }
+
         protected void Page_Load(object sender, EventArgs e)
         {
             try
