@@ -107,8 +107,8 @@ BEGIN
 END $$ LANGUAGE plpgsql;
 
 -- I/U: id, name, code, uniqueid, description, quantity, type, locationid, definitionid, specificationid, hierarchyid,
--- supplierid, user, flag. R sends other values in these places; it reads only id. On 'U' a link given as 0 (the list's
--- own edit row sends 0 for all of them) keeps the product's current one.
+-- supplierid, user, flag. R sends the same order with '' for type, hierarchyid and supplierid; it reads only id.
+-- On 'U' a link given as 0 (the list's own edit row sends 0 for all of them) keeps the product's current one.
 CREATE FUNCTION stp_UIR_Products(id int, name citext, code citext, uniqueid int, description citext, quantity int,
                                  type citext, locationid int, definitionid int, specificationid int, hierarchyid int,
                                  supplierid int, username citext, flag citext)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
+using Products.BusinessObjects;
 using Products.DataLayer;
 using Xunit;
 
@@ -145,6 +146,32 @@ namespace Products.Tests
             Assert.Equal(product.ToString(), Value("SELECT fld_Id FROM tblProduct WHERE fld_type='C' AND fld_quantity=9 AND fld_LocationId=1 AND fld_Id=" + product));
             Assert.Equal(hierarchy.ToString(), Value("SELECT fld_HierarchyId FROM tblProductHierarchy WHERE fld_ProductId=" + product));
             Assert.Equal("1", Value("SELECT fld_supplierID FROM tblstock WHERE fld_productId=" + product));
+        }
+
+        [Fact]
+        public void ListEditRowSavedWithoutATypeStaysOpenAndChangesNothing()
+        {
+            int hierarchy = AddHierarchy("Class", -1);
+            int product = AddProduct("Untyped" + _key, hierarchy);
+            WebSession session = WebSession.SignedIn();
+            session.Get("HomePage.aspx?HierarchyId=" + hierarchy);
+            string html = session.Post("btnEdit");
+            html = session.Post("btnUpdate", Fields(EditField(html, "txtName"), "Typed" + _key));
+            Assert.DoesNotContain("Error 500", html);
+            Assert.Contains("value=\"Typed" + _key + "\"", html);
+            Assert.Equal("Untyped" + _key, Value("SELECT fld_name FROM tblProduct WHERE fld_type='P' AND fld_Id=" + product));
+        }
+
+        [Fact]
+        public void ProductReadByIdAfterAnotherHasTheSecondOnesDetails()
+        {
+            int hierarchy = AddHierarchy("Class", -1);
+            int first = AddProduct("First" + _key, hierarchy);
+            int second = AddProduct("Second" + _key, hierarchy);
+            Product product = new Product();
+            product.InitializeById(first);
+            product.InitializeById(second);
+            Assert.Equal("Second" + _key, product.Name);
         }
 
         [Fact]

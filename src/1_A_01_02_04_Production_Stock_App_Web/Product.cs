@@ -219,8 +219,8 @@ namespace Products.BusinessObjects
         private string BuildSqlString(string transType, string guid)
         {
             //build the SQL string
-            string sqlString = "stp_UIR_Products " + this._id + "," + this._uniqueId + "," + this._quantity + "," + this._locationId + "," + this._definitionId + "," + this._specificationId ;
-            sqlString = sqlString + "," + _dbAccessClass.DBFormatString(this._name) + "," + _dbAccessClass.DBFormatString(this._code) + "," + _dbAccessClass.DBFormatString(this._description) + "," + _dbAccessClass.DBFormatString("") + "," + _dbAccessClass.DBFormatString("") + "," +  _dbAccessClass.DBFormatString("");
+            string sqlString = "stp_UIR_Products " + this._id + "," + _dbAccessClass.DBFormatString(this._name) + "," + _dbAccessClass.DBFormatString(this._code) + "," + this._uniqueId + "," + _dbAccessClass.DBFormatString(this._description) + "," + this._quantity;
+            sqlString = sqlString + "," + _dbAccessClass.DBFormatString("") + "," + this._locationId + "," + this._definitionId + "," + this._specificationId + "," + _dbAccessClass.DBFormatString("") + "," +  _dbAccessClass.DBFormatString("");
             sqlString = sqlString + "," + _dbAccessClass.DBFormatString(this._user) + "," + _dbAccessClass.DBFormatString(transType);
 
             return sqlString;

@@ -115,8 +115,8 @@ namespace Products.BusinessObjects
         private string BuildSqlString(String transType, String guid)
         {
             String strSql;
-            strSql = "sp_UIR_Definition " + _id + "," + _categoryId;
-            strSql = strSql + "," + _dbAccessClass.DBFormatString(_definition) + "," + _dbAccessClass.DBFormatString(_reference) + "," + _dbAccessClass.DBFormatString(_comment);
+            strSql = "sp_UIR_Definition " + _id;
+            strSql = strSql + "," + _dbAccessClass.DBFormatString(_definition) + "," + _dbAccessClass.DBFormatString(_reference) + "," + _dbAccessClass.DBFormatString(_comment) + "," + _categoryId;
             strSql = strSql + "," + _dbAccessClass.DBFormatString(_user) + "," + _dbAccessClass.DBFormatString(transType);
 
             return strSql;

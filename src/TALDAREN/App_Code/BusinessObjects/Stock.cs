@@ -39,7 +39,7 @@ namespace Products.BusinessObjects
         {
             StringBuilder strSql = new StringBuilder();
 
-            strSql.Append("sp_UIR_Stock");
+            strSql.Append("sp_UIR_Stock ");
             strSql.Append(DatabaseAccessClass.DBValidateNumericInput(Id));
             strSql.Append(DatabaseAccessClass.DBValidateNumericInput(SupplierId));
             strSql.Append(DatabaseAccessClass.DBValidateNumericInput(ProductId));

@@ -30,6 +30,7 @@ namespace Products.WebPages
                     if (Session["User"] == null)
                     {
                         Response.Redirect("../WebPages/LoginPage.aspx", false);
+                        return;
                     }
                     PopulateDropdownLists();
                     if (this.Request.QueryString["HierarchyId"] != null)
@@ -121,14 +122,15 @@ namespace Products.WebPages
                 }
                 else if (e.CommandName.Equals("Complete"))
                 {
-                    
-                    _cf.CompleteForum(record);
                     if (Session["User"] == null)
                     {
                         Response.Redirect("../WebPages/LoginPage.aspx", false);
                     }
                     else
-                    LoadAllProducts(Request.QueryString["HierarchyId"]);
+                    {
+                        _cf.CompleteForum(record);
+                        LoadAllProducts(Request.QueryString["HierarchyId"]);
+                    }
                 }
                                  
             }
@@ -174,17 +176,23 @@ namespace Products.WebPages
                 _prod.Quantity = Convert.ToInt32(quantity.Text);
 
                 DropDownList ddlType = (DropDownList)item.FindControl("ddlType");
+                if (ddlType.SelectedIndex == 0)
+                {
+                    return;
+                }
                 _prod.Type = Convert.ToChar(ddlType.SelectedValue);
 
                 _prod.Flag = 'U';
-                _prod.UpdateInsertRetrieveRecord(_prod.Flag);
                 lvProducts.EditIndex = -1;
                 if (Session["User"] == null)
                 {
                     Response.Redirect("../WebPages/LoginPage.aspx", false);
                 }
                 else
-                LoadAllProducts(Request.QueryString["HierarchyId"]);
+                {
+                    _prod.UpdateInsertRetrieveRecord(_prod.Flag);
+                    LoadAllProducts(Request.QueryString["HierarchyId"]);
+                }
             }
             catch (Exception ex)
             {
