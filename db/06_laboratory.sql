@@ -141,13 +141,18 @@ BEGIN
     END IF;
 END $$ LANGUAGE plpgsql;
 
--- The tests (analysis groups) of a sample item: 'I' links the group to the item once.
+-- The tests (analysis groups) of a sample item: 'R' the link of id, 'I' links the group to the item once.
 CREATE OR REPLACE FUNCTION sp_UIR_Item_AnalysisGroup_Relation(id int, itemid int, groupid int, qa text, batchedby text, grouporder text,
     createdby text, batchsequence text, flag text)
-RETURNS void AS $$
+RETURNS TABLE("fld_ItemDetail_ID" int, "fld_Group_ID" int, "fld_QA" citext, "fld_BatchedBy" citext, "fld_GroupOrder" citext,
+    "fld_CreatedBy" citext, "fld_BatchSequence" citext) AS $$
 #variable_conflict use_variable
 BEGIN
-    IF flag = 'I' AND NOT EXISTS (SELECT 1 FROM tblItem_AnalysisGroup_Relation r
+    IF flag = 'R' THEN
+        RETURN QUERY SELECT r.fld_ItemDetail_ID, r.fld_Group_ID, r.fld_QA, r.fld_BatchedBy, r.fld_GroupOrder, r.fld_CreatedBy,
+            r.fld_BatchSequence
+        FROM tblItem_AnalysisGroup_Relation r WHERE r.fld_ID = id;
+    ELSIF flag = 'I' AND NOT EXISTS (SELECT 1 FROM tblItem_AnalysisGroup_Relation r
             WHERE r.fld_ItemDetail_ID = itemid AND r.fld_Group_ID = groupid) THEN
         INSERT INTO tblItem_AnalysisGroup_Relation (fld_ItemDetail_ID, fld_Group_ID, fld_QA, fld_BatchedBy, fld_GroupOrder,
             fld_CreatedBy, fld_BatchSequence)

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using Products.BusinessObjects;
 using Products.DataLayer;
 using Xunit;
@@ -26,7 +28,7 @@ namespace Products.Tests
         private int AddGroup(string code, string deleted)
         {
             return Id("INSERT INTO tblAnalysis_Group (fld_AnalysisGroup_Code, fld_AnalysisGroup_Name, fld_Is_Deleted, labId) VALUES ('"
-                + code + "', 'Group " + code + "', '" + deleted + "', 1) RETURNING fld_AnalysisGroup_ID");
+                + _db.DBFormat(code) + "', 'Group " + _db.DBFormat(code) + "', '" + deleted + "', 1) RETURNING fld_AnalysisGroup_ID");
         }
 
         // The grid row (index within the page) that shows the record of this id
@@ -168,6 +170,29 @@ namespace Products.Tests
         }
 
         [Fact]
+        public void AnalysisAdminPagingAfterASearchShowsTheNextFoundGroups()
+        {
+            for (int i = 0; i < 11; i++)
+                AddGroup("F" + _key + i, "N");
+            WebSession session = WebSession.SignedIn();
+            session.Get("AnalysisAdmin.aspx");
+            session.Post("btnSearch", new Dictionary<string, string> { { "txtSearch", "F" + _key } });
+
+            string html = session.Post(Grid, null, "Page$2");
+            Assert.Equal(1, Regex.Matches(html, ">Select</a>").Count);
+            Assert.Matches("<td>F" + _key + "\\d+</td>", html);
+        }
+
+        [Fact]
+        public void AnAnalysisGroupThatSavedOneLoadsAGroupById()
+        {
+            AnalysisGroup group = new AnalysisGroup { GroupName = "Fat " + _key, GroupCode = "J" + _key, IsDeleted = 'N', LabId = 1, Method = "Soxhlet", Weight = 3, Flag = 'I' };
+            group.UpdateInsertRetrieveRecord();
+            group.InitializeById(Id("SELECT fld_AnalysisGroup_ID FROM tblAnalysis_Group WHERE fld_AnalysisGroup_Code = 'J" + _key + "'"));
+            Assert.Equal("Fat " + _key + " Soxhlet 1 3", group.GroupName + " " + group.Method + " " + group.LabId + " " + group.Weight);
+        }
+
+        [Fact]
         public void ItemDetailFillsThePickListsAndSaveInsertsASampleCodedFromTheCounter()
         {
             WebSession session = WebSession.SignedIn();
@@ -227,6 +252,48 @@ namespace Products.Tests
         }
 
         [Fact]
+        public void ItemDetailLinksAndRemovesTestsOnTheSampleThatItsOwnSessionSelected()
+        {
+            // Two users have two samples selected; the group's code holds an apostrophe
+            int group = AddGroup("O'" + _key, "N");
+            WebSession first = WebSession.SignedIn(), second = WebSession.SignedIn();
+            int mine = SaveSample(first, "Oats " + _key);
+            int theirs = SaveSample(second, "Rye " + _key);
+            Dictionary<string, string> lab = new Dictionary<string, string> { { "ddlLaboratory", "1" } };
+            string html = first.Post(Samples, lab, Row(first.Html, mine));
+            second.Post(Samples, lab, Row(second.Html, theirs));
+
+            first.Post("btnAddSelected", new Dictionary<string, string> { { Node(html, "trvAnalysis", "Group O'" + _key), "on" } });
+            first.Post("btnSaveTest");
+            string linked = "SELECT fld_ItemDetail_ID FROM tblItem_AnalysisGroup_Relation WHERE fld_Group_ID = " + group;
+            Assert.Equal(mine.ToString(), _db.DBGetValue(linked));
+
+            html = first.Post(Samples, lab, Row(first.Html, mine));
+            second.Post(Samples, lab, Row(second.Html, theirs));
+            first.Post("btnRemoveSeleceted", new Dictionary<string, string> { { Node(html, "trvSelectedAnalysis", "O'" + _key), "on" } });
+            Assert.Equal("", _db.DBGetValue(linked));
+        }
+
+        [Fact]
+        public void SampleCodesCreatedAtTheSameTimeDiffer()
+        {
+            string[] codes = new string[20];
+            Parallel.For(0, codes.Length, new ParallelOptions { MaxDegreeOfParallelism = 10 }, i => codes[i] = new ItemDetail().CreateSampleCode("05/03/2025"));
+            Assert.Equal(codes.Length, codes.Distinct().Count());
+        }
+
+        [Fact]
+        public void ASampleInitializedWithItsValuesSavesThem()
+        {
+            ItemDetail item = new ItemDetail();
+            item.Initialize(0, 0, 0, 0, 0, 0, 0, 0, 0, "", "", "GOOD", "", "admin", "", "", "", "Pear " + _key, "", "", "", "", "", "", "", "", "", "",
+                "Ann", "Customer specification", "4C", "3", "Water", "", "admin");
+            item.Flag = 'I';
+            item.UpdateInsertRetrieveRecord();
+            Assert.Equal("Customer specification 4C 3 admin", _db.DBGetValue("SELECT fld_SpecRule || ' ' || fld_Temperature || ' ' || fld_NoSamples || ' ' || fld_Logged_By FROM tblItem_Detail WHERE fld_Desc = 'Pear " + _key + "'"));
+        }
+
+        [Fact]
         public void ATestLinkedToOneSampleStaysAvailableToOthersAndLinksOnce()
         {
             int group = AddGroup("L" + _key, "N");
@@ -240,6 +307,17 @@ namespace Products.Tests
             ItemDetail items = new ItemDetail();
             Assert.Empty(items.GetAvailableTests(1, first).Select("ID = " + group));
             Assert.Single(items.GetAvailableTests(1, second).Select("ID = " + group));
+        }
+
+        [Fact]
+        public void ALinkOfATestToASampleLoadsById()
+        {
+            int group = AddGroup("E" + _key, "N");
+            int item = Id("INSERT INTO tblItem_Detail (fld_Desc) VALUES ('Egg " + _key + "') RETURNING fld_ItemDetail_ID");
+            int id = Id("INSERT INTO tblItem_AnalysisGroup_Relation (fld_ItemDetail_ID, fld_Group_ID, fld_QA) VALUES (" + item + ", " + group + ", 'E" + _key + "') RETURNING fld_ID");
+            Item_AnalysisGroup_Relation link = new Item_AnalysisGroup_Relation();
+            link.InitializeById(id);
+            Assert.Equal(item + " " + group + " E" + _key, link.ItemID + " " + link.GroupId + " " + link.QA);
         }
 
         [Fact]

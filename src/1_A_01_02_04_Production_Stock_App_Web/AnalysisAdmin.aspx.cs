@@ -31,6 +31,7 @@ namespace Products.WebPages
                     if (Session["User"] == null)
                     {
                         Response.Redirect("../WebPages/LoginPage.aspx", false);
+                        return;
                     }
 
 
@@ -251,6 +252,7 @@ namespace Products.WebPages
             txtWeight.Text = "";
             txtQAcode.Text = "";
             btnSave.Text = "Save";
+            ViewState["Search"] = null;
         }
         protected void btnRemove_Click(object sender, EventArgs e)
         {
@@ -264,6 +266,7 @@ namespace Products.WebPages
             if (txtSearch.Text.Trim().Length > 0)
             {
 
+                ViewState["Search"] = txtSearch.Text.Trim();
               DataTable  dt = _ag.Search(txtSearch.Text.Trim());
                 grvGroups.DataSource = dt;
                 grvGroups.DataBind();
@@ -278,7 +281,7 @@ namespace Products.WebPages
             try
             {
                 grvGroups.PageIndex = e.NewPageIndex;
-                grvGroups.DataSource = radioAll.Checked ? _ag.GetAllGroups() : radioInActive.Checked ? _ag.GetInActiveGroups() : _ag.GetActiveGroups();
+                grvGroups.DataSource = ViewState["Search"] != null ? _ag.Search(ViewState["Search"].ToString()) : radioAll.Checked ? _ag.GetAllGroups() : radioInActive.Checked ? _ag.GetInActiveGroups() : _ag.GetActiveGroups();
                 grvGroups.DataBind();
             }
             catch (Exception ex)

@@ -246,22 +246,22 @@ namespace Products.BusinessObjects
         #region Build SqlString
         private string BuildSqlString(string transType, string guid)
         {
-            string strSql = "sp_UIR_Analysis_Group " + _id + ",";
-            strSql += _QAgroup + ",";
-            strSql += _leadTime + ",";
-            strSql += _prodTime + ",";
-            strSql += _capacity + ",";
-            strSql += _weight;
+            string strSql = "sp_UIR_Analysis_Group " + _id;
 
             strSql += "," + _dbAccessClass.DBFormatString(this._groupName);
             strSql += "," + _dbAccessClass.DBFormatString(this._groupCode);
             strSql += "," + _dbAccessClass.DBFormatString("");
+            strSql += "," + _QAgroup;
+            strSql += "," + _leadTime;
+            strSql += "," + _prodTime;
+            strSql += "," + _capacity;
             strSql += "," + _dbAccessClass.DBFormatString(_shortDesc);
             strSql += "," + _dbAccessClass.DBFormatString(this._category);
             strSql += "," + _dbAccessClass.DBFormatString(_sequence);
+            strSql += "," + _labId;
             strSql += "," + _dbAccessClass.DBFormatString(_method);
             strSql += "," + _dbAccessClass.DBFormatString(_description);
-            strSql += "," + _dbAccessClass.DBFormatString("");
+            strSql += "," + _weight;
             strSql += "," + _dbAccessClass.DBFormatString(transType);
 
             return strSql;

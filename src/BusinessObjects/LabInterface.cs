@@ -120,7 +120,7 @@ namespace Products.BusinessObjects
         /// <returns>datatable of data</returns>
         public DataTable GetLabInterface()
         {
-            string sqlString = "SELECT fld_Id AS [ID], fld_Lab_Name AS [NAME],fld_Lab_Code AS [CODE],fld_Linked_Lab AS [LINKED_LAB],fld_Lab_Identifier AS [LAB_ID],fld_Lab_URL AS [URL],fld_WebService AS [WEBSERVICE] FROM tblCategory ORDER BY fld_Id DESC";
+            string sqlString = "SELECT fld_Id AS [ID], fld_Lab_Name AS [NAME],fld_Lab_Code AS [CODE],fld_Linked_Lab AS [LINKED_LAB],fld_Lab_Identifier AS [LAB_ID],fld_Lab_URL AS [URL],fld_WebService AS [WEBSERVICE] FROM tblLabInterface ORDER BY fld_Id DESC";
             return _dbAccessClass.DBDataset(sqlString).Tables[0];
         }
 

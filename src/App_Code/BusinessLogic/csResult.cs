@@ -216,7 +216,7 @@ namespace Products.BusinessLogic
                                     {
                                         colI = dTable.Columns[dispANal].Ordinal;
 
-                                        if (dTable.Rows[rowI][dispANal].ToString().Trim() != defaultresult)
+                                        if (dTable.Rows[rowI][dispANal].ToString().Trim() == defaultresult)
                                         {
                                             dTable.Rows[rowI][dispANal] = res;
                                         }
@@ -367,7 +367,8 @@ namespace Products.BusinessLogic
                             result = dsData.Tables[0].Select(
                                workString + "=" + _db.DBFormatString(dRow.ColumnName.Trim()));
 
-                            toInsert3[dRow.ColumnName] = result[0][ss].ToString().Trim();
+                            if (result.Length > 0)
+                                toInsert3[dRow.ColumnName] = result[0][ss].ToString().Trim();
 
                         }
                         dTable.Rows.Add(toInsert3);

@@ -549,18 +549,18 @@ namespace Products.BusinessObjects
 
 
                      if (lowerWarning == "")
-                        LowerWarning = _lowerSpec;
+                        LowerWarning = _lowerWarning;
                     else
                         LowerWarning = Convert.ToDouble(drRow["fld_Lower_Warning"].ToString().Trim());
 
                      if (upperWarning == "")
-                        UpperWarning = _lowerSpec;
+                        UpperWarning = _upperWarning;
                     else
                         UpperWarning = Convert.ToDouble(drRow["fld_Upper_Warning"].ToString().Trim());
 
 
                      if (upperSpec == "")
-                        UpperSpec = _lowerSpec;
+                        UpperSpec = _upperSpec;
                     else
                         UpperSpec = Convert.ToDouble(drRow["fld_Upper_Spec"].ToString().Trim());
                     DetectionLimit = drRow["fld_Detection_Limit"].ToString().Trim();

@@ -82,10 +82,12 @@ namespace Products.BusinessObjects
         public void InitializeById(int id)
         {
             Id = id;
-            String Flag = "I";
+            String Flag = "R";
             String strSql = BuildSqlString(Flag, "");
 
             DataTable dt = _db.DBDataset(strSql).Tables[0];
+            foreach (DataRow dr in dt.Rows)
+                Initialize(id, Convert.ToInt32(dr["fld_ItemDetail_ID"]), Convert.ToInt32(dr["fld_Group_ID"]), dr["fld_QA"].ToString().Trim(), dr["fld_BatchedBy"].ToString().Trim(), dr["fld_GroupOrder"].ToString().Trim(), dr["fld_CreatedBy"].ToString().Trim(), dr["fld_BatchSequence"].ToString().Trim());
         }
 
         private string BuildSqlString(String transType, String guid)
@@ -102,8 +104,12 @@ namespace Products.BusinessObjects
         public Int32 GetGroupId(string analysisCode)
         {
             StringBuilder strGetSqlStatement = new StringBuilder();
-            strGetSqlStatement.Append("SELECT DISTINCT fld_AnalysisGroup_ID FROM tblAnalysis_Group WHERE fld_AnalysisGroup_Code IN ('" + analysisCode + "')");
-            return Convert.ToInt32(_db.DBGetValue(strGetSqlStatement.ToString().Trim()));
+            strGetSqlStatement.Append("SELECT DISTINCT fld_AnalysisGroup_ID FROM tblAnalysis_Group WHERE fld_AnalysisGroup_Code IN (@code)");
+            SqlParametersClass parameters = new SqlParametersClass();
+            parameters.ParamName.Add("@code");
+            parameters.SqlDataType.Add(SqlDbType.NVarChar);
+            parameters.ParamValue.Add(analysisCode);
+            return Convert.ToInt32(_db.GetDataFile(false, strGetSqlStatement.ToString().Trim(), parameters).Rows[0][0]);
         }
 
         public void DeleteLinkedTest(int itemId, int groupId)

@@ -78,7 +78,7 @@ namespace Products.WebPages
         protected TreeView trvSelectedAnalysis;
         protected Button btnSaveTest;
 
-        private static int itemid;
+        private int itemid { get { return Convert.ToInt32(ViewState["itemid"]); } set { ViewState["itemid"] = value; } }
 
         Products.BusinessObjects.ItemDetail _itemDetail = new Products.BusinessObjects.ItemDetail();
         Item_AnalysisGroup_Relation _iR = new Item_AnalysisGroup_Relation();
@@ -91,6 +91,7 @@ namespace Products.WebPages
                     if (Session["User"] == null)
                     {
                         Response.Redirect("../WebPages/LoginPage.aspx", false);
+                        return;
                     }
 
                     PopulateDropDowns();
@@ -421,8 +422,8 @@ namespace Products.WebPages
             {
                 if (Session["User"] == null)
                     Response.Redirect("../WebPages/LoginPage.aspx", false);
-
-                AddSelected(true);
+                else
+                    AddSelected(true);
             }
             catch (Exception ex)
             {
@@ -501,7 +502,10 @@ namespace Products.WebPages
             try
             {
                 if (Session["User"] == null)
+                {
                     Response.Redirect("../WebPages/LoginPage.aspx", false);
+                    return;
+                }
 
                 int M0, m;
 

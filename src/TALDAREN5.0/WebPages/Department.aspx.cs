@@ -24,6 +24,7 @@ namespace Products.WebPages
                     if (Session["User"] == null)
                     {
                         this.Response.Redirect("../WebPages/LoginPage.aspx", false);
+                        return;
                     }
 
                     LoadGroup();

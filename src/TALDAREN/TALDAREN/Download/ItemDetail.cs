@@ -423,7 +423,13 @@ namespace Products.BusinessObjects
             _samplePriority = samplePriority;
             _sampleDisposal = sampleDisposal;
             _externalSystemItemRef = externalSystemItemRef;
+            _sampler = sampler;
+            _specRule = specRule;
+            _temperature = temperature;
+            _noSamples = noSamples;
+            _samplingMetrix = samplingMatrix;
             _barcode = barcode;
+            _loggedBy = loggedBy;
         }
 
         public void UpdateInsertRetrieveRecord()
@@ -709,12 +715,11 @@ namespace Products.BusinessObjects
         {
             string day = testDate.Substring(8, 2);
 
-            int nextID = Convert.ToInt32(_db.DBGetValue("SELECT fld_Value FROM tblAdmin WHERE fld_Code = 'SAMPLE_ID'"));
+            // the counter is taken and moved on in one transaction, so that no two samples get the same code
+            int nextID = Convert.ToInt32(_db.DBGetValue("BEGIN TRANSACTION; UPDATE tblAdmin SET fld_Value = fld_Value + 1 WHERE fld_Code = 'SAMPLE_ID'; SELECT fld_Value FROM tblAdmin WHERE fld_Code = 'SAMPLE_ID'; COMMIT TRANSACTION")) - 1;
 
             string newID;
             newID = (day + Convert.ToString(nextID));
-            string up = "UPDATE tblAdmin SET fld_Value ='" + (Convert.ToInt32(nextID) + 1) + "'  WHERE fld_Code = 'SAMPLE_ID'";
-            _db.DBInsert(up);
             return newID;
         }
     }
