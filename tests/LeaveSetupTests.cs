@@ -263,5 +263,48 @@ namespace Products.Tests
             Assert.Contains("value=\"2021/03/01\"", Input(html, "txtDateEmployed"));
             Assert.Contains("disabled", Input(html, "txtDateEmployed"));
         }
+
+        [Fact]
+        public void EmployeeGroupPageOpensOnTheGroupOfItsAddress()
+        {
+            int groupId = NewGroup("Lab " + _key);
+            int employeeId = NewEmployee("Sipho");
+            _db.DBInsert("INSERT INTO tbl_TALDAREN_LeaveGroupEmployeeRelation (fld_LeaveGroupId, fld_EmployeeId) VALUES (" + groupId + ", " + employeeId + ")");
+            WebSession session = WebSession.SignedIn();
+            string html = session.Get("leave_AssignEmployeeGroup.aspx?GroupId=" + groupId);
+            Assert.Contains("trvSeleted", TreeCheckBox(html, "Sipho " + _key));
+            Assert.Contains("<option selected=\"selected\" value=\"" + groupId + "\">", html);
+        }
+
+        [Fact]
+        public void DaysForAGroupAndTypeKeepTheirFractionUnderACommaDecimalCulture()
+        {
+            int groupId = NewGroup("Lab " + _key);
+            int typeId = NewLeaveType("Annual " + _key, false);
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Products.BusinessObjects.csLeaveGroupLeaveTypeRelation relation = new Products.BusinessObjects.csLeaveGroupLeaveTypeRelation();
+                relation.Initialize(0, groupId, typeId, 12.5, "Fraction", true);
+                relation.CurrentUser = "admin";
+                Assert.Equal("SUCCESS", relation.InsertOrUpdate());
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+            Assert.Equal(1, Count("tbl_TALDAREN_LeaveGroupLeaveTypeRelation", "fld_LeaveGroupId = " + groupId + " AND fld_LeaveTypeId = " + typeId + " AND fld_NumberOfDays = 12.5 AND fld_Description = 'Fraction'"));
+        }
+
+        [Fact]
+        public void EmployeeDatesSavedAfterInitializeNameTheUserWhoSavedThem()
+        {
+            int employeeId = NewEmployee("Sipho");
+            Products.BusinessObjects.csLeaveManage manage = new Products.BusinessObjects.csLeaveManage();
+            manage.Initialize(employeeId, false, "admin", DateTime.Today, new DateTime(2021, 3, 1));
+            manage.InsertOrUpdate();
+            Assert.Equal(1, Count("tblUser", "fld_User_ID = " + employeeId + " AND fld_ModifiedBy = (SELECT fld_User_ID FROM tblUser WHERE fld_User_Name = 'admin')"));
+        }
     }
 }

@@ -325,5 +325,51 @@ namespace Products.Tests
             Assert.Contains("DaysRemaining", session.Post("btnGenerate", new Dictionary<string, string> { { "txtDateToo", Text(DateTime.Today, "yyyy/MM/dd") } }));
             Assert.Contains("<td>Naledi " + _key + "</td><td>Annual " + _key + "</td><td>10.0</td><td>0.0</td><td>0.0</td><td>10.0</td>", session.Post("btnExportToExcel"));
         }
+
+        [Fact]
+        public void BalanceOfAHalfDayIsSavedAsHalfADayAndKeptOnUpdate()
+        {
+            WebSession session = WebSession.SignedIn();
+            session.Get("Leave_Balance.aspx");
+            session.Post("ddlEmployee", new Dictionary<string, string> { { "ddlEmployee", _employeeId } });
+            session.Post("ddlType", new Dictionary<string, string> { { "ddlType", _typeId } });
+            session.Post("btnAdd", new Dictionary<string, string> { { "txtDays", "" }, { "chbHalfDay", "on" }, { "txtDateFrom", "2026/01/01" }, { "txtDateTo", "2026/12/31" } });
+            Assert.Equal("0.5", _db.DBGetValue("SELECT fld_StartingBalance FROM tbl_TALDAREN_LeaveBalance WHERE fld_UserId = " + _employeeId));
+
+            session.Post(Grid, null, "SelectRow$0");
+            Assert.Equal("on", Field(session, "chbHalfDay"));
+            session.Post("btnAdd");
+            Assert.Equal("0.5", _db.DBGetValue("SELECT fld_StartingBalance FROM tbl_TALDAREN_LeaveBalance WHERE fld_UserId = " + _employeeId));
+        }
+
+        [Fact]
+        public void BalanceKeepsItsFractionUnderACommaDecimalCulture()
+        {
+            CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Products.BusinessObjects.csLeaveBalance balance = new Products.BusinessObjects.csLeaveBalance();
+                balance.Initialize(0, Convert.ToInt32(_employeeId), Convert.ToInt32(_typeId), "Carried " + _key, "", "", new DateTime(2026, 1, 1), new DateTime(2026, 12, 31));
+                balance.StartingBalance = 2.5;
+                balance.IsActive = true;
+                balance.InsertOrUpdate();
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+            Assert.Equal("2.5", _db.DBGetValue("SELECT fld_StartingBalance FROM tbl_TALDAREN_LeaveBalance WHERE fld_UserId = " + _employeeId + " AND fld_Description = 'Carried " + _key + "'"));
+        }
+
+        [Fact]
+        public void ReportExportOfAMalformedDateLandsOnTheErrorPage()
+        {
+            WebSession session = WebSession.SignedIn();
+            session.Get("Leave_Report.aspx");
+            session.Post("ddlReportType", new Dictionary<string, string> { { "ddlReportType", "D" } });
+            session.Post("btnExportToExcel", new Dictionary<string, string> { { "txtDateToo", "2026/13/45" } });
+            Assert.EndsWith("ErrorPage.aspx", session.Url.AbsolutePath);
+        }
     }
 }

@@ -32,6 +32,7 @@ namespace Products.WebPages
 
                         if (Request.QueryString["GroupId"] != null)
                         {
+                            ddlEmpGroup.SelectedValue = Request.QueryString["GroupId"].Trim();
                             int groupId = Convert.ToInt32(ddlEmpGroup.SelectedValue.ToString().Trim());
                             LoadLinkedEmployees(groupId);
                             LoadNotLinkedEmployees(groupId);
@@ -58,7 +59,7 @@ namespace Products.WebPages
                     LoadNotLinkedEmployees(groupId);
                 }
                 else
-                    Response.Redirect("../LoginPage.aspx", false);
+                    Response.Redirect("~/WebPages/LoginPage.aspx", false);
         
             }
             catch(Exception ex)
@@ -72,7 +73,7 @@ namespace Products.WebPages
 
         private void ExceptionRedirect(Exception ex)
         {
-            Response.Redirect("~/WebPages/ErrorPage.aspx?ErrorMessage=" + ex.Message.Replace('\n', ' '), false);
+            Response.Redirect("~/WebPages/ErrorPage.aspx?ErrorMessage=" + Server.UrlEncode(ex.Message.Replace('\n', ' ')), false);
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using Products.DataLayer;
 
 namespace Products.BusinessObjects
@@ -181,9 +182,9 @@ namespace Products.BusinessObjects
         private string BuildSqlString(string transType, string guid)
         {
             string sql = "sp_TALDAREN_UIR_LeaveApplication " + _id + "," +
-                _employeeId + "," + _leaveTypeId + "," + _totalDays + "," + _unpaidDays + "," +
+                _employeeId + "," + _leaveTypeId + "," + _totalDays.ToString(CultureInfo.InvariantCulture) + "," + _unpaidDays.ToString(CultureInfo.InvariantCulture) + "," +
                 _db.DBFormatDate(((_totalDays < 1 && _unpaidDays == 0) ? _startDate.AddHours(12) : _startDate), ((_totalDays < 1 && _unpaidDays == 0) ? "DMYHST" : "MDY")) + "," +
-                _db.DBFormatDate(((_totalDays.ToString().EndsWith(".5") && _totalDays > 1 && _unpaidDays == 0) ? _endDate.AddHours(12) : _endDate), ((_totalDays.ToString().EndsWith(".5") && _totalDays > 1 && _unpaidDays == 0) ? "DMYHST" : "MDY")) + "," +
+                _db.DBFormatDate(((_totalDays.ToString(CultureInfo.InvariantCulture).EndsWith(".5") && _totalDays > 1 && _unpaidDays == 0) ? _endDate.AddHours(12) : _endDate), ((_totalDays.ToString(CultureInfo.InvariantCulture).EndsWith(".5") && _totalDays > 1 && _unpaidDays == 0) ? "DMYHST" : "MDY")) + "," +
                 _db.DBFormatString(_comment) + "," + ((_isActive) ? 1 : 0) + "," + _db.DBFormatString(_currentUser) + "," + _db.DBFormatString(guid) + "," +
                 _db.DBFormatString(transType);
             return sql;
@@ -206,7 +207,7 @@ namespace Products.BusinessObjects
                     this._status = dr["fld_Status"].ToString().Trim();
                     this._isActive = (dr["fld_IsActive"].ToString().Trim() == "True");
                     this._totalDays = Convert.ToDouble(dr["fld_TotalDays"].ToString().Trim());
-                    this._halfDay = (dr["fld_TotalDays"].ToString().Trim().EndsWith("0.5"));
+                    this._halfDay = (_totalDays.ToString(CultureInfo.InvariantCulture).EndsWith(".5"));
                     this._unpaidDays = Convert.ToDouble(dr["fld_UnpaidDays"]);
                     this._supervisorId = ((dr["fld_SupervisorId"]).ToString().Trim().Length > 0) ? Convert.ToInt32(dr["fld_SupervisorId"].ToString().Trim()) : 0;
                     this._supervisorName = dr["SupervisorName"].ToString().Trim();

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using Products.DataLayer;
 
 namespace Products.BusinessObjects
@@ -110,7 +111,7 @@ namespace Products.BusinessObjects
         private string BuildSqlString(string transType)
         {
             string sql = "sp_TALDAREN_UIR_LeaveGroupLeaveTypeRelation " + _id + "," +
-                        _leaveGroupId + "," + _leaveTypeId + "," + _numberOfDays + "," + _db.DBFormatString(_description) + "," +
+                        _leaveGroupId + "," + _leaveTypeId + "," + _numberOfDays.ToString(CultureInfo.InvariantCulture) + "," + _db.DBFormatString(_description) + "," +
                         ((_isActive) ? 1 : 0) + "," + _db.DBFormatString(_currentUser) + "," + _db.DBFormatString(transType);
             return sql;
         }

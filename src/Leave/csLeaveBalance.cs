@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.Web;
 using Products.DataLayer;
 
@@ -132,7 +133,7 @@ namespace Products.BusinessObjects
             string sbSql = "sp_TALDAREN_UIR_LeaveBalance " + this._id + ",";
                 sbSql += _userId + ",";
             sbSql += _leaveTypeId + ",";
-            sbSql += _startingBalance + ",";
+            sbSql += _startingBalance.ToString(CultureInfo.InvariantCulture) + ",";
             sbSql += _db.DBFormatDate(_cycleDate, "DMYHSE");
             sbSql += "," + _db.DBFormatDate(_effectiveCycleDate, "DMYHSE");
             sbSql += "," + _db.DBFormatString(this._description) + "," + (this._isActive ? 1 : 0);

@@ -69,7 +69,7 @@ namespace Products.BusinessObjects
         {
             this._id = id;
             this._employeeLeft = employeeLeft;
-            this._modifiedBy = currentUser;
+            this._currentUser = currentUser;
             this._resignationDate = resignationDate;
             this._employmentDate = employmentDate;
         }

@@ -94,7 +94,7 @@ namespace Products.WebPages
                             {
                                 _lb.CurrentUser = ((string[])Session["CurrentUser"])[1].Trim();
                                 _lb.UserId = Convert.ToInt32(ddlEmployee.SelectedValue.ToString().Trim());
-                                _lb.StartingBalance = chbHalfDay.Checked!=true?Convert.ToDouble(txtDays.Text.Length > 0 ? txtDays.Text : "0"):Convert.ToDouble(txtDays.Text.Length > 0 ? txtDays.Text : "0");
+                                _lb.StartingBalance = chbHalfDay.Checked!=true || txtDays.Text.Trim().EndsWith(".5")?Convert.ToDouble(txtDays.Text.Length > 0 ? txtDays.Text : "0"):Convert.ToDouble(txtDays.Text.Length > 0 ? txtDays.Text : "0") + 0.5;
                                 _lb.StartDate = DateTime.ParseExact(txtDateFrom.Text.Trim().Replace('-', '/'), "yyyy/MM/dd", CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault);
                                 _lb.EndDate = DateTime.ParseExact(txtDateTo.Text.Trim().Replace('-', '/'), "yyyy/MM/dd", CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault);
                                 _lb.LeaveTypeId = Convert.ToInt32(ddlType.SelectedValue.ToString().Trim());

@@ -376,9 +376,9 @@ namespace Products.WebPages
                     }
                 }
             }
-            catch (HttpException httpex)
+            catch (Exception ex)
             {
-                ExceptionRedirect(httpex);
+                ExceptionRedirect(ex);
             }
         }
 
@@ -400,22 +400,27 @@ namespace Products.WebPages
                     else if (controlNew is ImageButton)
                     {
                         control.Controls.Remove(controlNew);
+                        i--;
                     }
                     else if (controlNew is HyperLink)
                     {
                         control.Controls.Remove(controlNew);
+                        i--;
                     }
                     else if (controlNew is DropDownList)
                     {
                         control.Controls.Remove(controlNew);
+                        i--;
                     }
                     else if (controlNew is CheckBox)
                     {
                         control.Controls.Remove(controlNew);
+                        i--;
                     }
                     else if (controlNew is HiddenField)
                     {
                         control.Controls.Remove(controlNew);
+                        i--;
                     }
                     if (controlNew.HasControls())
                     {

@@ -34,7 +34,7 @@ namespace Products.WebPages
                         }
                         else
                         {
-                            Response.Redirect(Request.UrlReferrer.ToString(), false);
+                            Response.Redirect(Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : "~/WebPages/DashBoard.aspx", false);
                         }
                     }
                 }
@@ -249,9 +249,9 @@ namespace Products.WebPages
         {
             try
             {
-                if (grvLeaveRequests.Rows.Count > 1)
+                if (((GridView)sender).Rows.Count > 1)
                 {
-                    grvLeaveRequests.EditIndex = -1;
+                    ((GridView)sender).EditIndex = -1;
                     ViewState["SortExpression"] = e.SortExpression;
                     if (GridViewSortDirection == SortDirection.Ascending)
                     {

@@ -137,9 +137,9 @@ namespace Products.WebPages
                             else
                             {
                                 string result = _em.InsertOrUpdate();
-                                lblMessage.Text = (result == "SUCCESS") ? "" : result;
 
                                 ddlEmployee_SelectedIndexChanged(null, null);
+                                lblMessage.Text = (result == "SUCCESS") ? "" : result;
                                 //Sets the appropriate instruction on display after insertion or update into the database
                                 btnAdd.Text = "Update";
                             }

@@ -28,7 +28,7 @@ namespace Products.WebPages
                     }
                 }
                 else
-                    Response.Redirect("../WebPages/LoginPage.aspx", false);
+                    Response.Redirect("~/WebPages/LoginPage.aspx", false);
             }
             catch (Exception ex)
             {
@@ -38,7 +38,7 @@ namespace Products.WebPages
 
         private void ExceptionRedirect(Exception ex)
         {
-            Response.Redirect("../WebPages/ErrorPage.aspx?ErrorMessage=" + ex.Message.Replace('\n', ' '), false);
+            Response.Redirect("~/WebPages/ErrorPage.aspx?ErrorMessage=" + ex.Message.Replace('\n', ' '), false);
         }
 
         private void LoadGroups()

@@ -24,7 +24,7 @@ namespace Products.WebPages
             }
             else
             {
-                Response.Redirect("~/WebPages/LoginPage.aspx", false);
+                Response.Redirect("~/WebPages/LoginPage.aspx", true);
             }
         }
 
