@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using Products.DataLayer;
 using Xunit;
 
@@ -258,6 +261,100 @@ namespace Products.Tests
             session.Get("Report.aspx");
             Assert.Contains("12 Records Found", session.Post("btnSearch", new Dictionary<string, string> { { "ddlReports", "stp_Report_Requests" }, { "txtLabNo", "L" + _key } }));
             Assert.Equal(2, Rows(session.Post("grvReports", null, "Page$2"), "A" + _key));
+        }
+
+        [Fact]
+        public void ReportExportAfterASearchExportsTheSearchForTheUserAlone()
+        {
+            WebSession session = NewUser();
+            AddSampleWithResults();
+            session.Get("Report.aspx");
+            session.Post("btnSearch", new Dictionary<string, string> { { "ddlReports", "stp_Report_Requests" }, { "txtLabNo", "L" + _key } });
+            string html = session.Post("btnExport");
+            Assert.Contains("<td>A" + _key + "</td>", html);
+            Assert.Contains("<td>M" + _key + "</td>", html);
+            HttpResponseMessage response = session.Client.GetAsync(WebSession.BaseUrl + "ExcelExportPage.aspx").Result;
+            Assert.True(response.Headers.CacheControl.Private);
+        }
+
+        [Fact]
+        public void AMistypedDateLandsOnTheErrorPage()
+        {
+            WebSession session = NewUser();
+            AddRequest("R" + _key, 0);
+            session.Get("Report.aspx");
+            session.Post("btnGenerateReport", new Dictionary<string, string> { { "ddlReports", "stp_Report_Requests" } });
+            session.Post("btnExport", new Dictionary<string, string> { { "txtDateFrom", "31/13/2026" } });
+            Assert.Contains("ErrorPage.aspx", session.Url.ToString());
+            session.Get("Search.aspx");
+            session.Post("btnSearch", new Dictionary<string, string> { { "txtDateTo", "31/13/2026" } });
+            Assert.Contains("ErrorPage.aspx", session.Url.ToString());
+        }
+
+        [Fact]
+        public void ReportSearchOfAUserWithoutLabsFindsNothing()
+        {
+            DataSet ds = new Products.BusinessObjects.Report().GetSearchCriteria("L" + _key, "", "", "", "", DateTime.Today, DateTime.Today, 0, 0, "nobody" + _key);
+            Assert.Equal(0, ds.Tables[0].Rows.Count);
+        }
+
+        [Fact]
+        public void SearchPagesAllTheReportsWhenFromIsAfterTo()
+        {
+            WebSession session = NewUser();
+            for (int i = 0; i < 12; i++)
+                AddRequest("R" + _key + "-" + i, 2);
+            AddRequest("X" + _key, 40);
+            session.Get("Search.aspx");
+            string day = DateTime.Today.AddDays(-2).ToString("dd/MM/yyyy");
+            session.Post("btnSearch", new Dictionary<string, string> { { "txtDateFrom", day }, { "txtDateTo", day } });
+            string html = session.Post("grvReports", new Dictionary<string, string> { { "txtDateFrom", DateTime.Today.ToString("dd/MM/yyyy") } }, "Page$2");
+            Assert.Contains("13 Records Found", html);
+            Assert.Equal(3, Rows(html, "R" + _key) + Rows(html, "X" + _key));
+        }
+
+        [Fact]
+        public void SearchSamplesFindsAClientExactlyAndKeepsTheDatesForEveryCriterion()
+        {
+            NewUser();
+            AddRequest("R" + _key + "new", 0);
+            AddRequest("R" + _key + "old", 40);
+            csUtilities util = new csUtilities();
+            DataTable found = util.SearchSamples(true, "", "", "", "Client", "", "", false, DateTime.Today, DateTime.Today, _labId.ToString());
+            Assert.Equal(2, found.Rows.Count);
+            found = util.SearchSamples(false, "R" + _key, "", "", "Client", "", "", true, DateTime.Today.AddDays(-1), DateTime.Today.AddDays(1), _labId.ToString());
+            Assert.Equal("R" + _key + "new", ((DataRow)Assert.Single(found.Rows))["Report No"]);
+        }
+
+        [Fact]
+        public void SingleRowHeaderReportTakesNamesWithAnApostrophe()
+        {
+            _db.DBInsert("INSERT INTO tblReport_Summary (fld_Code, fld_Online, fld_ColumnHeaderFields, fld_RowHeaderFields, fld_SortRows, fld_SortColumns, fld_Value, fld_Agregate, fld_AgregateRows) VALUES ('S"
+                + _key + "', 'N', 'Analysis,Result', 'Contact', 'Contact', 'Analysis', 'Result', 'Count(Result)', 'Count(Contact)')");
+            DataSet ds = new DataSet();
+            DataTable data = ds.Tables.Add();
+            data.Columns.Add("Contact");
+            data.Columns.Add("Analysis");
+            data.Columns.Add("Result");
+            data.Rows.Add("O'Brien", "O'Neil test", "5");
+            data.Rows.Add("O'Brien", "pH", "7");
+            DataTable table = new csUtilities().CreateDataTableSingleRowHeader(ds, "S" + _key);
+            Assert.Equal("1", table.Rows[0]["O'Neil test"]);
+            Assert.Equal("7", table.Rows[1]["pH"]);
+            Assert.Equal("2", table.Rows[1]["Contact"]);
+        }
+
+        [Fact]
+        public void RequestNumbersGeneratedAtTheSameTimeAreAllDifferent()
+        {
+            List<string> numbers = new List<string>();
+            Parallel.For(0, 40, new ParallelOptions { MaxDegreeOfParallelism = 8 }, i =>
+            {
+                string number = new Products.BusinessObjects.RequestDetail().GenerateRequestNumber("2026/12/15");
+                lock (numbers)
+                    numbers.Add(number);
+            });
+            Assert.Equal(40, numbers.Distinct().Count());
         }
 
         [Fact]

@@ -136,9 +136,9 @@ namespace Products.BusinessObjects
 
                     sql_or = "OR";
                 }
+                else
+                    sqlStr += ")";
             }
-            else
-                sqlStr += ")";
              return _db.DBDataset(sqlStr);
         }
 
@@ -240,7 +240,7 @@ namespace Products.BusinessObjects
                     }
                 }
                 else
-                    sqlStr += ")";
+                    sqlStr += sql_or.Length > 0 ? ")" : "1=1)";
 
                 return _db.DBDataset(sqlStr);
             }

@@ -101,12 +101,26 @@ namespace Products.WebPages
         #region BUTTON_CLICK_EVENTS
         protected void txtDateFrom_TextChanged(object sender, EventArgs e)
         {
-            _report.DateFrom = DateTime.ParseExact(txtDateFrom.Text.Trim().Replace('-', '/'), "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault);
+            try
+            {
+                _report.DateFrom = DateTime.ParseExact(txtDateFrom.Text.Trim().Replace('-', '/'), "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault);
+            }
+            catch (Exception ex)
+            {
+                ExceptionRedirect(ex);
+            }
         }
 
         protected void txtDateTo_TextChanged(object sender, EventArgs e)
         {
-            _report.DateTo = DateTime.ParseExact(txtDateTo.Text.Trim().Replace('-', '/'), "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault);
+            try
+            {
+                _report.DateTo = DateTime.ParseExact(txtDateTo.Text.Trim().Replace('-', '/'), "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault);
+            }
+            catch (Exception ex)
+            {
+                ExceptionRedirect(ex);
+            }
         }
 
         protected void ddlReports_SelectedIndexChanged(object sender, EventArgs e)
@@ -283,7 +297,7 @@ namespace Products.WebPages
                 if (FileExt == ".xls")
                 {
                     GridView GridView1 = new GridView();
-                    GridView1.DataSource = GetReport(true);
+                    GridView1.DataSource = "SEARCH".Equals(ViewState["CommandName"]) ? GetSearchedReport() : GetReport(true);
                     GridView1.DataBind();
 
                     PrepareControlForExport(GridView1);
@@ -319,7 +333,7 @@ namespace Products.WebPages
 
                 }
             }
-            catch (HttpException ex)
+            catch (Exception ex)
             {
                 ExceptionRedirect(ex);
             }

@@ -17,7 +17,7 @@ namespace Products.WebPages
     {
         Products.BusinessObjects.Report _report = new Products.BusinessObjects.Report();
         Products.DataLayer.csUtilities _util = new Products.DataLayer.csUtilities();
-        private static int _tempRecordIndex;
+        private int _tempRecordIndex;
        
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -100,12 +100,26 @@ namespace Products.WebPages
 
         protected void txtDateFrom_TextChanged(object sender, EventArgs e)
         {
-            _report.DateFrom = DateTime.ParseExact(txtDateFrom.Text.Trim().Replace('-', '/'), "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault);
+            try
+            {
+                _report.DateFrom = DateTime.ParseExact(txtDateFrom.Text.Trim().Replace('-', '/'), "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault);
+            }
+            catch (Exception ex)
+            {
+                ExceptionRedirect(ex);
+            }
         }
 
         protected void txtDateTo_TextChanged(object sender, EventArgs e)
         {
-            _report.DateTo = DateTime.ParseExact(txtDateTo.Text.Trim().Replace('-', '/'), "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault);
+            try
+            {
+                _report.DateTo = DateTime.ParseExact(txtDateTo.Text.Trim().Replace('-', '/'), "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault);
+            }
+            catch (Exception ex)
+            {
+                ExceptionRedirect(ex);
+            }
         }
 
         //Button click search
@@ -131,7 +145,7 @@ namespace Products.WebPages
                 ViewState["Searched"] = true;
                 DateTime _searchDateFrom = txtDateFrom.Text.Length > 0 ? DateTime.ParseExact(txtDateFrom.Text.Trim().Replace('-', '/'), "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault) : DateTime.Now;
                 DateTime _searchDateTo = txtDateTo.Text.Length > 0 ? DateTime.ParseExact(txtDateTo.Text.Trim().Replace('-', '/'), "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault) : DateTime.Now;
-                bool bsearchByDate = txtDateFrom.Text.Length > 0 && txtDateTo.Text.Length > 0 && DateTime.ParseExact(txtDateFrom.Text.Trim().Replace('-', '/'), "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault) < DateTime.ParseExact(txtDateFrom.Text.Trim().Replace('-', '/'), "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault).AddHours(1);
+                bool bsearchByDate = txtDateFrom.Text.Length > 0 && txtDateTo.Text.Length > 0 && DateTime.ParseExact(txtDateFrom.Text.Trim().Replace('-', '/'), "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault) < DateTime.ParseExact(txtDateTo.Text.Trim().Replace('-', '/'), "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault).AddHours(1);
                 string scheuleId = txtLabNo.Text.Trim();
                 string sampleNumber = txtLabNo.Text.Trim();
                 string customOrder = txtLabNo.Text.Trim();

@@ -840,10 +840,11 @@ namespace Products.BusinessObjects
         public string GenerateRequestNumber(string duedate)
         {
             string dueDay = duedate.Substring(8, 2);
-            int counter = Convert.ToInt32(_dbAccessClass.DBGetValue("SELECT fld_Value FROM tblAdmin WHERE fld_Code = 'REQUEST_NUMBER'"));
+            // the counter is raised and read in one transaction, so that no two requests get the same number
+            string sqlstr = "BEGIN TRANSACTION; UPDATE tblAdmin SET fld_Value = fld_Value + 1 WHERE fld_Code = 'REQUEST_NUMBER'; "
+                + "SELECT CAST(fld_Value AS int) - 1 FROM tblAdmin WHERE fld_Code = 'REQUEST_NUMBER'; COMMIT";
+            int counter = Convert.ToInt32(_dbAccessClass.DBGetValue(sqlstr));
             string requestno = dueDay + counter;
-            string sqlstr = "UPDATE tblAdmin SET fld_Value ='" + (Convert.ToInt32(counter) + 1) + "'  WHERE fld_Code = 'REQUEST_NUMBER'";
-            _dbAccessClass.DBInsert(sqlstr);
             return requestno;
 
         }

@@ -9,6 +9,22 @@ namespace Products.DataLayer
     {
         DatabaseAccessClass _db = new DatabaseAccessClass(true);
         public csUtilities() { }
+        private static SqlParametersClass AddParameter(SqlParametersClass parameters, string name, SqlDbType type, object value)
+        {
+            parameters.ParamName.Add(name);
+            parameters.SqlDataType.Add(type);
+            parameters.ParamValue.Add(value);
+            return parameters;
+        }
+        // One int parameter (@lab0, @lab1, ...) for each id of a comma-separated list of labs
+        private static SqlParametersClass LabParameters(string labs)
+        {
+            SqlParametersClass parameters = new SqlParametersClass();
+            string[] labIds = labs.Split(',');
+            for (int i = 0; i < labIds.Length; i++)
+                AddParameter(parameters, "@lab" + i, SqlDbType.Int, Convert.ToInt32(labIds[i]));
+            return parameters;
+        }
         public bool IsNumber(string strNumber)
         {
             Regex objNotNumberPattern = new Regex("[^0-9.-]");
@@ -30,8 +46,8 @@ namespace Products.DataLayer
         }
         public DataTable GetUserGroup(string userId, string groupCode)
         {
-            string sql = "Select DISTINCT fld_User_Id FROM tblUser_Group_Relation ugr INNER JOIN tblUser_Group ug ON ugr.fld_Group_ID=ug.fld_Group_ID WHERE ug.fld_Group_Code='" + _db.DBFormat(groupCode) + "' AND ugr.fld_user_Id=" + userId;
-            return _db.DBDataset(sql).Tables[0];
+            string sql = "Select DISTINCT fld_User_Id FROM tblUser_Group_Relation ugr INNER JOIN tblUser_Group ug ON ugr.fld_Group_ID=ug.fld_Group_ID WHERE ug.fld_Group_Code='" + _db.DBFormat(groupCode) + "' AND ugr.fld_user_Id=@userId";
+            return _db.GetDataFile(false, sql, AddParameter(new SqlParametersClass(), "@userId", SqlDbType.Int, Convert.ToInt32(userId)));
         }
         public DataTable GetAllStaffWithCycleDateRange()
         {
@@ -42,24 +58,25 @@ namespace Products.DataLayer
         {
             string sql;
             if (labId.Trim().Length > 0 && labSpecific)
-                sql = "SELECT fld_Value,fld_Code FROM tblAdmin WHERE LabId=" + labId + " AND fld_Code='" + _db.DBFormat(code) + "'";
+                sql = "SELECT fld_Value,fld_Code FROM tblAdmin WHERE LabId=@labId AND fld_Code='" + _db.DBFormat(code) + "'";
             else
                 sql = "SELECT fld_Value,fld_Code FROM tblAdmin WHERE fld_Code='" + _db.DBFormat(code) + "' AND LabId=0";
-            return _db.DBGetValue(sql);
+            DataTable dt = _db.GetDataFile(false, sql, AddParameter(new SqlParametersClass(), "@labId", SqlDbType.NVarChar, labId.Trim()));
+            return dt.Rows.Count > 0 ? dt.Rows[0][0].ToString() : "";
         }
         public DataTable GetAdminSettingMultiple(string code, bool labSpecific, string labId)
         {
             string codes = _db.DBFormat(code).Replace(",", "','");
             string sql;
             if (labId.Trim().Length > 0 && labSpecific)
-                sql = "SELECT fld_Value,fld_Code FROM tblAdmin WHERE LabId=" + labId + " AND fld_Code IN('" + codes + "')";
+                sql = "SELECT fld_Value,fld_Code FROM tblAdmin WHERE LabId=@labId AND fld_Code IN('" + codes + "')";
             else
                 sql = "SELECT fld_Value,fld_Code FROM tblAdmin WHERE fld_Code IN('" + codes + "') AND LabId=0";
-            return _db.DBDataset(sql).Tables[0];
+            return _db.GetDataFile(false, sql, AddParameter(new SqlParametersClass(), "@labId", SqlDbType.NVarChar, labId.Trim()));
         }
         public void Update_Code(string Code, string labId)
         {
-            _db.DBInsert("UPDATE tblAdmin SET fld_VALUE=fld_VALUE+1 WHERE fld_CODE='" + _db.DBFormat(Code) + "' AND labId=" + labId);
+            _db.SavaDataFile(false, "UPDATE tblAdmin SET fld_VALUE=fld_VALUE+1 WHERE fld_CODE='" + _db.DBFormat(Code) + "' AND labId=@labId", AddParameter(new SqlParametersClass(), "@labId", SqlDbType.Int, Convert.ToInt32(labId)));
         }
         public DataTable GetLabs(string usr)
         {
@@ -77,21 +94,22 @@ namespace Products.DataLayer
         }
         public DataTable GetAllLinkedContacts(string companyId)
         {
-            string sql = "SELECT u.fld_user_ID,RTrim(fld_First_Name)+' '+RTrim(fld_Last_Name) As Contact,c.fld_Address_1,c.fld_Address_2,c.fld_Address_3,c.fld_Suburb,c.fld_City,c.fld_Postal_Code,c.fld_Country,c.fld_Telephone,c.fld_Fax,c.fld_FinAddress1,c.fld_FinAddress2,c.fld_FinAddress3,c.fld_FinSuburb,c.fld_FinCity,c.fld_FinPostCode,c.fld_FinCountry,c.fld_FinTelephone,c.fld_FinFax,c.fld_IsListed,c.fld_OrderRequired,c.fld_ClientDiscount,c.fld_VatPercent,C.fld_Zone +' - '+pl.fld_Comment Zone FROM tblUser u INNER JOIN tblUser_Company_Relation ucr ON u.fld_User_Id=ucr.fld_User_Id INNER JOIN tblCompany c On c.fld_company_ID=ucr.fld_Company_ID LEFT JOIN tblPickList PL ON PL.fld_Code=c.fld_Zone WHERE ucr.fld_Company_ID=" + companyId;
-            return _db.DBDataset(sql).Tables[0];
+            string sql = "SELECT u.fld_user_ID,RTrim(fld_First_Name)+' '+RTrim(fld_Last_Name) As Contact,c.fld_Address_1,c.fld_Address_2,c.fld_Address_3,c.fld_Suburb,c.fld_City,c.fld_Postal_Code,c.fld_Country,c.fld_Telephone,c.fld_Fax,c.fld_FinAddress1,c.fld_FinAddress2,c.fld_FinAddress3,c.fld_FinSuburb,c.fld_FinCity,c.fld_FinPostCode,c.fld_FinCountry,c.fld_FinTelephone,c.fld_FinFax,c.fld_IsListed,c.fld_OrderRequired,c.fld_ClientDiscount,c.fld_VatPercent,C.fld_Zone +' - '+pl.fld_Comment Zone FROM tblUser u INNER JOIN tblUser_Company_Relation ucr ON u.fld_User_Id=ucr.fld_User_Id INNER JOIN tblCompany c On c.fld_company_ID=ucr.fld_Company_ID LEFT JOIN tblPickList PL ON PL.fld_Code=c.fld_Zone WHERE ucr.fld_Company_ID=@companyId";
+            return _db.GetDataFile(false, sql, AddParameter(new SqlParametersClass(), "@companyId", SqlDbType.Int, Convert.ToInt32(companyId)));
         }
         public DataTable GetPickListByCategoryAndDept(string category, string labId)
         {
+            SqlParametersClass parameters = LabParameters(labId);
             string sql = "Select pl.fld_code,pl.fld_name,pl.fld_Category,pl.fld_Comment " +
                                         "From tblPickList pl " +
                                         "INNER JOIN tblListMaster_Lab_Relation lm ON pl.fld_Id=lm.fld_Identity AND fld_Entity='tblPickList' " +
-                                        "WHERE lm.fld_LabID IN (" + labId + ") AND fld_Category = " + _db.DBFormatString(category) + " AND pl.fld_Comment NOT LIKE '%Collection%' ORDER BY pl.fld_code";
-            return _db.DBDataset(sql).Tables[0];
+                                        "WHERE lm.fld_LabID IN (" + string.Join(",", parameters.ParamName) + ") AND fld_Category = " + _db.DBFormatString(category) + " AND pl.fld_Comment NOT LIKE '%Collection%' ORDER BY pl.fld_code";
+            return _db.GetDataFile(false, sql, parameters);
         }
         public DataTable GetSelectedContactsEmailAddress(string contactId)
         {
-            string sql = "SELECT  u.contEmail,UA.fld_Email FROM tblUser u LEFT JOIN tblUser_Address UA ON u.fld_User_ID=UA.fld_User_ID WHERE u.fld_User_ID ="+contactId ;
-            return _db.DBDataset(sql).Tables[0];
+            string sql = "SELECT  u.contEmail,UA.fld_Email FROM tblUser u LEFT JOIN tblUser_Address UA ON u.fld_User_ID=UA.fld_User_ID WHERE u.fld_User_ID =@contactId";
+            return _db.GetDataFile(false, sql, AddParameter(new SqlParametersClass(), "@contactId", SqlDbType.Int, Convert.ToInt32(contactId)));
         }
         public DataTable GetPickListByCategory(string category)
         {
@@ -104,8 +122,8 @@ namespace Products.DataLayer
                                         "From tblPickList pl " +
                                         "INNER JOIN tblListMaster_Lab_Relation lm ON pl.fld_Id=lm.fld_Identity AND fld_Entity='tblPickList' " +
                                         "INNER JOIN tblCompany_Lab_Relation cl ON cl.fld_Lab_ID=lm.fld_LabID "+
-                                        "WHERE cl.fld_Company_ID=" + clientId +" AND pl.fld_Category = " + _db.DBFormatString(category);
-            return _db.DBDataset(sql).Tables[0];
+                                        "WHERE cl.fld_Company_ID=@clientId AND pl.fld_Category = " + _db.DBFormatString(category);
+            return _db.GetDataFile(false, sql, AddParameter(new SqlParametersClass(), "@clientId", SqlDbType.Int, Convert.ToInt32(clientId)));
         }
         public string GetNotes(int id)
         {
@@ -119,7 +137,8 @@ namespace Products.DataLayer
         }
         public string GetCommentFromPickListbyId(string id)
         {
-            return _db.DBGetValue("SELECT fld_Comment FROM tblPickList WHERE fld_Id=" + id).Trim();
+            DataTable dt = _db.GetDataFile(false, "SELECT fld_Comment FROM tblPickList WHERE fld_Id=@id", AddParameter(new SqlParametersClass(), "@id", SqlDbType.Int, Convert.ToInt32(id)));
+            return (dt.Rows.Count > 0 ? dt.Rows[0][0].ToString() : "").Trim();
         }
         
         public DataTable CreateDataTable(DataTable dsData, string sp, DataTable dtSecond, bool source)
@@ -354,7 +373,7 @@ namespace Products.DataLayer
                                 dtResult.Columns.Add(dc);
                                 for (int j = 1; j < mainHeaders.Length; ++j)
                                     if (agregate.ToUpper().IndexOf(mainHeaders[j].Trim().ToUpper()) > -1)
-                                        dtResult.Rows[j - 1][dc.ColumnName] = dsData.Tables[0].Compute(agregate, "[" + colHeaderSourceField + "]='" + dc.ColumnName + "'").ToString();
+                                        dtResult.Rows[j - 1][dc.ColumnName] = dsData.Tables[0].Compute(agregate, "[" + colHeaderSourceField + "]=" + _db.DBFormatString(dc.ColumnName)).ToString();
                                     else
                                         dtResult.Rows[j - 1][dc.ColumnName] = dr1[i][mainHeaders[j].Trim()].ToString().Trim();
                             }
@@ -384,7 +403,7 @@ namespace Products.DataLayer
                                 {
                                     dr[rowHeaders[j].Trim()] = dr1[i][rowHeaders[j].Trim()].ToString().Trim();
                                     if (agregateRows.ToUpper().IndexOf(rowHeaders[j].Trim().ToUpper()) > -1)
-                                        dr[rowHeaders[j].Trim()] = dsData.Tables[0].Compute(agregateRows, "[" + rowHeaders[j].Trim() + "]='" + dr[0].ToString().Trim() + "'").ToString();
+                                        dr[rowHeaders[j].Trim()] = dsData.Tables[0].Compute(agregateRows, "[" + rowHeaders[j].Trim() + "]=" + _db.DBFormatString(dr[0].ToString().Trim())).ToString();
                                 }
                                 dtResult.Rows.Add(dr);
                                 dr = dtResult.NewRow();
@@ -397,7 +416,7 @@ namespace Products.DataLayer
                             {
                                 dr[rowHeaders[j].Trim()] = dr1[i][rowHeaders[j].Trim()].ToString().Trim();
                                 if (agregateRows.ToUpper().IndexOf(rowHeaders[j].Trim().ToUpper()) > -1)
-                                    dr[rowHeaders[j].Trim()] = dsData.Tables[0].Compute(agregateRows, "[" + rowHeaders[j].Trim() + "]='" + dr[0].ToString().Trim() + "'").ToString();
+                                    dr[rowHeaders[j].Trim()] = dsData.Tables[0].Compute(agregateRows, "[" + rowHeaders[j].Trim() + "]=" + _db.DBFormatString(dr[0].ToString().Trim())).ToString();
                             }
                             dtResult.Rows.Add(dr);
 
@@ -418,12 +437,13 @@ namespace Products.DataLayer
         {
             DataTable result = new DataTable();
             string addition = "";
+            SqlParametersClass parameters = LabParameters(labs);
             string Sql = "SELECT DISTINCT " +
                                         "  RD.fld_Lab_Ref as [Report No],RD.fld_Item_Desc AS [Description],RD.fld_Request_date AS [Request Date],RD.fld_Due_Date AS [Due Date],RD.fld_Login_User AS [Logged By],L.fld_Name AS [Dept],RD.fld_Company as [Company],U.fld_First_Name AS [First Name],U.fld_Last_Name AS [Last Name],RD.fld_Item_ID AS [Item ID],RD.fld_Request_ID as [ID] " +
                                         " FROM " +
                                         " tblRequest_Detail RD,tblLab L, tblUser U WHERE " +
                                         " RD.fld_Requestor=U.fld_User_ID " +
-                                        " AND RD.fld_Lab_ID=L.fld_ID AND RD.fld_Lab_ID IN(" + labs + ") AND (";
+                                        " AND RD.fld_Lab_ID=L.fld_ID AND RD.fld_Lab_ID IN(" + string.Join(",", parameters.ParamName) + ") AND (";
             if (exact)
             {
                 if (reportNo != "")
@@ -443,7 +463,7 @@ namespace Products.DataLayer
                 }
                 if(client != "")
                 {
-                    Sql += addition + "  RD.fld_Company = '" + _db.DBFormatString(client.Trim()) + "'";
+                    Sql += addition + "  RD.fld_Company = " + _db.DBFormatString(client.Trim());
                     addition = " OR ";
                 }
                 if (contactName != "")
@@ -489,14 +509,14 @@ namespace Products.DataLayer
             }
             if (searchByDate)
             {
-                addition = addition.Length > 0 ? "AND" : "";
+                addition = addition.Length > 0 ? ") AND (" : "";
                 Sql += addition + " RD.fld_Request_Date BETWEEN '" + string.Format("{0:MM/dd/yyyy}", dFrom) + "' AND '" + string.Format("{0:MM/dd/yyyy}", dTo) + "')";
                 addition = "OR";
             }
             else
                 Sql+=")";
             if (addition != "")
-                result = _db.DBDataset(Sql).Tables[0];
+                result = _db.GetDataFile(false, Sql, parameters);
             return result;
         }
     }

@@ -20,7 +20,7 @@ namespace Products.WebPages
                                     string.Format("attachment; filename={0}", attachment));
                 HttpContext.Current.Response.Charset = "";
 
-                HttpContext.Current.Response.Cache.SetCacheability(HttpCacheability.Public);
+                HttpContext.Current.Response.Cache.SetCacheability(HttpCacheability.Private);
                 HttpContext.Current.Response.ContentType = "application/download";
                 HttpContext.Current.Response.Write(Session["ExportedTable"]);
                 HttpContext.Current.Response.End();
