@@ -1,5 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -93,10 +98,56 @@ namespace Products.Tests
         {
             WebSession session = WebSession.SignedIn();
             Assert.Contains("Something failed", session.Get("ErrorPage.aspx?ErrorMessage=Something+failed"));
+            Assert.Contains("Weight must be &lt; 5 &amp; &gt; 0", session.Get("ErrorPage.aspx?ErrorMessage=" + Uri.EscapeDataString("Weight must be < 5 & > 0")));
 
             WebSession anonymous = new WebSession();
             anonymous.Get("ErrorPage.aspx?ErrorMessage=Something+failed");
             Assert.EndsWith("/WebPages/LoginPage.aspx", anonymous.Url.AbsolutePath);
+        }
+
+        [Fact]
+        public void MasterPageSendsAnonymousGetAndPostToSignInAndSavesNothing()
+        {
+            WebSession anonymous = new WebSession();
+            string html = anonymous.Get("AnalysisAdmin.aspx");
+            Assert.EndsWith("/WebPages/LoginPage.aspx", anonymous.Url.AbsolutePath);
+            Assert.DoesNotContain("Chemistry Laboratory", html);
+
+            // The page's form as a signed-in user got it, with a new group filled in, posted without a session
+            string code = "M" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            WebSession form = WebSession.SignedIn();
+            form.Get("AnalysisAdmin.aspx");
+            Dictionary<string, string> fields = form.FormFields();
+            Dictionary<string, string> group = new Dictionary<string, string>
+            {
+                { "txtGroupName", "Group " + code }, { "txtGroupCode", code }, { "txtLeadTime", "2" }, { "txtProdTime", "1" },
+                { "txtCapacity", "20" }, { "txtQAcode", "0" }, { "txtWeight", "5" }, { "ddlDept", "1" }, { "btnSave", "Save" }
+            };
+            foreach (KeyValuePair<string, string> field in group)
+                fields[form.FieldName(field.Key)] = field.Value;
+            string body = string.Join("&", fields.Select(f => WebUtility.UrlEncode(f.Key) + "=" + WebUtility.UrlEncode(f.Value)));
+            HttpResponseMessage response = anonymous.Client.PostAsync(WebSession.BaseUrl + "AnalysisAdmin.aspx",
+                new StringContent(body, Encoding.UTF8, "application/x-www-form-urlencoded")).Result;
+            Assert.EndsWith("/WebPages/LoginPage.aspx", response.RequestMessage.RequestUri.AbsolutePath);
+            Assert.DoesNotContain("Chemistry Laboratory", response.Content.ReadAsStringAsync().Result);
+            Assert.Equal("0", WebSession.Db().DBGetValue("SELECT COUNT(*) FROM tblAnalysis_Group WHERE fld_AnalysisGroup_Code = '" + code + "'"));
+        }
+
+        [Fact]
+        public void SentMailReleasesItsAttachment()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "Leave form");
+            Products.BusinessLogic.csEmail email = new Products.BusinessLogic.csEmail();
+            email.To.Add("admin@taldaren.local");
+            email.Subject = "Leave form";
+            email.Body = "The form is attached.";
+            email.Attachments.Add(file);
+            email.SendEmail();
+            using (new FileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            {
+            }
+            File.Delete(file);
         }
 
         private static int Count(string html, string label)

@@ -36,6 +36,7 @@ namespace Products.Tests
         {
             DateTime date = new DateTime(2024, 3, 4, 14, 5, 0);
             Assert.Equal("'03/04/2024'", _db.DBFormatDate(date, "MDY"));
+            Assert.Equal("'03/04/2024 14:05'", _db.DBFormatDate(date, "DMYHS"));
             Assert.Equal("'03/04/2024 02:05 PM'", _db.DBFormatDate(date, "DMYHST"));
             Assert.Equal("'03/04/2024 23:59:59'", _db.DBFormatDate(date, "DMYHSE"));
             Assert.Equal("'2024/03/04'", _db.DBFormatDate(date, "YMD"));

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Web;
 using System.Data;
 using System.Text;
+using System.Security.Cryptography;
 using Products.DataLayer;
 
 namespace Products.BusinessLogic
@@ -183,7 +184,8 @@ namespace Products.BusinessLogic
                 }
             }
 
-            return String.Join(",", cleanIds.ToArray());
+            // An empty list keeps the SQL valid: no user has the id 0, so all contacts are removed.
+            return cleanIds.Count > 0 ? String.Join(",", cleanIds.ToArray()) : "0";
         }
 
         // This is used for loading multiple contact list with taldaren,company,report.. etc
@@ -206,7 +208,7 @@ namespace Products.BusinessLogic
             sbQuery.Append("'" + (this.UserName == null ? "" : _dbAccessClass.DBFormat(this.UserName)) + "', ");
             sbQuery.Append("'" + (this.FirstName == null ? "" : _dbAccessClass.DBFormat(this.FirstName)) + "', ");
             sbQuery.Append("'" + (this.LastName == null ? "" : _dbAccessClass.DBFormat(this.LastName)) + "', ");
-            sbQuery.Append("'" + (this.Password == null ? "" : _dbAccessClass.DBFormat(this.Password)) + "', ");
+            sbQuery.Append("'" + HashPassword(this.Password == null ? "" : this.Password) + "', ");
             sbQuery.Append("GETDATE()," + (Convert.ToInt32(this.CreatedBy)) + ", ");
             sbQuery.Append("'" + (this.Telephone == null ? "" : _dbAccessClass.DBFormat(this.Telephone)) + "', ");
             sbQuery.Append("'" + (this.Fax == null ? "" : _dbAccessClass.DBFormat(this.Fax)) + "', ");
@@ -245,14 +247,14 @@ namespace Products.BusinessLogic
                 {
                     EncryptDecryptClass objEncrypt = new EncryptDecryptClass();
 
-                    if (objEncrypt.EncryptString(this.Password.ToUpper()).Equals(Password.Substring(4).ToUpper()))
+                    if (objEncrypt.EncryptString(this.Password.ToUpper()).ToUpper().Equals(Password.Substring(4).ToUpper()))
                     {
                         return true;
                     }
                 }
                 else
                 {
-                    if (this.Password.ToUpper().Equals(Password.ToUpper()))
+                    if (this.Password.ToUpper().Equals(Password.ToUpper()) || HashPassword(this.Password).Equals(Password.ToUpper()))
                     {
                         return true;
                     }
@@ -262,13 +264,26 @@ namespace Products.BusinessLogic
             return false;
         }
 
+        /// <summary>
+        /// The stored form of a password: the SHA-256 of its trimmed upper-case text (passwords compare case-insensitively),
+        /// in hexadecimal. Passwords saved before it (the seeded admin) still hold their clear text, which sign-in also accepts.
+        /// </summary>
+        private static String HashPassword(String password)
+        {
+            using (SHA256 sha = SHA256.Create())
+            {
+                return BitConverter.ToString(sha.ComputeHash(Encoding.UTF8.GetBytes(password.Trim().ToUpper()))).Replace("-", "");
+            }
+        }
+
         public DataTable GetUserInfo()
         {
             string strQuery = "SELECT fld_User_ID,RTRIM(fld_First_Name + ' ' + fld_Last_Name),fld_Is_User " 
                               + "FROM tblUser WHERE fld_User_Name ="
                               + _dbAccessClass.DBFormatString(this.UserName == null ? "" : this.UserName.Trim())
-                              + " AND fld_Password=" 
-                              + _dbAccessClass.DBFormatString(this.Password == null ? "" : this.Password.Trim()) + 
+                              + " AND fld_Password IN (" 
+                              + _dbAccessClass.DBFormatString(this.Password == null ? "" : this.Password.Trim()) + ","
+                              + _dbAccessClass.DBFormatString(HashPassword(this.Password == null ? "" : this.Password)) + ")" + 
                               " AND fld_OnlineUser='Y' AND fld_Is_Deleted='N'";
 
             return _dbAccessClass.DBDataset(strQuery).Tables[0];
@@ -377,7 +392,7 @@ namespace Products.BusinessLogic
             StringBuilder sbQuery = new StringBuilder();
 
             sbQuery.Append("UPDATE tblUser SET fld_Password = '");
-            sbQuery.Append(_dbAccessClass.DBFormat(password.Trim()));
+            sbQuery.Append(HashPassword(password));
             sbQuery.Append("' WHERE fld_User_ID = " + this.UserId);
 
             _dbAccessClass.DBInsert(sbQuery.ToString().Trim());

@@ -20,7 +20,7 @@ namespace Products.WebPages
                     Response.Redirect("../WebPages/LoginPage.aspx", false);
                 if (Request.QueryString["ErrorMessage"] != null)
                 { 
-                    lblErrorDetails.Text = Request.QueryString["ErrorMessage"].Trim(); 
+                    lblErrorDetails.Text = HttpUtility.HtmlEncode(Request.QueryString["ErrorMessage"].Trim()); 
                 }
             }
             catch (Exception except)

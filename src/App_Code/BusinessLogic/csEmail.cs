@@ -115,7 +115,17 @@ namespace Products.BusinessLogic
             message.Body = this.Body;
             
 
-            smtp.Send(message);
+            try
+            {
+                smtp.Send(message);
+            }
+            finally
+            {
+                // Releases the attachment files; Mono's MailMessage.Dispose leaves them open.
+                message.Attachments.Dispose();
+                message.Dispose();
+                smtp.Dispose();
+            }
 
             this.SaveEmailRecord();
         }

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Products.DataLayer;
 using System.Data;
+using System.Globalization;
 
 namespace Products.BusinessLogic
 {
@@ -589,7 +590,7 @@ namespace Products.BusinessLogic
                         _db.DBFormatString(_zone) + "," +
                         _db.DBFormatString(_payment) + "," +
                         _db.DBFormatString(_salesCode) + "," +
-                        ((_taxPercent > 0) ? _taxPercent.ToString() : "NULL") + "," +
+                        ((_taxPercent > 0) ? _taxPercent.ToString(CultureInfo.InvariantCulture) : "NULL") + "," +
                         ((_isLab) ? "'Y'" : "'N'") + "," +
                         ((_isActive) ? "'Y'" : "'N'") + "," +
                         ((_isListed) ? "'Y'" : "'N'") + "," +

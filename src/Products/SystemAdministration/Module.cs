@@ -42,7 +42,7 @@ namespace Products.BusinessObjects
         private string BuildSqlString(String transType)
         {
             String strSql;
-            strSql = "sp_UIR_Module " + _id + "," + _name + "," + _code + "," + _dbAccessClass.DBFormatString(transType);
+            strSql = "sp_UIR_Module " + _id + "," + DatabaseAccessClass.DBValidateOtherInput(_name) + DatabaseAccessClass.DBValidateOtherInput(_code) + _dbAccessClass.DBFormatString(transType);
 
             return strSql;
         }

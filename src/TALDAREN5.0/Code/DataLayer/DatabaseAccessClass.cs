@@ -87,7 +87,7 @@ namespace Products.DataLayer
             string pattern;
             switch (format.ToUpper())
             {
-                case "DMYHS": pattern = "MM/dd/yyyy hh:mm"; break;
+                case "DMYHS": pattern = "MM/dd/yyyy HH:mm"; break;
                 case "DMYHST": pattern = "MM/dd/yyyy hh:mm tt"; break;
                 case "TT": pattern = "hh:mm tt"; break;
                 case "DMYHSE": pattern = "MM/dd/yyyy 23:59:59"; break;

@@ -121,30 +121,31 @@ namespace Products.BusinessObjects
                                string finPostalCode, string finCountry, string finCity, 
                                string createdBy, string modifiedBy, char isActive)
         {
-            _companyId = companyId;
-            _companyCode = code;
-            _companyName = name;
-            _addressLine1 = address1;
-            _addressLine2 = address2;
-            _addressLine3 = address3;
-            _suburb = suburb;
-            _fax = fax;
-            _finaddressLine1 = finaddress1;
-            _finAddressLine2 = finaddress2;
-            _finAddressLine3 = finaddress3;
-            _finTelephone = finTelephone;
-            _finFax = finFax;
-            _tax = tax;
-            _city = city;
-            _postalCode = postalCode;
-            _country = country;
-            _telephone = telephone;
-            _finSuburb = finSuburb;
-            _finPostalCode = finPostalCode;
-            _finCountry = finCountry;
-            _finCity = finCity;
-            _createdBy = createdBy;
-            _modifiedBy = modifiedBy;
+            CompanyId = _companyId = companyId;
+            CompanyCode = _companyCode = code;
+            CompanyName = _companyName = name;
+            AddressLine1 = _addressLine1 = address1;
+            AddressLine2 = _addressLine2 = address2;
+            AddressLine3 = _addressLine3 = address3;
+            Suburb = _suburb = suburb;
+            Fax = _fax = fax;
+            FinAddressLine1 = _finaddressLine1 = finaddress1;
+            FinAddressLine2 = _finAddressLine2 = finaddress2;
+            FinAddressLine3 = _finAddressLine3 = finaddress3;
+            FinTelephone = _finTelephone = finTelephone;
+            FinFax = _finFax = finFax;
+            Tax = _tax = tax;
+            City = _city = city;
+            PostalCode = _postalCode = postalCode;
+            Country = _country = country;
+            Telephone = _telephone = telephone;
+            FinSuburb = _finSuburb = finSuburb;
+            FinPostalCode = _finPostalCode = finPostalCode;
+            FinCountry = _finCountry = finCountry;
+            FinCity = _finCity = finCity;
+            CreatedBy = _createdBy = createdBy;
+            ModifiedBy = _modifiedBy = modifiedBy;
+            IsActive = _isActive = isActive;
         }
 
         /// <summary>
@@ -315,7 +316,7 @@ namespace Products.BusinessObjects
                 DateTime.TryParse(dataTable.Rows[0]["fld_DateCreated"].ToString(), out dateCreated);
                 DateTime.TryParse(dataTable.Rows[0]["fld_ModifiedDate"].ToString(), out dateModified);
                 bool.TryParse((dataTable.Rows[0]["fld_Active"].ToString().Equals("Y") ? true : false).ToString(), out isActive);
-                bool.TryParse((dataTable.Rows[0]["fld_IsTALDARENRecord"].ToString().Equals("Y") ? false : true).ToString(), out isTALDARENRecord);
+                bool.TryParse((dataTable.Rows[0]["fld_IsTALDARENRecord"].ToString().Equals("Y") ? true : false).ToString(), out isTALDARENRecord);
 
                 //gets all the information
                 CompanyCode = dataTable.Rows[0]["fld_Company_Code"].ToString();
@@ -351,6 +352,7 @@ namespace Products.BusinessObjects
                 ModifiedBy = dataTable.Rows[0]["ModifiedBy"].ToString();
                 CreatedDate = dateCreated;
                 ModifiedDate = dateModified;
+                IsActive = isActive ? 'Y' : 'N';
                 IsTALDARENRecord = isTALDARENRecord;
             }
         }
