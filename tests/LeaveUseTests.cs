@@ -88,7 +88,7 @@ namespace Products.Tests
         }
 
         /// <summary>Uploads a file through the FileUpload page, in the session's cookies, without leaving the session's page.</summary>
-        private static void Upload(WebSession session, string fileName, string content)
+        internal static void Upload(WebSession session, string fileName, string content)
         {
             HttpClient client = session.Client;
             string url = WebSession.BaseUrl + "FileUploadPages/FileUpload.aspx";

@@ -33,20 +33,22 @@ namespace Products.WebPages
                 Response.ClearHeaders();
                 string query1 = "SELECT fld_FileName [FilePath] FROM tblRequest_Files WHERE fld_File_ID = " + Convert.ToInt32(id);
                 string connectionString = ConfigurationManager.ConnectionStrings["TALDARENConnectionString"].ConnectionString;
-                SqlConnection con = new SqlConnection(connectionString);
-                con.Open();
-                SqlCommand cmd = new SqlCommand(query1, con);
-                SqlDataReader rdr = cmd.ExecuteReader(System.Data.CommandBehavior.CloseConnection);
-                rdr.Read();
-                string filePath = rdr["FilePath"].ToString().Trim();
+                using (SqlConnection con = new SqlConnection(connectionString))
+                {
+                    con.Open();
+                    SqlCommand cmd = new SqlCommand(query1, con);
+                    SqlDataReader rdr = cmd.ExecuteReader(System.Data.CommandBehavior.CloseConnection);
+                    rdr.Read();
+                    string filePath = rdr["FilePath"].ToString().Trim();
 
-                WebClient User = new WebClient();
-                Byte[] FileBuffer = User.DownloadData(filePath);
+                    WebClient User = new WebClient();
+                    Byte[] FileBuffer = User.DownloadData(filePath);
 
-                Response.ContentType = "Application/pdf";
-                Response.AddHeader("content-length", FileBuffer.Length.ToString().Trim());
-                Response.BinaryWrite(FileBuffer);
-                con.Close();
+                    Response.ContentType = "Application/pdf";
+                    Response.AddHeader("content-length", FileBuffer.Length.ToString().Trim());
+                    Response.BinaryWrite(FileBuffer);
+                    con.Close();
+                }
 
             }
             catch(Exception ex)

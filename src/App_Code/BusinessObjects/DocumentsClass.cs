@@ -381,15 +381,15 @@ namespace TALDAREN.BusinessObjects
 
                 parameter.ParamName.Add("@fileName");
                 parameter.SqlDataType.Add(SqlDbType.NVarChar);
-                parameter.ParamValue.Add(this._dbAccessClass.DBFormat(this.FileName));
+                parameter.ParamValue.Add(this.FileName);
 
                 parameter.ParamName.Add("@fileExtension");
                 parameter.SqlDataType.Add(SqlDbType.NChar);
-                parameter.ParamValue.Add(this._dbAccessClass.DBFormat(this.FileExtension));
+                parameter.ParamValue.Add(this.FileExtension);
 
                 parameter.ParamName.Add("@fileContentType");
                 parameter.SqlDataType.Add(SqlDbType.NVarChar);
-                parameter.ParamValue.Add(this._dbAccessClass.DBFormat(this.FileContentType));
+                parameter.ParamValue.Add(this.FileContentType);
 
                 this._dbAccessClass.SavaDataFile(false, sbSql.ToString().Trim(), parameter);
             }
@@ -439,15 +439,15 @@ namespace TALDAREN.BusinessObjects
 
             parameter.ParamName.Add("@fileName");
             parameter.SqlDataType.Add(SqlDbType.NVarChar);
-            parameter.ParamValue.Add(this._dbAccessClass.DBFormat(this.FileName));
+            parameter.ParamValue.Add(this.FileName);
 
             parameter.ParamName.Add("@fileExtension");
             parameter.SqlDataType.Add(SqlDbType.NChar);
-            parameter.ParamValue.Add(this._dbAccessClass.DBFormat(this.FileExtension));
+            parameter.ParamValue.Add(this.FileExtension);
 
             parameter.ParamName.Add("@fileContentType");
             parameter.SqlDataType.Add(SqlDbType.NVarChar);
-            parameter.ParamValue.Add(this._dbAccessClass.DBFormat(this.FileContentType));
+            parameter.ParamValue.Add(this.FileContentType);
 
             this._dbAccessClass.SavaDataFile(false, sbSql.ToString().Trim(), parameter);
             return true;

@@ -78,7 +78,7 @@ namespace Products.BusinessLogic
             SqlParametersClass sqlParam = new SqlParametersClass();
 
             sqlParam.ParamName.Add("@id");
-            sqlParam.SqlDataType.Add(SqlDbType.SmallInt);
+            sqlParam.SqlDataType.Add(SqlDbType.Int);
             sqlParam.ParamValue.Add(_id);
 
             sqlParam.ParamName.Add("@parentTable");

@@ -10,8 +10,8 @@ namespace Products.WebPages
     {
         #region Variables
         Products.BusinessObjects.Report _report = new Products.BusinessObjects.Report();
-        private static int requestId;
-        private static int _tempRecordIndex;
+        private int requestId;
+        private int _tempRecordIndex;
         #endregion
 
         #region Page Events
@@ -25,7 +25,7 @@ namespace Products.WebPages
                     {
                         Response.Redirect("../WebPages/LoginPage.aspx", false);
                     }
-                    if (this.Request.QueryString["RequestId"] != null)
+                    else if (this.Request.QueryString["RequestId"] != null)
                     {
                         requestId = Convert.ToInt32(this.Request.QueryString["RequestId"].ToString().Trim());
                         PopulateDataGrid(requestId);

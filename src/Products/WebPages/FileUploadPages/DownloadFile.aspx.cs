@@ -27,11 +27,11 @@ namespace Products.WebPages.FileUploadPages
                     {
                         Directory.CreateDirectory(communalDownloadFolder);
                     }
-                    String fileName = Path.Combine(communalDownloadFolder, _uf.FileName);
+                    String fileName = Path.Combine(communalDownloadFolder, Path.GetRandomFileName());
                     File.WriteAllBytes(fileName, _uf.FileData);
                     Response.ContentType = _uf.FileContentType;
                     Response.AddHeader("Content-Disposition", "attachment; filename=" + _uf.FileName);
-                    Response.Clear(); Response.WriteFile(fileName);
+                    Response.Clear(); Response.WriteFile(fileName, true); File.Delete(fileName);
                     HttpContext context = HttpContext.Current;
                     context.ApplicationInstance.CompleteRequest();
                     fileName = null;

@@ -8,7 +8,7 @@ using System.Web.UI.WebControls;
 namespace Products.WebPages.FileUploadPages
 {
     /// <summary>
-    /// Uploads files into a temporary folder of the session and lists them in Session["UploadedFiles"]
+    /// Uploads each file into a folder of its own in the temporary folder of the session and lists them in Session["UploadedFiles"]
     /// (FileName, FileSize, FileContentType, Folder) until the page that uses them stores them.
     /// </summary>
     public class UploadProgressBar : UserControl
@@ -42,7 +42,8 @@ namespace Products.WebPages.FileUploadPages
         {
             if (!_fileUpload.HasFile)
                 return;
-            string folder = InitializeTemporaryFolder();
+            string folder = Path.Combine(InitializeTemporaryFolder(), Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
             string fileName = Path.GetFileName(_fileUpload.PostedFile.FileName);
             _fileUpload.PostedFile.SaveAs(Path.Combine(folder, fileName));
             DataTable files = Session["UploadedFiles"] as DataTable;
