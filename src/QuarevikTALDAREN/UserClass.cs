@@ -254,7 +254,7 @@ namespace Products.BusinessLogic
                 }
                 else
                 {
-                    if (this.Password.ToUpper().Equals(Password.ToUpper()) || HashPassword(this.Password).Equals(Password.ToUpper()))
+                    if (PasswordMatches(this.Password, Password))
                     {
                         return true;
                     }
@@ -265,28 +265,43 @@ namespace Products.BusinessLogic
         }
 
         /// <summary>
-        /// The stored form of a password: the SHA-256 of its trimmed upper-case text (passwords compare case-insensitively),
-        /// in hexadecimal. Passwords saved before it (the seeded admin) still hold their clear text, which sign-in also accepts.
+        /// The stored form of a password: "PBKDF2$", a random salt and the PBKDF2 key of its trimmed upper-case text
+        /// (passwords compare case-insensitively), both in base 64.
         /// </summary>
         private static String HashPassword(String password)
         {
-            using (SHA256 sha = SHA256.Create())
+            using (Rfc2898DeriveBytes pbkdf2 = new Rfc2898DeriveBytes(password.Trim().ToUpper(), 16, 10000))
             {
-                return BitConverter.ToString(sha.ComputeHash(Encoding.UTF8.GetBytes(password.Trim().ToUpper()))).Replace("-", "");
+                return "PBKDF2$" + Convert.ToBase64String(pbkdf2.Salt) + "$" + Convert.ToBase64String(pbkdf2.GetBytes(32));
+            }
+        }
+
+        /// <summary>
+        /// True when the password typed is the one stored: hashed, or in clear text as passwords saved before hashing (the seeded admin) are.
+        /// </summary>
+        private static Boolean PasswordMatches(String password, String stored)
+        {
+            if (!stored.StartsWith("PBKDF2$"))
+                return password.Trim().ToUpper().Equals(stored.Trim().ToUpper());
+            string[] parts = stored.Split('$');
+            using (Rfc2898DeriveBytes pbkdf2 = new Rfc2898DeriveBytes(password.Trim().ToUpper(), Convert.FromBase64String(parts[1]), 10000))
+            {
+                return Convert.ToBase64String(pbkdf2.GetBytes(32)).Equals(parts[2]);
             }
         }
 
         public DataTable GetUserInfo()
         {
-            string strQuery = "SELECT fld_User_ID,RTRIM(fld_First_Name + ' ' + fld_Last_Name),fld_Is_User " 
+            string strQuery = "SELECT fld_User_ID,RTRIM(fld_First_Name + ' ' + fld_Last_Name),fld_Is_User,fld_Password " 
                               + "FROM tblUser WHERE fld_User_Name ="
-                              + _dbAccessClass.DBFormatString(this.UserName == null ? "" : this.UserName.Trim())
-                              + " AND fld_Password IN (" 
-                              + _dbAccessClass.DBFormatString(this.Password == null ? "" : this.Password.Trim()) + ","
-                              + _dbAccessClass.DBFormatString(HashPassword(this.Password == null ? "" : this.Password)) + ")" + 
+                              + _dbAccessClass.DBFormatString(this.UserName == null ? "" : this.UserName.Trim()) + 
                               " AND fld_OnlineUser='Y' AND fld_Is_Deleted='N'";
 
-            return _dbAccessClass.DBDataset(strQuery).Tables[0];
+            DataTable users = _dbAccessClass.DBDataset(strQuery).Tables[0];
+            foreach (DataRow user in users.Select())
+                if (!PasswordMatches(this.Password == null ? "" : this.Password, user["fld_Password"].ToString()))
+                    users.Rows.Remove(user);
+            return users;
         }
 
 
