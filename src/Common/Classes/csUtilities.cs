@@ -47,7 +47,7 @@ namespace Products.BusinessLogic
         {
             if (format.ToUpper() == "DMYHS")
             {
-                format = string.Format("{0:MM/dd/yyyy hh:mm}", dte);
+                format = string.Format("{0:MM/dd/yyyy HH:mm}", dte);
             }
             else if (format.ToUpper() == "DMYHST")
             {
