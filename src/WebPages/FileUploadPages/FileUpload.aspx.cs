@@ -1,15 +1,20 @@
+using System;
 using System.Web;
 using System.Web.Security;
 using System.Web.UI;
-using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
 using Products.BusinessLogic;
 using Products.BusinessObjects;
 
 namespace Products.WebPages.FileUploadPages
 {
-    public partial class FileUpload
+    public partial class FileUpload : System.Web.UI.Page
     {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+
+        }
     }
 }
