@@ -11,14 +11,14 @@ namespace Products.DataLayer
         public string EncryptString(string message)
         {
             byte[] results;
-            UTF8Encoding utape8 = new UTF8Encoding();
+            UTF8Encoding utf8 = new UTF8Encoding();
             MD5CryptoServiceProvider hashProvider = new MD5CryptoServiceProvider();
-            byte[] tdesKey = hashProvider.ComputeHash(utape8.GetBytes(DatabaseAccessClass.EncryptionKey.Trim()));
+            byte[] tdesKey = hashProvider.ComputeHash(utf8.GetBytes(DatabaseAccessClass.EncryptionKey.Trim()));
             TripleDESCryptoServiceProvider tdesAlgorithm = new TripleDESCryptoServiceProvider();
             tdesAlgorithm.Key = tdesKey;
             tdesAlgorithm.Mode = CipherMode.ECB;
             tdesAlgorithm.Padding = PaddingMode.PKCS7;
-            byte[] dataToEncrypt = utape8.GetBytes(message);
+            byte[] dataToEncrypt = utf8.GetBytes(message);
 
             try
             {
@@ -38,9 +38,9 @@ namespace Products.DataLayer
         public string DecryptString(string message)
         {
             byte[] results;
-            UTF8Encoding utape8 = new UTF8Encoding();
+            UTF8Encoding utf8 = new UTF8Encoding();
             MD5CryptoServiceProvider hashProvider = new MD5CryptoServiceProvider();
-            byte[] tdesKey = hashProvider.ComputeHash(utape8.GetBytes(DatabaseAccessClass.EncryptionKey.Trim()));
+            byte[] tdesKey = hashProvider.ComputeHash(utf8.GetBytes(DatabaseAccessClass.EncryptionKey.Trim()));
             TripleDESCryptoServiceProvider tdesAlgorithm = new TripleDESCryptoServiceProvider();
             tdesAlgorithm.Key = tdesKey;
             tdesAlgorithm.Mode = CipherMode.ECB;
@@ -58,7 +58,7 @@ namespace Products.DataLayer
                 tdesAlgorithm.Clear();
                 hashProvider.Clear();
             }
-            return utape8.GetString(results);
+            return utf8.GetString(results);
 
 
         }
