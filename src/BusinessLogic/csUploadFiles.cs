@@ -137,7 +137,7 @@ namespace Products.BusinessLogic
         }
         public void InsertDeleteRecord()
         {
-            _dbAccessClass.SavaDataFile(true, "sp_TALDAREN_UIR_UploadedFiles", BuildStructure());
+            _dbAccessClass.SaveDataFile(true, "sp_TALDAREN_UIR_UploadedFiles", BuildStructure());
         } 
         #endregion
     }

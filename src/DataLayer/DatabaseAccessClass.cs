@@ -166,7 +166,7 @@ namespace Products.DataLayer
             return table;
         }
 
-        public void SavaDataFile(bool isStoredProcedure, string sql, SqlParametersClass parameters)
+        public void SaveDataFile(bool isStoredProcedure, string sql, SqlParametersClass parameters)
         {
             using (SqlConnection connection = new SqlConnection(_connectionString))
             using (SqlCommand command = BuildCommand(isStoredProcedure, sql, parameters, connection))

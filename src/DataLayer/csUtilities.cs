@@ -76,7 +76,7 @@ namespace Products.DataLayer
         }
         public void Update_Code(string Code, string labId)
         {
-            _db.SavaDataFile(false, "UPDATE tblAdmin SET fld_VALUE=fld_VALUE+1 WHERE fld_CODE='" + _db.DBFormat(Code) + "' AND labId=@labId", AddParameter(new SqlParametersClass(), "@labId", SqlDbType.Int, Convert.ToInt32(labId)));
+            _db.SaveDataFile(false, "UPDATE tblAdmin SET fld_VALUE=fld_VALUE+1 WHERE fld_CODE='" + _db.DBFormat(Code) + "' AND labId=@labId", AddParameter(new SqlParametersClass(), "@labId", SqlDbType.Int, Convert.ToInt32(labId)));
         }
         public DataTable GetLabs(string usr)
         {

@@ -391,7 +391,7 @@ namespace TALDAREN.BusinessObjects
                 parameter.SqlDataType.Add(SqlDbType.NVarChar);
                 parameter.ParamValue.Add(this.FileContentType);
 
-                this._dbAccessClass.SavaDataFile(false, sbSql.ToString().Trim(), parameter);
+                this._dbAccessClass.SaveDataFile(false, sbSql.ToString().Trim(), parameter);
             }
             return true;
         }
@@ -449,7 +449,7 @@ namespace TALDAREN.BusinessObjects
             parameter.SqlDataType.Add(SqlDbType.NVarChar);
             parameter.ParamValue.Add(this.FileContentType);
 
-            this._dbAccessClass.SavaDataFile(false, sbSql.ToString().Trim(), parameter);
+            this._dbAccessClass.SaveDataFile(false, sbSql.ToString().Trim(), parameter);
             return true;
         }
 
