@@ -45,9 +45,9 @@ namespace Products.Tests
         [Fact]
         public void WeekendsAreNotWorkingDays()
         {
-            Assert.True(_db.IsWorkingDay(new DateTime(2024, 3, 16)));
-            Assert.True(_db.IsWorkingDay(new DateTime(2024, 3, 17)));
-            Assert.False(_db.IsWorkingDay(new DateTime(2024, 3, 18)));
+            Assert.True(_db.IsWeekend(new DateTime(2024, 3, 16)));
+            Assert.True(_db.IsWeekend(new DateTime(2024, 3, 17)));
+            Assert.False(_db.IsWeekend(new DateTime(2024, 3, 18)));
         }
 
         [Fact]

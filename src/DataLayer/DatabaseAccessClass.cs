@@ -181,7 +181,7 @@ namespace Products.DataLayer
         /// <summary>
         /// True when the date is not a working day (a Saturday or a Sunday): Leave_Apply refuses such a start date.
         /// </summary>
-        public bool IsWorkingDay(DateTime date)
+        public bool IsWeekend(DateTime date)
         {
             return date.DayOfWeek == DayOfWeek.Saturday || date.DayOfWeek == DayOfWeek.Sunday;
         }
@@ -192,11 +192,11 @@ namespace Products.DataLayer
         public DateTime GetDate(DateTime startDate, double days)
         {
             DateTime date = startDate;
-            int workingDays = IsWorkingDay(date) ? 0 : 1;
+            int workingDays = IsWeekend(date) ? 0 : 1;
             while (workingDays < Math.Ceiling(days) - 1)
             {
                 date = date.AddDays(1);
-                if (!IsWorkingDay(date))
+                if (!IsWeekend(date))
                     workingDays++;
             }
             return date;
@@ -210,7 +210,7 @@ namespace Products.DataLayer
             int workingDays = 0;
             for (int i = 0; i <= span; i++)
             {
-                if (!IsWorkingDay(startDate.AddDays(i)))
+                if (!IsWeekend(startDate.AddDays(i)))
                     workingDays++;
             }
             return workingDays.ToString(CultureInfo.InvariantCulture);

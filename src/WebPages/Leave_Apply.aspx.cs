@@ -592,7 +592,7 @@ namespace Products.WebPages
                                 btnAdd.Enabled = false;
 
                             }
-                            else if (new DataLayer.DatabaseAccessClass(true).IsWorkingDay(System.DateTime.ParseExact(this.txtDateFrom.Text.Trim().Replace('-', '/'), "yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.NoCurrentDateDefault)))
+                            else if (new DataLayer.DatabaseAccessClass(true).IsWeekend(System.DateTime.ParseExact(this.txtDateFrom.Text.Trim().Replace('-', '/'), "yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.NoCurrentDateDefault)))
                             {
                                 this.lblDateFromVal.Visible = true;
                                 this.lblMessage.Text = "Please Make sure Day From is not a  Weekend or Public Holidays";
