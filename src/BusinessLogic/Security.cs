@@ -12,21 +12,21 @@ namespace Products.BusinessLogic
 
         public string LoginSuccessful(string UserName, string Module)
         {
-            string Login = "SELECT fld_ID FROM tblModule WHERE fld_Code ='"
+            string sql = "SELECT fld_ID FROM tblModule WHERE fld_Code ='"
             + _db.DBFormat(Module.Trim()) + "'";
 
-            string Right = _db.DBGetValue(Login).Trim();
+            string moduleId = _db.DBGetValue(sql).Trim();
 
-            if (Right.Length > 0)
+            if (moduleId.Length > 0)
             {
-                Login = "SELECT DISTINCT M.fld_Right_Code as Code "
+                sql = "SELECT DISTINCT M.fld_Right_Code as Code "
                     + "FROM tblUserGroup_Rights M INNER JOIN tblUserGroup_Right_Relation UR ON M.fld_Right_ID=UR.fld_Right_ID "
                     + "INNER JOIN tblUser_Group_Relation ugr ON UR.fld_Group_ID =ugr.fld_Group_ID "
                     + "INNER JOIN tblUser u ON u.fld_User_ID=ugr.fld_User_ID "
                     + "WHERE u.fld_User_Name='" + _db.DBFormat(UserName.Trim()) + "' "
-                    + "AND UR.fld_Module_ID=" + Right;
+                    + "AND UR.fld_Module_ID=" + moduleId;
 
-                DataTable Rights = _db.DBDataset(Login).Tables[0];
+                DataTable Rights = _db.DBDataset(sql).Tables[0];
 
                 if (Rights.Select("Code='WRITE'").Length > 0)
                     return "WRITE";
@@ -46,18 +46,18 @@ namespace Products.BusinessLogic
 
             if (Module.Length > 0)
             {
-                string Mdls = _db.DBFormat(Module.Trim()).Replace(",", "','");
+                string modules = _db.DBFormat(Module.Trim()).Replace(",", "','");
 
-                string Login = "" +
+                string sql = "" +
                 "SELECT DISTINCT M.fld_Right_Code as Code,Mo.fld_Code as Module "
                     + "FROM tblUserGroup_Rights M INNER JOIN tblUserGroup_Right_Relation UR ON M.fld_Right_ID=UR.fld_Right_ID "
                     + "INNER JOIN tblUser_Group_Relation ugr ON UR.fld_Group_ID =ugr.fld_Group_ID "
                     + "INNER JOIN tblUser u ON u.fld_User_ID=ugr.fld_User_ID "
                     + "INNER JOIN tblModule Mo ON Mo.fld_ID=UR.fld_Module_ID "
-                    + "WHERE Mo.fld_Code IN('" + Mdls + "') "
+                    + "WHERE Mo.fld_Code IN('" + modules + "') "
                     + "AND u.fld_User_Name=" + _db.DBFormatString(usr);
 
-                Rights = _db.DBDataset(Login).Tables[0];
+                Rights = _db.DBDataset(sql).Tables[0];
             }
 
             return Rights;
@@ -67,20 +67,20 @@ namespace Products.BusinessLogic
         {
             string EmailAdds = "";
 
-            string Login = "SELECT fld_ID FROM tblModule WHERE fld_Code ='"
+            string sql = "SELECT fld_ID FROM tblModule WHERE fld_Code ='"
             + _db.DBFormat(Module.Trim()) + "'";
 
-            string Right = _db.DBGetValue(Login).Trim();
+            string moduleId = _db.DBGetValue(sql).Trim();
 
-            if (Right.Length > 0)
+            if (moduleId.Length > 0)
             {
-                Login = "SELECT DISTINCT u.ContEmail as email "
+                sql = "SELECT DISTINCT u.ContEmail as email "
                     + "FROM tblUserGroup_Right_Relation UR "
                     + "INNER JOIN tblUser_Group_Relation ugr ON UR.fld_Group_ID =ugr.fld_Group_ID "
                     + "INNER JOIN tblUser u ON u.fld_User_ID=ugr.fld_User_ID "
-                    + "WHERE UR.fld_Module_ID=" + Right;
+                    + "WHERE UR.fld_Module_ID=" + moduleId;
 
-                foreach (DataRow drw in _db.DBDataset(Login).Tables[0].Select("email<>''"))
+                foreach (DataRow drw in _db.DBDataset(sql).Tables[0].Select("email<>''"))
                     EmailAdds += (EmailAdds.Length > 0 ? "," + drw["email"].ToString().Trim() : drw["email"].ToString().Trim());
             }
 
