@@ -26,7 +26,7 @@ namespace Products.BusinessObjects
             strGetSqlStatement.Append("dateadd(week, datediff(week, 0, getdate()), -1) AND RD.fld_Company_ID = " + CompanyID + " order by ID.fld_ItemDetail_ID desc");
             return _dbAccessClass.DBDataset(strGetSqlStatement.ToString().Trim()).Tables[0];
         }
-        public string WeeklyNoReports(int CompanyID)
+        public string WeeklyNoRequests(int CompanyID)
         {
             StringBuilder strGetSqlStatement = new StringBuilder();
             strGetSqlStatement.Append("select COUNT(fld_Request_ID) AS [Request Count] from tblRequest_Detail where fld_Request_Date >= dateadd(week, datediff(week, 0, getdate()), -1) ");
@@ -41,7 +41,7 @@ namespace Products.BusinessObjects
             return _dbAccessClass.DBDataset(strGetSqlStatement.ToString().Trim()).Tables[0];
         }
 
-        public DataTable TopTenAnalysis(int CompanyID)
+        public DataTable TopAnalysis(int CompanyID)
         {
             StringBuilder strGetSqlStatement = new StringBuilder();
             strGetSqlStatement.Append("SELECT distinct TOP 5 R.fld_Analysis_ID AS [ID],COUNT(R.fld_Analysis_ID) OVER() AS TotalAnalysis, A.fld_Analysis_Name AS [Analysis] FROM tblResult R ");

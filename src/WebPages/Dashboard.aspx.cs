@@ -69,7 +69,7 @@ namespace Products.WebPages
         {
             try
             {
-                lblNoRequests.Text = "Total Number of Requests for this week: " + _cdb.WeeklyNoReports(CompanyID);
+                lblNoRequests.Text = "Total Number of Requests for this week: " + _cdb.WeeklyNoRequests(CompanyID);
 
                 DataTable dt = _cdb.RequestInfo(CompanyID);
                 lvRequests.DataSource = dt;
@@ -85,7 +85,7 @@ namespace Products.WebPages
         {
             try
             {
-                DataTable dt = _cdb.TopTenAnalysis(CompanyID);
+                DataTable dt = _cdb.TopAnalysis(CompanyID);
                 lvTopAnalysis.DataSource = dt;
                 lvTopAnalysis.DataBind();
             }
