@@ -12,10 +12,10 @@ namespace Products.WebPages
 {
     public partial class Dashboard : System.Web.UI.Page
     {
-        private Products.BusinessObjects.Dashboard _cdb = new Products.BusinessObjects.Dashboard();
+        private Products.BusinessObjects.Dashboard _dashboard = new Products.BusinessObjects.Dashboard();
         private Products.DataLayer.csUtilities _util = new Products.DataLayer.csUtilities();
-        private UserClass _ucl = new UserClass();
-        private int CompanyID = 0;
+        private UserClass _user = new UserClass();
+        private int _companyId = 0;
 
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -28,10 +28,10 @@ namespace Products.WebPages
                         Response.Redirect("../WebPages/LoginPage.aspx", false);
                     }
 
-                    _ucl.UserId = Convert.ToInt32(Session["UserId"]);
+                    _user.UserId = Convert.ToInt32(Session["UserId"]);
                     try
                     {
-                        CompanyID = _ucl.GetCompanyId();
+                        _companyId = _user.GetCompanyId();
 
                         LoadSamples(Session["User"].ToString().Trim());
                         LoadRequests(Session["User"].ToString().Trim());
@@ -49,16 +49,16 @@ namespace Products.WebPages
 
         private void LoadSamples(string user)
         {
-            lblSampleCount.Text = "Total Number of Sample for this week: " + _cdb.WeeklyNoSamples(CompanyID);
+            lblSampleCount.Text = "Total Number of Sample for this week: " + _dashboard.WeeklyNoSamples(_companyId);
 
-            DataTable dt = _cdb.SampleInfo(CompanyID);
+            DataTable dt = _dashboard.SampleInfo(_companyId);
             lvSamples.DataSource = dt;
             lvSamples.DataBind();
 
-            int RCnt = dt.Rows.Count;
+            int rowCount = dt.Rows.Count;
             Session["Primary_DGT"] = dt;
 
-            if (RCnt == 0)
+            if (rowCount == 0)
             {
                 lvSamples.DataSource = null;
                 Session.Remove("Primary_DGT");
@@ -69,9 +69,9 @@ namespace Products.WebPages
         {
             try
             {
-                lblNoRequests.Text = "Total Number of Requests for this week: " + _cdb.WeeklyNoRequests(CompanyID);
+                lblNoRequests.Text = "Total Number of Requests for this week: " + _dashboard.WeeklyNoRequests(_companyId);
 
-                DataTable dt = _cdb.RequestInfo(CompanyID);
+                DataTable dt = _dashboard.RequestInfo(_companyId);
                 lvRequests.DataSource = dt;
                 lvRequests.DataBind();
             }
@@ -85,7 +85,7 @@ namespace Products.WebPages
         {
             try
             {
-                DataTable dt = _cdb.TopAnalysis(CompanyID);
+                DataTable dt = _dashboard.TopAnalysis(_companyId);
                 lvTopAnalysis.DataSource = dt;
                 lvTopAnalysis.DataBind();
             }
@@ -111,8 +111,8 @@ namespace Products.WebPages
             }
             else
             {
-                _ucl.UserId = Convert.ToInt32(Session["UserId"]);
-                CompanyID = _ucl.GetCompanyId();
+                _user.UserId = Convert.ToInt32(Session["UserId"]);
+                _companyId = _user.GetCompanyId();
                 LoadTopAnalysis(Session["User"].ToString().Trim());
             }
         }
