@@ -239,22 +239,22 @@ namespace Products.BusinessLogic
             sbQuery.Append("SELECT fld_Password FROM tblUser ");
             sbQuery.Append("WHERE fld_User_Name = '" + _dbAccessClass.DBFormat(this.UserName) + "'");
 
-            string Password = _dbAccessClass.DBGetValue(sbQuery.ToString().Trim()).Trim();
+            string storedPassword = _dbAccessClass.DBGetValue(sbQuery.ToString().Trim()).Trim();
 
-            if(Password != "")
+            if(storedPassword != "")
             {
-                if (Password.StartsWith("e*/_"))
+                if (storedPassword.StartsWith("e*/_"))
                 {
                     EncryptDecryptClass objEncrypt = new EncryptDecryptClass();
 
-                    if (objEncrypt.EncryptString(this.Password.ToUpper()).ToUpper().Equals(Password.Substring(4).ToUpper()))
+                    if (objEncrypt.EncryptString(this.Password.ToUpper()).ToUpper().Equals(storedPassword.Substring(4).ToUpper()))
                     {
                         return true;
                     }
                 }
                 else
                 {
-                    if (PasswordMatches(this.Password, Password))
+                    if (PasswordMatches(this.Password, storedPassword))
                     {
                         return true;
                     }
