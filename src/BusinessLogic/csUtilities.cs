@@ -88,9 +88,9 @@ namespace Products.BusinessLogic
 
             Regex objMoneyPattern = new Regex(strValidMoneyPattern); // for money format
 
-            String strWhistSpace = Regex.Replace(strNumber, @"\s", "");
+            String strNoWhiteSpace = Regex.Replace(strNumber, @"\s", "");
 
-            if (objMoneyPattern.IsMatch(strWhistSpace))
+            if (objMoneyPattern.IsMatch(strNoWhiteSpace))
                 return true;
             else
                 return false;
@@ -98,12 +98,12 @@ namespace Products.BusinessLogic
 
         public double RemoveWhiteSpace(String money)
         {
-            String strWhistSpace = Regex.Replace(money, @"\s", "");
+            String strNoWhiteSpace = Regex.Replace(money, @"\s", "");
 
             String amount = "";
             try
             {
-                amount = (strWhistSpace.Length > 0) ? strWhistSpace : "0.00";
+                amount = (strNoWhiteSpace.Length > 0) ? strNoWhiteSpace : "0.00";
             }
             catch
             {
