@@ -136,7 +136,7 @@ namespace Products.BusinessLogic
 
             strBuilder.Append("stp_TALDAREN_DIU_EmailLog ");
             strBuilder.Append(DatabaseAccessClass.DBValidateNumericInput(UserId));
-            strBuilder.Append(DatabaseAccessClass.DBValidateStringInput(this.EmailMessage().InnerXml.ToString()));
+            strBuilder.Append(DatabaseAccessClass.DBValidateStringInput(this.EmailMessage().InnerXml));
 
             _dbAccessClass.DBInsert(strBuilder.Remove (strBuilder.Length -2 ,2).ToString ().Trim ());
         }

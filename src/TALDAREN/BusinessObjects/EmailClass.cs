@@ -99,7 +99,7 @@ namespace TALDAREN.BusinessObjects
             StringBuilder sbSql = new StringBuilder();
             sbSql.Append("stp_TALDAREN_DIU_EmailLog ");
             sbSql.Append(DatabaseAccessClass.DBValidateNumericInput(UserId));
-            sbSql.Append(DatabaseAccessClass.DBValidateStringInput(EmailMessage().InnerXml.ToString()));
+            sbSql.Append(DatabaseAccessClass.DBValidateStringInput(EmailMessage().InnerXml));
 
             _dbAccessClass.DBInsert(sbSql.Remove(sbSql.Length - 2, 2).ToString().Trim());
         }
