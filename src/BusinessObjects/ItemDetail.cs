@@ -41,7 +41,7 @@ namespace Products.BusinessObjects
         string _specRule = "";
         string _temperature = "";
         string _noSamples = "";
-        string _samplingMetrix = "";
+        string _samplingMatrix = "";
         string _barcode = "";
         string _loggedBy = "";
         string _samplingMethod="";
@@ -56,7 +56,7 @@ namespace Products.BusinessObjects
         DateTime _scheduled_dte;
         DateTime _samplingDate;
         DateTime _bestBeforeDte;
-        char c;
+        char _flag;
 
         public int ItemId
         {
@@ -264,8 +264,8 @@ namespace Products.BusinessObjects
 
         public string SamplingMatrix
         {
-            get { return _samplingMetrix; }
-            set { _samplingMetrix = value; }
+            get { return _samplingMatrix; }
+            set { _samplingMatrix = value; }
         }
 
         public string Barcode
@@ -348,8 +348,8 @@ namespace Products.BusinessObjects
 
         public char Flag
         {
-            get { return c; }
-            set { c = value; }
+            get { return _flag; }
+            set { _flag = value; }
         }
 
         #region Constructors
@@ -366,7 +366,7 @@ namespace Products.BusinessObjects
                                int componentId,
                                int portionSize,
                                int scheduledId,
-                               int prcessStatus,
+                               int processStatus,
                                string labNo,
                                string batchCode,
                                string sampleCondition,
@@ -403,7 +403,7 @@ namespace Products.BusinessObjects
             _componentId = componentId;
             _portionSize = portionSize;
             _scheduleId = scheduledId;
-            _processStatus = prcessStatus;
+            _processStatus = processStatus;
             _labNo = labNo;
             _batchCode = batchCode;
             _sampleCondition = sampleCondition;
@@ -427,7 +427,7 @@ namespace Products.BusinessObjects
             _specRule = specRule;
             _temperature = temperature;
             _noSamples = noSamples;
-            _samplingMetrix = samplingMatrix;
+            _samplingMatrix = samplingMatrix;
             _barcode = barcode;
             _loggedBy = loggedBy;
         }
@@ -618,7 +618,7 @@ namespace Products.BusinessObjects
             return _db.DBDataset("SELECT fld_AnalysisGroup_Name, fld_AnalysisGroup_Code FROM tblAnalysis_Group WHERE fld_AnalysisGroup_ID IN(SELECT fld_Group_ID FROM tblItem_AnalysisGroup_Relation WHERE fld_ItemDetail_ID =" + itemID + ")").Tables[0];
         }
 
-        public DataTable LoadAvailavbleTests()
+        public DataTable LoadAvailableTests()
         {
             StringBuilder sbSql = new StringBuilder();
             sbSql.Append("SELECT fld_AnalysisGroup_Name/*, fld_AnalysisGroup_Code*/ FROM tblAnalysis_Group WHERE fld_AnalysisGroup_ID NOT IN(SELECT fld_Group_ID FROM tblItem_AnalysisGroup_Relation)");
