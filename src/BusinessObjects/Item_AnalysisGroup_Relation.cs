@@ -14,10 +14,10 @@ namespace Products.BusinessObjects
         int _groupID = 0;
         string _QA = "";
         string _batchedBy = "";
-        string _groupOder = "";
+        string _groupOrder = "";
         string _createdBy = "";
         string _batchSequence = "";
-        char flag_;
+        char _flag;
 
         public Item_AnalysisGroup_Relation()
         {    }
@@ -37,8 +37,8 @@ namespace Products.BusinessObjects
         public string BatchedBy
         { get { return _batchedBy; } set { _batchedBy = value; } }
 
-        public string GroupOder
-        { get { return _groupOder; } set { _groupOder = value; } }
+        public string GroupOrder
+        { get { return _groupOrder; } set { _groupOrder = value; } }
 
         public string CreatedBy
         { get { return _createdBy; } set { _createdBy = value; } }
@@ -46,17 +46,17 @@ namespace Products.BusinessObjects
         public string BatchSequence
         { get { return _batchSequence; } set { _batchSequence = value; } }
         public char Flag
-        { get { return flag_; } set { flag_ = value; } }
+        { get { return _flag; } set { _flag = value; } }
 
 
-        public void Initialize(int id, int itemId, int groupId, string QA, string batchedBy, string groupOder, string createdBy, string batchSequence)
+        public void Initialize(int id, int itemId, int groupId, string QA, string batchedBy, string groupOrder, string createdBy, string batchSequence)
         {
             _id = id;
             _itemID = itemId;
             _groupID = groupId;
             _QA = QA;
             _batchedBy = batchedBy;
-            _groupOder = groupOder;
+            _groupOrder = groupOrder;
             _createdBy = createdBy;
             _batchSequence = batchSequence;
         }
@@ -70,7 +70,7 @@ namespace Products.BusinessObjects
             strInsertStatement.Append(DatabaseAccessClass.DBValidateNumericInput(this.GroupId));
             strInsertStatement.Append(DatabaseAccessClass.DBValidateStringInput(this.QA));
             strInsertStatement.Append(DatabaseAccessClass.DBValidateStringInput(this.BatchedBy));
-            strInsertStatement.Append(DatabaseAccessClass.DBValidateStringInput(this.GroupOder));
+            strInsertStatement.Append(DatabaseAccessClass.DBValidateStringInput(this.GroupOrder));
             strInsertStatement.Append(DatabaseAccessClass.DBValidateStringInput(this.CreatedBy));
             strInsertStatement.Append(DatabaseAccessClass.DBValidateStringInput(this.BatchSequence));
             strInsertStatement.Append(DatabaseAccessClass.DBValidateOtherInput(this.Flag));
@@ -82,8 +82,8 @@ namespace Products.BusinessObjects
         public void InitializeById(int id)
         {
             Id = id;
-            String Flag = "R";
-            String strSql = BuildSqlString(Flag, "");
+            String transType = "R";
+            String strSql = BuildSqlString(transType, "");
 
             DataTable dt = _db.DBDataset(strSql).Tables[0];
             foreach (DataRow dr in dt.Rows)
@@ -94,7 +94,7 @@ namespace Products.BusinessObjects
         {
             String strSql;
             strSql = "sp_UIR_Item_AnalysisGroup_Relation " + _id + "," + _itemID + "," + _groupID;
-            strSql = strSql + "," + _db.DBFormatString(_QA) + "," + _db.DBFormatString(_batchedBy) + "," + _db.DBFormatString(_groupOder) + "," + _db.DBFormatString(_createdBy);
+            strSql = strSql + "," + _db.DBFormatString(_QA) + "," + _db.DBFormatString(_batchedBy) + "," + _db.DBFormatString(_groupOrder) + "," + _db.DBFormatString(_createdBy);
             strSql = strSql + "," + _db.DBFormatString(_batchSequence) + "," + _db.DBFormatString(transType);
 
             return strSql;
