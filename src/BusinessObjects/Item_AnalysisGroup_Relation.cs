@@ -75,7 +75,7 @@ namespace Products.BusinessObjects
             strInsertStatement.Append(DatabaseAccessClass.DBValidateStringInput(this.BatchSequence));
             strInsertStatement.Append(DatabaseAccessClass.DBValidateOtherInput(this.Flag));
        
-            string SqlInsert = strInsertStatement.Remove(strInsertStatement.Length - 2, 2).ToString().Trim();
+            strInsertStatement.Remove(strInsertStatement.Length - 2, 2);
             _db.DBInsert(strInsertStatement.ToString());
         }
 

@@ -204,15 +204,15 @@ namespace Products.WebPages
                     _itemDetail.SellByDate = DateTime.ParseExact(txtSellByDate.Text.Trim(), "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.NoCurrentDateDefault);
                     _itemDetail.ProductionDate = DateTime.ParseExact(txtProdDate.Text.Trim(), "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.NoCurrentDateDefault);
                     _itemDetail.UseByDate = DateTime.ParseExact(txtUseByDate.Text.Trim(), "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.NoCurrentDateDefault);
-                    _itemDetail.SampleCondition = Convert.ToString(cmbSampCondition.Text);
+                    _itemDetail.SampleCondition = cmbSampCondition.Text;
                     _itemDetail.DateRecieved = DateTime.ParseExact(txtDateRecieved.Text.Trim(), "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.NoCurrentDateDefault);
                     _itemDetail.RecievedBy = Session["User"].ToString().Trim();
                     _itemDetail.Modifier = _itemDetail.GetUser(Session["User"].ToString().Trim());
                     _itemDetail.Desc = txtProdDesc.Text.Trim();
                     _itemDetail.ScheduledBy = Session["User"].ToString().Trim();
                     _itemDetail.ClientsampleId = txtClientSampID.Text.Trim();
-                    _itemDetail.SampleType = Convert.ToString(cmbTypeOfSample.Text);
-                    _itemDetail.SamplePriority = Convert.ToString(cmbPriority.Text);
+                    _itemDetail.SampleType = cmbTypeOfSample.Text;
+                    _itemDetail.SamplePriority = cmbPriority.Text;
                     _itemDetail.SamplingDate = DateTime.ParseExact(txtSamplingDate.Text.Trim(), "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.NoCurrentDateDefault);
                     _itemDetail.Temperature = txtTemp.Text.Trim();
                     _itemDetail.BestBeforeDate = DateTime.ParseExact(txtBestBefore.Text.Trim(), "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.NoCurrentDateDefault);
@@ -236,15 +236,15 @@ namespace Products.WebPages
                     _itemDetail.SellByDate = DateTime.ParseExact(txtSellByDate.Text.Trim(), "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.NoCurrentDateDefault);
                     _itemDetail.ProductionDate = DateTime.ParseExact(txtProdDate.Text.Trim(), "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.NoCurrentDateDefault);
                     _itemDetail.UseByDate = DateTime.ParseExact(txtUseByDate.Text.Trim(), "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.NoCurrentDateDefault);
-                    _itemDetail.SampleCondition = Convert.ToString(cmbSampCondition.Text);
+                    _itemDetail.SampleCondition = cmbSampCondition.Text;
                     _itemDetail.DateRecieved = DateTime.ParseExact(txtDateRecieved.Text.Trim(), "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.NoCurrentDateDefault);
                     _itemDetail.RecievedBy = Session["User"].ToString().Trim();
                     _itemDetail.Modifier = _itemDetail.GetUser(Session["User"].ToString().Trim());
                     _itemDetail.Desc = txtProdDesc.Text.Trim();
                     _itemDetail.ScheduledBy = Session["User"].ToString().Trim();
                     _itemDetail.ClientsampleId = txtClientSampID.Text.Trim();
-                    _itemDetail.SampleType = Convert.ToString(cmbTypeOfSample.Text);
-                    _itemDetail.SamplePriority = Convert.ToString(cmbPriority.Text);
+                    _itemDetail.SampleType = cmbTypeOfSample.Text;
+                    _itemDetail.SamplePriority = cmbPriority.Text;
                     _itemDetail.SamplingDate = DateTime.ParseExact(txtSamplingDate.Text.Trim(), "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.NoCurrentDateDefault);
                     _itemDetail.Temperature = txtTemp.Text.Trim();
                     _itemDetail.BestBeforeDate = DateTime.ParseExact(txtBestBefore.Text.Trim(), "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.NoCurrentDateDefault);
@@ -303,10 +303,10 @@ namespace Products.WebPages
                 txtUseByDate.Text = _itemDetail.UseByDate.ToString("dd/MM/yyyy").Replace('-', '/');
                 txtDateRecieved.Text = _itemDetail.DateRecieved.ToString("dd/MM/yyyy").Replace('-', '/');
                 txtSamplingDate.Text = _itemDetail.SamplingDate.ToString("dd/MM/yyyy").Replace('-', '/');
-                cmbSpec.SelectedValue = Convert.ToString(_itemDetail.SpecRule);
-                cmbTypeOfSample.SelectedValue = Convert.ToString(_itemDetail.SampleType);
-                cmbPriority.SelectedValue = Convert.ToString(_itemDetail.SamplePriority);
-                cmbSampCondition.SelectedValue = Convert.ToString(_itemDetail.SampleCondition);
+                cmbSpec.SelectedValue = _itemDetail.SpecRule;
+                cmbTypeOfSample.SelectedValue = _itemDetail.SampleType;
+                cmbPriority.SelectedValue = _itemDetail.SamplePriority;
+                cmbSampCondition.SelectedValue = _itemDetail.SampleCondition;
 
 
                 LoadSelectedTests();
@@ -577,7 +577,7 @@ namespace Products.WebPages
                             _iR.GroupId = GroupId;
                             _iR.Flag = 'I';
                             _iR.UpdateInsertRetrieveRecord();
-                            _iR.Insert_Test(p.Text,Convert.ToInt32(_iR.ItemID));
+                            _iR.Insert_Test(p.Text,_iR.ItemID);
                         }
                     }
                 }
