@@ -147,7 +147,7 @@ namespace Products.BusinessObjects
         /// AnalysisGroup object by passing parameters
         /// </summary>
         public void Initialize(int id, int leadTime, int prodTime, int capacity, int labId,
-                               int QAgroup, int wieght, string groupName, string groupCode, string shortDesc,
+                               int QAgroup, int weight, string groupName, string groupCode, string shortDesc,
                                string category, string sequence, string method, string description, char isDeleted, string unit)
         {
             _id = id;
@@ -156,7 +156,7 @@ namespace Products.BusinessObjects
             _capacity = capacity;
             _labId = labId;
             _QAgroup = QAgroup;
-            _weight = wieght;
+            _weight = weight;
             _groupName = groupName;
             _groupCode = groupCode;
             _shortDesc = shortDesc;

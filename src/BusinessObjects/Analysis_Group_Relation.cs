@@ -50,13 +50,13 @@ namespace Products.BusinessObjects
         /// </summary>
         /// <param name="id">Id value.</param>
         /// <param name="analysisId">Analysis id value.</param>
-        /// <param name="analysisroupId">Analysis group id value.</param>
+        /// <param name="analysisGroupId">Analysis group id value.</param>
         /// <param name="isActive">Active flag.</param>
-        public void Initialize(int id, int analysisId, int analysisroupId, bool isActive)
+        public void Initialize(int id, int analysisId, int analysisGroupId, bool isActive)
         {
             _id = id;
             _analysisId = analysisId;
-            _analysisGroupId = analysisroupId;
+            _analysisGroupId = analysisGroupId;
             
         }
        #endregion
@@ -92,7 +92,7 @@ namespace Products.BusinessObjects
         /// Method to get the not linked reords
         /// </summary>
         /// <returns></returns>
-        public DataTable GetNotLinkedEmployees()
+        public DataTable GetNotLinkedAnalyses()
         {
             string transType = "NL";
             string sqlStr = BuildSqlString(transType);
@@ -136,9 +136,9 @@ namespace Products.BusinessObjects
 
         }
 
-        public int GetId(int _analysisId, int _analysisGroupId)
+        public int GetId(int analysisId, int analysisGroupId)
         {
-            string result = _db.DBGetValue("SELECT fld_AnalysisGroup_relation_ID FROM tblAnalysisGroup_Relation WHERE fld_Analysis_ID=" + _analysisId + " AND fld_AnalysisGroup_ID= " + (_analysisGroupId)+"");
+            string result = _db.DBGetValue("SELECT fld_AnalysisGroup_relation_ID FROM tblAnalysisGroup_Relation WHERE fld_Analysis_ID=" + analysisId + " AND fld_AnalysisGroup_ID= " + (analysisGroupId)+"");
             if (result.Length > 0)
             {
                 return Convert.ToInt32(result);

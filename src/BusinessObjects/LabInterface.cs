@@ -21,7 +21,7 @@ namespace Products.BusinessObjects
         private string _user = "";
         private DateTime _dateCreated = DateTime.Now;
         private DateTime _modifiedDate = DateTime.Now;
-        private char flag;
+        private char _flag;
 
         #region Properties
         public int Id
@@ -76,8 +76,8 @@ namespace Products.BusinessObjects
         }
         public char Flag
         {
-            get { return flag; }
-            set { flag = value; }
+            get { return _flag; }
+            set { _flag = value; }
         }
         #endregion
 
