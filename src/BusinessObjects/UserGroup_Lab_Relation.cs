@@ -91,9 +91,9 @@ namespace Products.BusinessObjects
         }
 
         /// <summary>
-        /// Retrieves all the groups that are not linked to the laboratory specified.
+        /// Retrieves all the laboratories that are not linked to the group specified.
         /// </summary>
-        public DataTable GetNotLinkedGroups()
+        public DataTable GetNotLinkedLabs()
         {
             string transType = "NL";
             string sqlQuery = BuildSqlString(transType);

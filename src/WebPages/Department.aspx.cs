@@ -31,8 +31,8 @@ namespace Products.WebPages
 
                     int iGroupId = Convert.ToInt32(ddlGroups.SelectedValue);
 
-                    LoadAvailableGroups(iGroupId);
-                    LoadLinkedGroups(iGroupId);
+                    LoadAvailableLabs(iGroupId);
+                    LoadLinkedLabs(iGroupId);
                 }
             }
             catch (Exception ex)
@@ -54,14 +54,14 @@ namespace Products.WebPages
             ddlGroups.DataBind();
         }
 
-        private void LoadAvailableGroups(int groupId)
+        private void LoadAvailableLabs(int groupId)
         {
             try
             {
                 trvAvailableGroups.Nodes.Clear();
                 _ulr.GroupId = groupId;
 
-                DataTable dtbl = _ulr.GetNotLinkedGroups();
+                DataTable dtbl = _ulr.GetNotLinkedLabs();
                 foreach (DataRow dr in dtbl.Rows)
                     trvAvailableGroups.Nodes.Add(new TreeNode(dr["Name"].ToString().Trim(), dr["ID"].ToString().Trim()));
             }
@@ -71,7 +71,7 @@ namespace Products.WebPages
             }
         }
 
-        private void LoadLinkedGroups(int groupId)
+        private void LoadLinkedLabs(int groupId)
         {
             try
             {
@@ -95,8 +95,8 @@ namespace Products.WebPages
             {
                 int iGroupId = Convert.ToInt32(ddlGroups.SelectedValue);
 
-                LoadAvailableGroups(iGroupId);
-                LoadLinkedGroups(iGroupId);
+                LoadAvailableLabs(iGroupId);
+                LoadLinkedLabs(iGroupId);
             }
             catch (Exception ex)
             {
@@ -133,8 +133,8 @@ namespace Products.WebPages
                     {
                         chbSelectAllAvailable.Checked = false;
                     }
-                    LoadAvailableGroups(_ulr.GroupId);
-                    LoadLinkedGroups(_ulr.GroupId);
+                    LoadAvailableLabs(_ulr.GroupId);
+                    LoadLinkedLabs(_ulr.GroupId);
                 }
                 else
                     this.Response.Redirect("../WebPages/LoginPage.aspx", false);
@@ -172,8 +172,8 @@ namespace Products.WebPages
                     {
                         chbSelectAllAssigned.Checked = false;
                     }
-                    LoadAvailableGroups(_ulr.GroupId);
-                    LoadLinkedGroups(_ulr.GroupId);
+                    LoadAvailableLabs(_ulr.GroupId);
+                    LoadLinkedLabs(_ulr.GroupId);
                 }
                 else
                     this.Response.Redirect("../WebPages/LoginPage.aspx", false);
