@@ -148,7 +148,7 @@ namespace Products.WebPages
                 {
                     btnSave.Text = "Save Update";
                     // use Rowindex to get index of selecetd row
-                    LoadLocationDetails(Convert.ToInt32(grvGroups.DataKeys[Convert.ToInt32(e.CommandArgument.ToString())].Value.ToString()));
+                    LoadGroupDetails(Convert.ToInt32(grvGroups.DataKeys[Convert.ToInt32(e.CommandArgument.ToString())].Value.ToString()));
 
                 }
             }
@@ -159,7 +159,7 @@ namespace Products.WebPages
 
         }
 
-        private void LoadLocationDetails(int id)
+        private void LoadGroupDetails(int id)
         {
             lblId.Text = id.ToString();
             _ag.InitializeById(id);
@@ -179,8 +179,8 @@ namespace Products.WebPages
                 txtDesc.Text = _ag.Description.ToString().Trim();
                 txtWeight.Text = _ag.Weight.ToString().Trim();
                 txtQAcode.Text = _ag.QAgroup.ToString().Trim();
-                char str = Convert.ToChar(_ag.IsDeleted.ToString().Trim());
-                if (str == 'N')
+                char isDeleted = Convert.ToChar(_ag.IsDeleted.ToString().Trim());
+                if (isDeleted == 'N')
                     chbActive.Checked = true;
                 else
                     chbActive.Checked = false;
