@@ -179,7 +179,7 @@ namespace Products.WebPages
                 txtDesc.Text = _ag.Description.ToString().Trim();
                 txtWeight.Text = _ag.Weight.ToString().Trim();
                 txtQAcode.Text = _ag.QAgroup.ToString().Trim();
-                char isDeleted = Convert.ToChar(_ag.IsDeleted.ToString().Trim());
+                char isDeleted = _ag.IsDeleted;
                 if (isDeleted == 'N')
                     chbActive.Checked = true;
                 else
