@@ -59,7 +59,7 @@ namespace Products.BusinessLogic
         Hashtable _h = new Hashtable();
         Hashtable _anlRule = new Hashtable();
         Hashtable _anlDetection = new Hashtable();
-        Hashtable _s = new Hashtable();
+        Hashtable _anlUpperSpec = new Hashtable();
       
         csUtilities _util = new csUtilities();
         StringBuilder _sKey = new StringBuilder();
@@ -166,12 +166,12 @@ namespace Products.BusinessLogic
             CreateDataTable(resultData, _gridStyle);
 
             if (InstrumentTable.Rows.Count > 0)
-                Add_Instument_Results(_gridStyle);
+                Add_Instrument_Results(_gridStyle);
           
         }
 
 
-        private void Add_Instument_Results(string gridStyle)
+        private void Add_Instrument_Results(string gridStyle)
         {
             try
             {
@@ -242,7 +242,7 @@ namespace Products.BusinessLogic
             _anlDetection = new Hashtable();
 
             _anlRule = new Hashtable();
-            _s = new Hashtable();
+            _anlUpperSpec = new Hashtable();
 
             rowHeaderTable = new DataTable();
             colHeaderTable = new DataTable();
@@ -250,10 +250,10 @@ namespace Products.BusinessLogic
 
             StringBuilder _sampleIdList = new StringBuilder();
 
-            int ExcelRowSpan = 5;
-            int ExcelColSpan = 7;
-            int ExcelHeaderRow = 2;
-            int ExcelHeaderCol = 6;
+            int columnIdOrdinal = 5;
+            int columnNameOrdinal = 7;
+            int rowIdOrdinal = 2;
+            int rowNameOrdinal = 6;
 
             string rowHeader = "Analysis";
 
@@ -270,10 +270,10 @@ namespace Products.BusinessLogic
 
             if (gridStyle.Trim().ToUpper().StartsWith("RESULTLAYOUT_TEST"))
             {
-                ExcelRowSpan = 2;
-                ExcelColSpan = 6;
-                ExcelHeaderRow = 5;
-                ExcelHeaderCol = 7;
+                columnIdOrdinal = 2;
+                columnNameOrdinal = 6;
+                rowIdOrdinal = 5;
+                rowNameOrdinal = 7;
                 rowHeader = "Samples";
                 workString = "fld_Analysis_Code";
 
@@ -325,28 +325,28 @@ namespace Products.BusinessLogic
                    if (rowHeader == "Analysis" && result[i]["fld_Detection_LimitR"].ToString().Trim() != "" && _anlDetection[index] == null)
                     _anlDetection.Add(index, result[i]["fld_Detection_LimitR"].ToString().Trim());
 
-                   if (rowHeader == "Analysis" && result[i]["fld_Upper_Spec"].ToString().Trim() != "" && _s[result[i]["Analysis"].ToString().Trim()] == null)
-                       _s.Add(result[i]["Analysis"].ToString().Trim(), result[i]["fld_Upper_Spec"].ToString().Trim());
+                   if (rowHeader == "Analysis" && result[i]["fld_Upper_Spec"].ToString().Trim() != "" && _anlUpperSpec[result[i]["Analysis"].ToString().Trim()] == null)
+                       _anlUpperSpec.Add(result[i]["Analysis"].ToString().Trim(), result[i]["fld_Upper_Spec"].ToString().Trim());
 
                    
 
-                    if (analysisName != result[i][ExcelRowSpan].ToString())
+                    if (analysisName != result[i][columnIdOrdinal].ToString())
                     {
 
                         dTable.Columns.Add(
-                              result[i][ExcelColSpan].ToString().Trim() + " : "
-                            + result[i][ExcelRowSpan].ToString().Trim());
+                              result[i][columnNameOrdinal].ToString().Trim() + " : "
+                            + result[i][columnIdOrdinal].ToString().Trim());
 
                         colHeaderTable.Columns.Add(result[i][workString].ToString().Trim());
 
 
-                        _sampleIdList.Append(i > 0 ? "," + result[i][ExcelRowSpan].ToString() : result[i][ExcelRowSpan].ToString());
+                        _sampleIdList.Append(i > 0 ? "," + result[i][columnIdOrdinal].ToString() : result[i][columnIdOrdinal].ToString());
 
                         if (_isRow)
                             _noOfSamples++;
                     }
 
-                    analysisName = result[i][ExcelRowSpan].ToString();
+                    analysisName = result[i][columnIdOrdinal].ToString();
                 }
             }
 
@@ -400,7 +400,7 @@ namespace Products.BusinessLogic
 
             if (result.Length > 0)
             {
-                analysisName = result[0][ExcelHeaderCol].ToString().Trim() + " : " + result[0][ExcelHeaderRow].ToString().Trim();
+                analysisName = result[0][rowNameOrdinal].ToString().Trim() + " : " + result[0][rowIdOrdinal].ToString().Trim();
 
                 string newHeader1 = analysisName;
                 _sampleIdList.Append("|" + newHeader1.Substring(newHeader1.LastIndexOf(":") + 1).Trim());
@@ -416,17 +416,17 @@ namespace Products.BusinessLogic
                     if (rowHeader=="Samples" && result[i]["fld_Detection_LimitR"].ToString().Trim() != "" && _anlDetection[index] == null)
                         _anlDetection.Add(index, result[i]["fld_Detection_LimitR"].ToString().Trim());
 
-                    if (rowHeader == "Samples" && result[i]["fld_Upper_Spec"].ToString().Trim() != "" && _s[result[i]["Analysis"].ToString().Trim()] == null)
-                          _s.Add(result[i]["Analysis"].ToString().Trim(), result[i]["fld_Upper_Spec"].ToString().Trim());
+                    if (rowHeader == "Samples" && result[i]["fld_Upper_Spec"].ToString().Trim() != "" && _anlUpperSpec[result[i]["Analysis"].ToString().Trim()] == null)
+                          _anlUpperSpec.Add(result[i]["Analysis"].ToString().Trim(), result[i]["fld_Upper_Spec"].ToString().Trim());
 
 
                     
 
                     if (analysisName == newHeader1)
                     {
-                        string newHeader = result[i][ExcelColSpan].ToString().Trim() +
+                        string newHeader = result[i][columnNameOrdinal].ToString().Trim() +
                                                  " : " +
-                                                 result[i][ExcelRowSpan].ToString().Trim();
+                                                 result[i][columnIdOrdinal].ToString().Trim();
 
                         toInsert[newHeader] = result[i][3].ToString();
 
@@ -458,9 +458,9 @@ namespace Products.BusinessLogic
                         for (int j = 0; j < dTable.Columns.Count; j++)
                             toInsert[j] = defaultresult;
 
-                        string newHeader = result[i][ExcelColSpan].ToString().Trim() +
+                        string newHeader = result[i][columnNameOrdinal].ToString().Trim() +
                                                    " : " +
-                                                   result[i][ExcelRowSpan].ToString().Trim();
+                                                   result[i][columnIdOrdinal].ToString().Trim();
 
                         toInsert[newHeader] = result[i][3].ToString();
 
@@ -473,9 +473,9 @@ namespace Products.BusinessLogic
                     {
                         newHeader1 = analysisName;
 
-                        analysisName = result[i + 1][ExcelHeaderCol].ToString().Trim() +
+                        analysisName = result[i + 1][rowNameOrdinal].ToString().Trim() +
                                                  " : " +
-                                                 result[i + 1][ExcelHeaderRow].ToString().Trim();
+                                                 result[i + 1][rowIdOrdinal].ToString().Trim();
                     }
                     else if (i == result.Length - 1)
                     {
