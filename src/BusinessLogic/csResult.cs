@@ -261,11 +261,9 @@ namespace Products.BusinessLogic
 
             string workString = "LabNO";
 
-            string sampleHeaderList = _sampleHeaderList;
-            string[] sampleHeaders = sampleHeaderList.Split(',');
+            string[] sampleHeaders = _sampleHeaderList.Split(',');
 
-            string analysisHeaderlist = _analysisHeaderList;
-            string[] analysisHeaders = analysisHeaderlist.Split(',');
+            string[] analysisHeaders = _analysisHeaderList.Split(',');
 
 
             if (gridStyle.Trim().ToUpper().StartsWith("RESULTLAYOUT_TEST"))
@@ -278,11 +276,9 @@ namespace Products.BusinessLogic
                 workString = "fld_Analysis_Code";
 
 
-                string analysisHeaderlist1 = _analysisHeaderList;
-                sampleHeaders = analysisHeaderlist1.Split(',');
+                sampleHeaders = _analysisHeaderList.Split(',');
 
-                string sampleHeaderList1 = _sampleHeaderList;
-                analysisHeaders = sampleHeaderList1.Split(',');
+                analysisHeaders = _sampleHeaderList.Split(',');
 
 
             }
@@ -354,10 +350,9 @@ namespace Products.BusinessLogic
             {
                 foreach (string s in sampleHeaders)
                 {
-                    string ss = s;
 
 
-                    if (ss.Trim().Length > 0)
+                    if (s.Trim().Length > 0)
                     {
                         DataRow toInsert3 = dTable.NewRow();
 
@@ -368,7 +363,7 @@ namespace Products.BusinessLogic
                                workString + "=" + _db.DBFormatString(dRow.ColumnName.Trim()));
 
                             if (result.Length > 0)
-                                toInsert3[dRow.ColumnName] = result[0][ss].ToString().Trim();
+                                toInsert3[dRow.ColumnName] = result[0][s].ToString().Trim();
 
                         }
                         dTable.Rows.Add(toInsert3);
@@ -437,8 +432,7 @@ namespace Products.BusinessLogic
                         if (analysisHeaders.Length > 1)
                             foreach (string s in analysisHeaders)
                             {
-                                string ss = s;
-                                toInsert[ss.Trim()] = result[i][ss.Trim()].ToString().Trim();
+                                toInsert[s.Trim()] = result[i][s.Trim()].ToString().Trim();
 
                             }
 
@@ -482,8 +476,7 @@ namespace Products.BusinessLogic
                         if (analysisHeaders.Length > 1)
                             foreach (string s in analysisHeaders)
                             {
-                                string ss = s;
-                                toInsert[ss.Trim()] = result[i][ss.Trim()].ToString().Trim();
+                                toInsert[s.Trim()] = result[i][s.Trim()].ToString().Trim();
 
                             }
 
