@@ -354,7 +354,7 @@ namespace Products.BusinessLogic
 
                     if (s.Trim().Length > 0)
                     {
-                        DataRow toInsert3 = dTable.NewRow();
+                        DataRow headerRow = dTable.NewRow();
 
                         foreach (DataColumn dRow in dTable.Columns)
                         {
@@ -363,10 +363,10 @@ namespace Products.BusinessLogic
                                workString + "=" + _db.DBFormatString(dRow.ColumnName.Trim()));
 
                             if (result.Length > 0)
-                                toInsert3[dRow.ColumnName] = result[0][s].ToString().Trim();
+                                headerRow[dRow.ColumnName] = result[0][s].ToString().Trim();
 
                         }
-                        dTable.Rows.Add(toInsert3);
+                        dTable.Rows.Add(headerRow);
 
                     }
 
@@ -387,7 +387,7 @@ namespace Products.BusinessLogic
 
             DataRow toInsert = dTable.NewRow();
 
-            DataRow toInsert1 = rowHeaderTable.NewRow();
+            DataRow rowHeaderRow = rowHeaderTable.NewRow();
 
             for (int i = 0; i < dTable.Columns.Count; i++)
                 toInsert[i] = defaultresult;
@@ -443,11 +443,11 @@ namespace Products.BusinessLogic
 
                         _sampleIdList.Append("," + newHeader1.Substring(newHeader1.LastIndexOf(":") + 1).Trim());
 
-                        toInsert1[rowHeader] = newHeader1.Substring(0, newHeader1.LastIndexOf(":")).Trim();
+                        rowHeaderRow[rowHeader] = newHeader1.Substring(0, newHeader1.LastIndexOf(":")).Trim();
 
-                        rowHeaderTable.Rows.Add(toInsert1);
+                        rowHeaderTable.Rows.Add(rowHeaderRow);
 
-                        toInsert1 = rowHeaderTable.NewRow();
+                        rowHeaderRow = rowHeaderTable.NewRow();
 
                         for (int j = 0; j < dTable.Columns.Count; j++)
                             toInsert[j] = defaultresult;
@@ -486,9 +486,9 @@ namespace Products.BusinessLogic
                         dTable.Rows.Add(toInsert);
                         _sampleIdList.Append("," + analysisName.Substring(analysisName.LastIndexOf(":") + 1).Trim());
 
-                        toInsert1[rowHeader] = analysisName.Substring(0, analysisName.LastIndexOf(":"));
+                        rowHeaderRow[rowHeader] = analysisName.Substring(0, analysisName.LastIndexOf(":"));
 
-                        rowHeaderTable.Rows.Add(toInsert1);
+                        rowHeaderTable.Rows.Add(rowHeaderRow);
                         if (_isRow)
                             _noOfSamples++;
 
