@@ -146,7 +146,7 @@ namespace Products.BusinessObjects
             _modifiedDate = DateTime.Now;
         }
 
-        public void InitializeByGroupAndTypeId(int leaveGroupId, int employeeId)
+        public void InitializeByGroupAndEmployeeId(int leaveGroupId, int employeeId)
         {
             _leaveGroupId = leaveGroupId;
             _employeeId = employeeId; 

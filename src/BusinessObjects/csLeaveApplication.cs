@@ -292,12 +292,12 @@ namespace Products.BusinessObjects
         {
             string transType = (_id > 0) ? "U" : "I";
             string retVal = "SUCCESS";
-            Guid x = Guid.NewGuid();
-            string sql = BuildSqlString(transType, (transType == "I") ? x.ToString() : "");
+            Guid identifier = Guid.NewGuid();
+            string sql = BuildSqlString(transType, (transType == "I") ? identifier.ToString() : "");
             if (transType == "I")
             {
                 _db.DBInsert(sql);
-                _id = GetId(x.ToString());
+                _id = GetId(identifier.ToString());
             }
             else _db.DBInsert(sql);
             return retVal;
