@@ -257,8 +257,8 @@ namespace Products.WebPages
                                                : Convert.ToDouble(Session["DaysRemaining"]) < ((chbHalfDay.Checked ? Convert.ToDouble(txtDays.Text.Length > 0 ? txtDays.Text : "0") + 0.5 : Convert.ToDouble(txtDays.Text.Length > 0 ? txtDays.Text : "0")) + Convert.ToDouble(Session["DaysPending"])) ? (chbHalfDay.Checked ? Convert.ToDouble(txtDays.Text.Length > 0 ? txtDays.Text : "0") + 0.5 : Convert.ToDouble(txtDays.Text.Length > 0 ? txtDays.Text : "0")) - (Convert.ToDouble(Session["DaysRemaining"]) - Convert.ToDouble(Session["DaysPending"])) : 0).ToString();
                                       
                                     double annualLeavedays =  Convert.ToDouble(Session["DaysPending"]) - Convert.ToDouble(Session["DaysRemaining"]);
-                                    double d = Convert.ToDouble(days) + (annualLeavedays > 0 ? annualLeavedays : 0);
-                                    lblUnpaidDays.Text = d.ToString() + " Days";
+                                    double unpaidDays = Convert.ToDouble(days) + (annualLeavedays > 0 ? annualLeavedays : 0);
+                                    lblUnpaidDays.Text = unpaidDays.ToString() + " Days";
                                     btnAdd.Text = "Accept";
                                     btnClear.Text = "No";
                                     pnlUnpaid.Visible = true;

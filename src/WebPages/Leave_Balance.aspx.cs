@@ -140,10 +140,10 @@ namespace Products.WebPages
         {
             csLeaveType obj = new csLeaveType();
             DataTable records = obj.GetRecords();
-            DataRow defaultEmp = records.NewRow();
-            defaultEmp["ID"] = "-1";
-            defaultEmp["Name"] = "Please Select";
-            records.Rows.InsertAt(defaultEmp, 0);
+            DataRow defaultType = records.NewRow();
+            defaultType["ID"] = "-1";
+            defaultType["Name"] = "Please Select";
+            records.Rows.InsertAt(defaultType, 0);
             ddlType.DataTextField = "Name";
             ddlType.DataValueField = "ID";
             ddlType.DataSource = records;

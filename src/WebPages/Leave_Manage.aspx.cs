@@ -290,10 +290,10 @@ namespace Products.WebPages
                                         else
                                             if (e.CommandName.Equals("DeleteRecord"))
                                             {
-                                                csUploadFiles _tid = new csUploadFiles();
-                                                _tid.Id = Convert.ToInt32(grvStoredFiles.DataKeys[Convert.ToInt32(e.CommandArgument.ToString())].Value);
-                                                _tid.Flag = 'R';
-                                                _tid.InsertDeleteRecord();
+                                                csUploadFiles _uploadFile = new csUploadFiles();
+                                                _uploadFile.Id = Convert.ToInt32(grvStoredFiles.DataKeys[Convert.ToInt32(e.CommandArgument.ToString())].Value);
+                                                _uploadFile.Flag = 'R';
+                                                _uploadFile.InsertDeleteRecord();
                                             }
                                     }                                                                                                
                                 break;
@@ -490,10 +490,10 @@ namespace Products.WebPages
         {
             try
             {
-                DataTable dv = (sender.ID.Equals("grvLeaveApplications") == true ? Session["Primary_DGT"] : Session["StoredFiles_DGT"]) as DataTable;
-                dv.DefaultView.Sort = sortExpression + " " + sortDirection;
+                DataTable dt = (sender.ID.Equals("grvLeaveApplications") == true ? Session["Primary_DGT"] : Session["StoredFiles_DGT"]) as DataTable;
+                dt.DefaultView.Sort = sortExpression + " " + sortDirection;
 
-                sender.DataSource = dv.DefaultView;
+                sender.DataSource = dt.DefaultView;
                 sender.DataBind();
             }
             catch (Exception ex)

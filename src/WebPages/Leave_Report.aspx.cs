@@ -339,8 +339,8 @@ namespace Products.WebPages
                     // Format To Excel
 
                     GridView gvArchive = new GridView();
-                    DataTable dtstatus = new csLeaveReport().SelectMultipleRecords(DateTime.ParseExact(txtDateToo.Text.Trim().Replace('-', '/'), "yyyy/MM/dd", CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault), Convert.ToChar(ddlReportType.SelectedValue));
-                    gvArchive.DataSource = dtstatus;
+                    DataTable dtReport = new csLeaveReport().SelectMultipleRecords(DateTime.ParseExact(txtDateToo.Text.Trim().Replace('-', '/'), "yyyy/MM/dd", CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault), Convert.ToChar(ddlReportType.SelectedValue));
+                    gvArchive.DataSource = dtReport;
                     gvArchive.DataBind();
 
                     PrepareControlForExport(gvArchive);
