@@ -230,8 +230,8 @@ namespace Products.BusinessObjects
             this._employeeId = 0;
             this._leaveTypeId = 0;
             this._comment = "";
-            this._startDate = Convert.ToDateTime((string)null);
-            this._endDate = Convert.ToDateTime((string)null);
+            this._startDate = Convert.ToDateTime(null);
+            this._endDate = Convert.ToDateTime(null);
             this._modifiedBy = "";
             this._createdBy = "";
             this._isActive = false;

@@ -106,8 +106,6 @@ namespace Products.WebPages
             {
                 if (Session["CurrentUser"] != null && ddlGroup.SelectedValue != null)
                 {
-                    BusinessLogic.csUtilities u = new BusinessLogic.csUtilities();
-
                     bool isValid = true;
 
                     //Leave group is mandatory

@@ -63,8 +63,7 @@ namespace Products.WebPages
             try
             {
                 Security _security = new Security();
-                DataTable dtAccessRights = new DataTable();
-                dtAccessRights = _security.ModuleRightsList(Session["User"].ToString().Trim(), "MODIFY_DISCOUNT_ON_TALDAREN,TALDAREN_MODIFY_EMPLOYEE_DETAILS");
+                DataTable dtAccessRights = _security.ModuleRightsList(Session["User"].ToString().Trim(), "MODIFY_DISCOUNT_ON_TALDAREN,TALDAREN_MODIFY_EMPLOYEE_DETAILS");
                 //========================================================================================================
                 //LEAVE_MANAGE
                 //=========================================================================================================

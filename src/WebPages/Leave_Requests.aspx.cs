@@ -78,8 +78,6 @@ namespace Products.WebPages
                 _la.CurrentUser = ((String[])Session["CurrentUser"])[1].Trim();
                 txtReferenceCode.Text = _la.ReferenceCode.Trim();
                 DataTable dT = new csLeaveApplication().GetDaysRemaining(_u.UserId, _la.LeaveTypeId, DateTime.ParseExact(txtDateFrom.Text.Trim().Replace('-', '/'), "yyyy/MM/dd", CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault), DateTime.ParseExact(txtDateTo.Text.Trim().Replace('-', '/'), "yyyy/MM/dd", CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault));
-                int status = Convert.ToInt32(dT.Rows[0].ItemArray[1]);
-                double unPaidDays = _la.UnpaidDays;
                 if (Convert.ToInt32(dT.Rows[0].ItemArray[1]) > 0 || _la.UnpaidDays > 0)
                 {
                     ddlDecision.SelectedIndex = 0; ddlDecision.Enabled = true;
@@ -274,10 +272,10 @@ namespace Products.WebPages
         {
             try
             {
-                DataTable dt = (((GridView)sender).ID.Equals("grvLeaveRequests")) ? Session[primaryDataTable] as DataTable : Session[storedFilesDataTable] as DataTable;
+                DataTable dt = (sender.ID.Equals("grvLeaveRequests")) ? Session[primaryDataTable] as DataTable : Session[storedFilesDataTable] as DataTable;
                 dt.DefaultView.Sort = sortExpression + " " + sortDirection;
-                ((GridView)sender).DataSource = dt.DefaultView;
-                ((GridView)sender).DataBind();
+                sender.DataSource = dt.DefaultView;
+                sender.DataBind();
             }
             catch (Exception ex)
             {
