@@ -100,7 +100,7 @@ namespace Products.BusinessObjects
             get { return _itemId; }
             set { _itemId = value; }
         }
-        public string ItemDescripion
+        public string ItemDescription
         {
             get { return _itemDescription; }
             set { _itemDescription = value; }
@@ -381,8 +381,8 @@ namespace Products.BusinessObjects
             get { return _chargeCollection; }
             set { _chargeCollection = value; }
         }
-        char fc;
-        public char Flag { get { return fc; } set { fc = value; } }
+        private char _flag;
+        public char Flag { get { return _flag; } set { _flag = value; } }
         #endregion
 
         #region Constructors
@@ -479,7 +479,7 @@ namespace Products.BusinessObjects
             sb.Append(DatabaseAccessClass.DBValidateStringInput(LabRef));
             sb.Append(DatabaseAccessClass.DBValidateNumericInput(LabId));
             sb.Append(DatabaseAccessClass.DBValidateStringInput(ItemId));
-            sb.Append(DatabaseAccessClass.DBValidateStringInput(ItemDescripion));
+            sb.Append(DatabaseAccessClass.DBValidateStringInput(ItemDescription));
             sb.Append(DatabaseAccessClass.DBValidateStringInput(ItemDepartment));
             sb.Append(DatabaseAccessClass.DBValidateStringInput(Company));
             sb.Append(DatabaseAccessClass.DBValidateNumericInput(Requestor));
