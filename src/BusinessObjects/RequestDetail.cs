@@ -554,8 +554,7 @@ namespace Products.BusinessObjects
         public void InitializeById(int id)
         {
             Id = id;
-            string req = "R";
-            string strSql = BuildSqlString(req, "");
+            string strSql = BuildSqlString("R", "");
             DataTable dt = _dbAccessClass.DBDataset(strSql).Tables[0];
             GetDetails(dt);
         }

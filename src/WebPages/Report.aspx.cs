@@ -69,14 +69,13 @@ namespace Products.WebPages
 
         private void PopulateCompany()
         {
-            DataTable ds = new DataTable();
-            ds = _report.LoadCompany(Convert.ToInt32(Session["UserId"]));
-            ddlCompany.DataSource = ds;
+            DataTable companies = _report.LoadCompany(Convert.ToInt32(Session["UserId"]));
+            ddlCompany.DataSource = companies;
             ddlCompany.DataValueField = "ID";
             ddlCompany.DataTextField = "Name";
             ddlCompany.DataBind();
 
-            if (ds.Rows.Count > 0)
+            if (companies.Rows.Count > 0)
                 ddlCompany_SelectedIndexChanged(null, null);
         }
 
