@@ -69,10 +69,10 @@ namespace Products.WebPages
         //Populate the company
         private void PopulateCompany()
         {            
-            System.Data.DataTable tb1 = _report.LoadCompany(Convert.ToInt32(Session["UserId"]));
-            int companyID = Convert.ToInt32(tb1.Rows[0]["ID"]);
+            System.Data.DataTable companies = _report.LoadCompany(Convert.ToInt32(Session["UserId"]));
+            int companyID = Convert.ToInt32(companies.Rows[0]["ID"]);
             LoadAllReports(companyID);
-            ddlCompany.DataSource = tb1;
+            ddlCompany.DataSource = companies;
             ddlCompany.DataValueField = "ID";
             ddlCompany.DataTextField = "Name";
             // Load the records to the control
@@ -145,13 +145,13 @@ namespace Products.WebPages
                 ViewState["Searched"] = true;
                 DateTime _searchDateFrom = txtDateFrom.Text.Length > 0 ? DateTime.ParseExact(txtDateFrom.Text.Trim().Replace('-', '/'), "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault) : DateTime.Now;
                 DateTime _searchDateTo = txtDateTo.Text.Length > 0 ? DateTime.ParseExact(txtDateTo.Text.Trim().Replace('-', '/'), "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault) : DateTime.Now;
-                bool bsearchByDate = txtDateFrom.Text.Length > 0 && txtDateTo.Text.Length > 0 && DateTime.ParseExact(txtDateFrom.Text.Trim().Replace('-', '/'), "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault) < DateTime.ParseExact(txtDateTo.Text.Trim().Replace('-', '/'), "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault).AddHours(1);
-                string scheuleId = txtLabNo.Text.Trim();
-                string sampleNumber = txtLabNo.Text.Trim();
-                string customOrder = txtLabNo.Text.Trim();
-                string consignment = txtLabNo.Text.Trim();
-                string wayBill = txtLabNo.Text.Trim();
-                string numProduct = "";
+                bool searchByDate = txtDateFrom.Text.Length > 0 && txtDateTo.Text.Length > 0 && DateTime.ParseExact(txtDateFrom.Text.Trim().Replace('-', '/'), "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault) < DateTime.ParseExact(txtDateTo.Text.Trim().Replace('-', '/'), "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault).AddHours(1);
+                string reportNo = txtLabNo.Text.Trim();
+                string description = txtLabNo.Text.Trim();
+                string other = txtLabNo.Text.Trim();
+                string requestor = txtLabNo.Text.Trim();
+                string orderNumber = txtLabNo.Text.Trim();
+                string recordCount = "";
 
                 int _searchCompanyId = ddlCompany.SelectedValue != null && ddlCompany.SelectedValue.ToString().Trim() != "0" ? Convert.ToInt32(ddlCompany.SelectedValue.ToString()) : 0;
                 int _searchLabId = ddlLab.SelectedValue != null && ddlLab.SelectedValue.ToString().Trim() != "0" ? Convert.ToInt32(ddlLab.SelectedValue.ToString()) : 0;
@@ -159,17 +159,17 @@ namespace Products.WebPages
 
                 if (_searchCompanyId > 0 )
                 {
-                    System.Data.DataSet ds = _report.Search(false, scheuleId, sampleNumber, customOrder, consignment, wayBill, bsearchByDate, _searchDateFrom, _searchDateTo, _searchCompanyId, _searchLabId, _searchUserLoginId);
-                    numProduct = ds.Tables[0].Rows.Count.ToString();
+                    System.Data.DataSet ds = _report.Search(false, reportNo, description, other, requestor, orderNumber, searchByDate, _searchDateFrom, _searchDateTo, _searchCompanyId, _searchLabId, _searchUserLoginId);
+                    recordCount = ds.Tables[0].Rows.Count.ToString();
 
                     //bind the grid with the search records
                     grvReports.DataSource = ds.Tables[0];
                     grvReports.DataBind();
                 }
-                lblText.Text = numProduct.Length>0 ? numProduct + " Records Found" : "No Records Found";
-                if (numProduct.Length > 0)
+                lblText.Text = recordCount.Length>0 ? recordCount + " Records Found" : "No Records Found";
+                if (recordCount.Length > 0)
                 {
-                    lblText.Text = numProduct + " Records Found";
+                    lblText.Text = recordCount + " Records Found";
                     lblText.ForeColor = Color.Blue;
                 }
                 else
