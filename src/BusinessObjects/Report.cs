@@ -40,9 +40,9 @@ namespace Products.BusinessObjects
             return ds.Tables[0];
         }
         //Loads the lab based on the user id
-        public System.Data.DataTable LoadLab(int UserId)
+        public System.Data.DataTable LoadLab(int userId)
         {
-            string sqlStr = "SELECT fld_ID AS [ID],fld_Name as [Name],fld_Code AS [Code] FROM dbo.tblUser_Lab_Relation ulr INNER JOIN tblLab l ON l.fld_ID=ulr.fld_Lab_ID WHERE ulr.fld_User_ID= " + UserId;
+            string sqlStr = "SELECT fld_ID AS [ID],fld_Name as [Name],fld_Code AS [Code] FROM dbo.tblUser_Lab_Relation ulr INNER JOIN tblLab l ON l.fld_ID=ulr.fld_Lab_ID WHERE ulr.fld_User_ID= " + userId;
             System.Data.DataSet ds = _db.DBDataset(sqlStr);
             return ds.Tables[0];
         }
@@ -68,7 +68,7 @@ namespace Products.BusinessObjects
         }
 
 
-        public System.Data.DataSet GetSearchCriteria(string reportNo, string description, string other, string requestor, string orderNumber, DateTime DateFrom, DateTime DateTo, int companyId, int labId, string user)
+        public System.Data.DataSet GetSearchCriteria(string reportNo, string description, string other, string requestor, string orderNumber, DateTime dateFrom, DateTime dateTo, int companyId, int labId, string user)
         {
             string sql_or = "";
             string _reportNo = _db.DBFormat(reportNo.Trim());
@@ -127,11 +127,11 @@ namespace Products.BusinessObjects
                     sql_or = " OR ";
                 }
 
-                if (DateFrom < DateFrom.AddDays(1))
+                if (dateFrom < dateFrom.AddDays(1))
                 {
                     sql_or = sql_or.Length > 0 ? ") AND (" : "";
-                    string fromDate = string.Format(@"{0:MM/dd/yyyy}", DateFrom);
-                    string toDate = string.Format(@"{0:MM/dd/yyyy}", DateTo) + " 23:59:59";
+                    string fromDate = string.Format(@"{0:MM/dd/yyyy}", dateFrom);
+                    string toDate = string.Format(@"{0:MM/dd/yyyy}", dateTo) + " 23:59:59";
                     sqlStr += sql_or + " RD.fld_Request_Date BETWEEN '" + fromDate + "' AND '" + toDate + "')";
 
                     sql_or = "OR";
@@ -248,7 +248,7 @@ namespace Products.BusinessObjects
                 return new System.Data.DataSet();
         }
         //Loads all the report 
-        public System.Data.DataSet loadAllReports(int companyId)
+        public System.Data.DataSet LoadAllReports(int companyId)
         {
             string sqlStr = "SELECT DISTINCT RD.fld_Request_ID as [ID], RTRIM(RD.fld_Lab_Ref) +  CASE WHEN ISNULL(RptVersion,'')='' THEN '' ELSE '-'+RTRIM(RptVersion) END [Report No],RD.fld_Company as [Client Name],(U.fld_First_Name + ' ' + U.fld_Last_Name) AS [Client Contact],RD.fld_Item_Desc AS [Description],RD.fld_Request_date AS [Request Date],RD.fld_Due_Date AS [Due Date],RD.fld_Login_User AS [Logged By],L.fld_Name AS [Lab] FROM tblRequest_Detail RD,tblLab L,tblUser U WHERE RD.fld_Requestor=U.fld_User_ID AND RD.fld_Lab_ID=L.fld_ID AND RD.DateCompleted is not null AND RD.fld_Request_Date > DATEADD(day,-30,getdate()) AND RD.fld_Status > 0 AND RD.fld_Company_Id = "+companyId+" Order by RD.fld_Request_ID desc";
             return _db.DBDataset(sqlStr);

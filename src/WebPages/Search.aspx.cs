@@ -82,7 +82,7 @@ namespace Products.WebPages
         //Loads all the reports in the section
         private void LoadAllReports(int companyID)
         {          
-            System.Data.DataSet ds = _report.loadAllReports(companyID);
+            System.Data.DataSet ds = _report.LoadAllReports(companyID);
             string dataCount = ds.Tables[0].Rows.Count.ToString();
             grvReports.DataSource = ds.Tables[0];
             grvReports.DataBind();
