@@ -149,11 +149,11 @@ namespace Products.DataLayer
             string colHeaderSourceField = "";
             string sortRowsBy = "";
             string sortColumnsBy = "";
-            string swhole = "";
+            string valueField = "";
             string agregate = "";
             string agregateRows = "";
             string mainRowHeaderValue = "";
-            string sFirst = "";
+            string secondRowHeader = "";
             string blankSecondRowHeader = "";
             string blankValue = "";
             string[] mainHeaders = new string[0];
@@ -172,14 +172,14 @@ namespace Products.DataLayer
                     rowHeaders = dr["fld_RowHeaderFields"].ToString().Trim().Replace(";", "|").Replace(",", "|").Split('|');
                 sortRowsBy = dr["fld_SortRows"].ToString().Trim();
                 sortColumnsBy = dr["fld_SortColumns"].ToString().Trim();
-                swhole = dr["fld_Value"].ToString().Trim();
+                valueField = dr["fld_Value"].ToString().Trim();
                 agregate = dr["fld_Agregate"].ToString().Trim();
                 agregateRows = dr["fld_AgregateRows"].ToString().Trim();
                 blankValue = "";
                 blankSecondRowHeader = "";
                 mainRowHeaderValue = "";
                 dataSourceColumnHeader = true;
-                sFirst = rowHeaders.Length > 1 ? rowHeaders[1].Trim() : "";
+                secondRowHeader = rowHeaders.Length > 1 ? rowHeaders[1].Trim() : "";
             }
             if (mainHeaders.Length > 0 && rowHeaders.Length > 0 && sortRowsBy.Length > 0 && sortColumnsBy.Length > 0)
             {
@@ -236,17 +236,17 @@ namespace Products.DataLayer
                     {
                         secondRow = dr1[i][colHeaderSourceField].ToString().Trim();
                         if (source)
-                            dtTempRow[secondRow] = dr1[i][swhole].ToString().Replace('<', ' ').Trim();
+                            dtTempRow[secondRow] = dr1[i][valueField].ToString().Replace('<', ' ').Trim();
                         else
-                            dtTempRow[secondRow] = dr1[i][swhole].ToString().Trim();
+                            dtTempRow[secondRow] = dr1[i][valueField].ToString().Trim();
                        
                         if (i < dr1.Length - 1) // if not the last row
                         {
                             mainRow = lastRow;
                             lastRow = dr1[i + 1][rowHeaders[0].Trim()].ToString().Trim();
                             equalSecondRow = secondRow == dr1[i + 1][colHeaderSourceField].ToString().Trim();
-                            if (sFirst.Length > 0)
-                                mandatorySecondRow = dr1[i + 1][sFirst].ToString().Trim() == dr1[i][sFirst].ToString().Trim();
+                            if (secondRowHeader.Length > 0)
+                                mandatorySecondRow = dr1[i + 1][secondRowHeader].ToString().Trim() == dr1[i][secondRowHeader].ToString().Trim();
 
                             if ((lastRow != mainRow) || (mainRow == lastRow && dataSourceColumnHeader && (equalSecondRow && mandatorySecondRow == true || (!mandatorySecondRow))))
                             {
@@ -258,13 +258,13 @@ namespace Products.DataLayer
 
                                 }
                                 dtResult.Rows.Add(dtTempRow);
-                                if (sFirst.Length > 0 && blankSecondRowHeader.Length > 0 && dtSecond.Rows.Count > 0 && lastRow != mainRow)
+                                if (secondRowHeader.Length > 0 && blankSecondRowHeader.Length > 0 && dtSecond.Rows.Count > 0 && lastRow != mainRow)
                                     foreach (DataRow dr5 in dtSecond.Rows)
-                                        if (dtResult.Select(" [" + rowHeaders[0].Trim() + "]=" + _db.DBFormatString(mainRow.Trim()) + " AND " + sFirst + "=" + _db.DBFormatString(dr5[blankSecondRowHeader].ToString().Trim())).Length == 0)
+                                        if (dtResult.Select(" [" + rowHeaders[0].Trim() + "]=" + _db.DBFormatString(mainRow.Trim()) + " AND " + secondRowHeader + "=" + _db.DBFormatString(dr5[blankSecondRowHeader].ToString().Trim())).Length == 0)
                                         {
                                             dtTempRow = dtResult.NewRow();
                                             dtTempRow[rowHeaders[0].Trim()] = mainRow.Trim();
-                                            dtTempRow[sFirst.Trim()] = dr5[blankSecondRowHeader].ToString().Trim();
+                                            dtTempRow[secondRowHeader.Trim()] = dr5[blankSecondRowHeader].ToString().Trim();
                                             for (int k = 2; k < dtResult.Columns.Count; ++k)
                                                 dtTempRow[k] = blankValue;
                                             dtResult.Rows.Add(dtTempRow);
@@ -284,13 +284,13 @@ namespace Products.DataLayer
                                     dtTempRow[rowHeaders[j].Trim()] = dsData.Compute(agregateRows, "[" + rowHeaders[j].Trim() + "]=" + _db.DBFormatString(dtTempRow[0].ToString().Trim())).ToString();
                             }
                             dtResult.Rows.Add(dtTempRow);
-                            if (sFirst.Length > 0 && blankSecondRowHeader.Length > 0 && dtSecond.Rows.Count > 0 && lastRow != mainRow)
+                            if (secondRowHeader.Length > 0 && blankSecondRowHeader.Length > 0 && dtSecond.Rows.Count > 0 && lastRow != mainRow)
                                 foreach (DataRow dr6 in dtSecond.Rows)
-                                    if (dtResult.Select(" [" + rowHeaders[0].Trim() + "]=" + _db.DBFormatString(mainRow.Trim()) + " AND " + sFirst + "=" + _db.DBFormatString(dr6[blankSecondRowHeader].ToString().Trim())).Length == 0)
+                                    if (dtResult.Select(" [" + rowHeaders[0].Trim() + "]=" + _db.DBFormatString(mainRow.Trim()) + " AND " + secondRowHeader + "=" + _db.DBFormatString(dr6[blankSecondRowHeader].ToString().Trim())).Length == 0)
                                     {
                                         dtTempRow = dtResult.NewRow();
                                         dtTempRow[rowHeaders[0].Trim()] = mainRow.Trim();
-                                        dtTempRow[sFirst.Trim()] = dr6[blankSecondRowHeader].ToString().Trim();
+                                        dtTempRow[secondRowHeader.Trim()] = dr6[blankSecondRowHeader].ToString().Trim();
                                         for (int k = 2; k < dtResult.Columns.Count; ++k)
                                             dtTempRow[k] = blankValue;
                                         dtResult.Rows.Add(dtTempRow);
@@ -315,7 +315,7 @@ namespace Products.DataLayer
             string colHeaderSourceField = "";
             string sortRowsBy = "";
             string sortColumnsBy = "";
-            string swhole = "";
+            string valueField = "";
             string agregate = "";
             string agregateRows = "";
             string[] mainHeaders = new string[0];
@@ -334,7 +334,7 @@ namespace Products.DataLayer
                     rowHeaders = dr["fld_RowHeaderFields"].ToString().Trim().Replace(";", "|").Replace(",", "|").Split('|');
                 sortRowsBy = dr["fld_SortRows"].ToString().Trim();
                 sortColumnsBy = dr["fld_SortColumns"].ToString().Trim();
-                swhole = dr["fld_Value"].ToString().Trim();
+                valueField = dr["fld_Value"].ToString().Trim();
                 agregate = dr["fld_Agregate"].ToString().Trim();
                 agregateRows = dr["fld_AgregateRows"].ToString().Trim();
             }
@@ -391,7 +391,7 @@ namespace Products.DataLayer
                     for (int i = 0; i < dr1.Length; ++i)
                     {
                         secondRow = dr1[i][colHeaderSourceField].ToString().Trim();
-                        dr[secondRow] = dr1[i][swhole].ToString().Trim();
+                        dr[secondRow] = dr1[i][valueField].ToString().Trim();
                         if (i < dr1.Length - 1)
                         {
                             lastRow = mainRow;
