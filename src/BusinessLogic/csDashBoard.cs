@@ -9,18 +9,18 @@ namespace Products.BusinessLogic
     {
         private Products.DataLayer.DatabaseAccessClass _db = new Products.DataLayer.DatabaseAccessClass(true);
 
-        private string fy;
+        private string _flag;
         public string Flag
         {
-            get { return fy; }
-            set { fy = value; }
+            get { return _flag; }
+            set { _flag = value; }
         }
 
-        private int fz;
+        private int _id;
         public int Id
         {
-            get { return fz; }
-            set { fz = value; }
+            get { return _id; }
+            set { _id = value; }
         }
 
         public csDashBoard() { }
