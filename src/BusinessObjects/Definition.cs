@@ -17,7 +17,7 @@ namespace Products.BusinessObjects
         private string _user = "";
         private DateTime _dateCreated = DateTime.Now;
         private DateTime _modifiedDate = DateTime.Now;
-        private char flag_;
+        private char _flag;
 
         public Definition()
         { 
@@ -55,11 +55,11 @@ namespace Products.BusinessObjects
         {
             get
             {
-                return flag_;
+                return _flag;
             }
             set
             {
-                flag_ = value;
+                _flag = value;
             }
         }
 
@@ -91,8 +91,8 @@ namespace Products.BusinessObjects
         public void InitializeById(int id)
         {
             Id = id;
-            String Flag = "R";
-            String strSql = BuildSqlString(Flag, "");
+            String transType = "R";
+            String strSql = BuildSqlString(transType, "");
 
             DataTable dt = _dbAccessClass.DBDataset(strSql).Tables[0];
             GetDetails(dt);
