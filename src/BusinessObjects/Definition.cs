@@ -124,14 +124,12 @@ namespace Products.BusinessObjects
 
         public DataTable GetProductDefinition()
         {
-            DataTable dtLicense = _dbAccessClass.DBDataset("SELECT fld_Id AS [ID],fld_definition AS [Definition],fld_reference AS [Reference], fld_comment AS [Comment] FROM tblDefinition ORDER BY fld_Id DESC").Tables[0];
-            return dtLicense;
+            return _dbAccessClass.DBDataset("SELECT fld_Id AS [ID],fld_definition AS [Definition],fld_reference AS [Reference], fld_comment AS [Comment] FROM tblDefinition ORDER BY fld_Id DESC").Tables[0];
         }
 
         public DataTable GetCategoryDefinition()
         {
-            DataTable dtLicense = _dbAccessClass.DBDataset("SELECT fld_Id AS [ID],fld_definition AS [Definition],fld_reference AS [Reference], fld_comment AS [Comment] FROM tblDefinition WHERE fld_CategoryId = " + this.CategoryId).Tables[0];
-            return dtLicense;
+            return _dbAccessClass.DBDataset("SELECT fld_Id AS [ID],fld_definition AS [Definition],fld_reference AS [Reference], fld_comment AS [Comment] FROM tblDefinition WHERE fld_CategoryId = " + this.CategoryId).Tables[0];
         }
 
         public DataTable LoadProducts()
