@@ -93,7 +93,7 @@ namespace Products.WebPages
         {
             try
             {
-                System.Data.DataTable dtResult = _prod.GetProductsPerHeirarchy(hierarchyId);
+                System.Data.DataTable dtResult = _prod.GetProductsPerHierarchy(hierarchyId);
                 lvProducts.DataSource = dtResult;
                 lvProducts.DataBind();
             }
@@ -377,9 +377,9 @@ namespace Products.WebPages
             cmbDefinition.DataBind();
             cmbDefinition.Items.Insert(0, new ListItem("Please select...", "-1"));
         }
-        private void PopulateHierachies()
+        private void PopulateHierarchies()
         {
-            cmbHierchy.DataSource = _prod.LoadHierachies();
+            cmbHierchy.DataSource = _prod.LoadHierarchies();
             cmbHierchy.DataTextField = "Hierarchy Name";
             cmbHierchy.DataValueField = "ID";
             cmbHierchy.DataBind();
@@ -414,7 +414,7 @@ namespace Products.WebPages
             PopulateSpecification();
             PopulateDefinition();
             PopulateLocation();
-            PopulateHierachies();
+            PopulateHierarchies();
             PopulateSupplier();
         }
         private void LoadProductDetails(int id)
