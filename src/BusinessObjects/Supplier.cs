@@ -39,7 +39,7 @@ namespace Products.BusinessObjects
         private string _reportCode;
         private string _zone;
         private string _payment;
-        private string _regisration;
+        private string _registration;
         private string _salesCode;
         private string _creditLimit;
         private string _remark;
@@ -220,10 +220,10 @@ namespace Products.BusinessObjects
             get { return _payment; }
             set { _payment = value; }
         }
-        public string Regisration
+        public string Registration
         {
-            get { return _regisration; }
-            set { _regisration = value; }
+            get { return _registration; }
+            set { _registration = value; }
         }
         public string SalesCode
         {
@@ -368,7 +368,7 @@ namespace Products.BusinessObjects
             sqlQry.Append(DatabaseAccessClass.DBValidateStringInput(ReportCode));
             sqlQry.Append(DatabaseAccessClass.DBValidateStringInput(Zone));
             sqlQry.Append(DatabaseAccessClass.DBValidateStringInput(Payment));
-            sqlQry.Append(DatabaseAccessClass.DBValidateStringInput(Regisration));
+            sqlQry.Append(DatabaseAccessClass.DBValidateStringInput(Registration));
             sqlQry.Append(DatabaseAccessClass.DBValidateStringInput(SalesCode));
             sqlQry.Append(DatabaseAccessClass.DBValidateStringInput(CreditLimit));
             sqlQry.Append(DatabaseAccessClass.DBValidateStringInput(Remark));
