@@ -99,7 +99,7 @@ namespace Products.WebPages
                 grvHierarchy.DataBind();
 
                 trvHierarchy.Nodes.Clear();
-                int id = 0;
+                int nodeIndex = 0;
                 
                 DataRow[] rows = dt.Select("ParentId=0");
 
@@ -107,12 +107,12 @@ namespace Products.WebPages
                 {
                     
                     trvHierarchy.Nodes.Add(new TreeNode(row["Name"].ToString().Trim(), row["ID"].ToString().Trim()));
-                    id = trvHierarchy.Nodes.Count - 1;
-                    DataRow[] rows1 = dt.Select("ParentId=" + row["ID"].ToString().Trim());
-                    foreach (DataRow row1 in rows1)
+                    nodeIndex = trvHierarchy.Nodes.Count - 1;
+                    DataRow[] childRows = dt.Select("ParentId=" + row["ID"].ToString().Trim());
+                    foreach (DataRow childRow in childRows)
                     {
                         
-                        PopulateTreeView(row1["Name"].ToString().Trim(), row1["ID"].ToString().Trim(), trvHierarchy.Nodes[id], dt);
+                        PopulateTreeView(childRow["Name"].ToString().Trim(), childRow["ID"].ToString().Trim(), trvHierarchy.Nodes[nodeIndex], dt);
                     }
                 }
             }
@@ -208,7 +208,7 @@ namespace Products.WebPages
                 if (e.CommandName.Equals("SelectRow"))
                 {
                     btnAddHierarchy.Text = "Save Update";
-                    LoadLocationDetails(Convert.ToInt32(grvHierarchy.DataKeys[Convert.ToInt32(e.CommandArgument.ToString())].Value.ToString()));
+                    LoadHierarchyDetails(Convert.ToInt32(grvHierarchy.DataKeys[Convert.ToInt32(e.CommandArgument.ToString())].Value.ToString()));
                 }
             }
             catch (Exception ex)
@@ -217,7 +217,7 @@ namespace Products.WebPages
             }
         }
 
-        private void LoadLocationDetails(int id)
+        private void LoadHierarchyDetails(int id)
         {
             lblId.Text = id.ToString();
             _hierarchy.InitializeById(id);
@@ -246,7 +246,7 @@ namespace Products.WebPages
             }
         }
 
-        protected void grvProdCategories_SelectedIndexChanged(object sender, EventArgs e)
+        protected void grvHierarchy_SelectedIndexChanged(object sender, EventArgs e)
         {
 
         }
