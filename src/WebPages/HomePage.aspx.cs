@@ -156,7 +156,7 @@ namespace Products.WebPages
         {
             try
             {
-                ListViewItem item = (ListViewItem)this.lvProducts.Items[e.ItemIndex];
+                ListViewItem item = this.lvProducts.Items[e.ItemIndex];
                 Label lblID = (Label)item.FindControl("lblID");
                 _prod.Id = Convert.ToInt32(lblID.Text);
 

@@ -158,7 +158,7 @@ namespace Products.WebPages
                     _hierarchy.Level = cmbLevel.SelectedValue.Trim();
                     _hierarchy.DateCreated =DateTime.Now;
                     _hierarchy.User = Session["User"].ToString().Trim();
-                    _hierarchy.Flag =Convert.ToChar("I");
+                    _hierarchy.Flag = 'I';
                     _hierarchy.UpdateInsertRetrieveRecord();
                     ClearFields();
                     LoadHierarchies(Session["User"].ToString().Trim());
@@ -174,7 +174,7 @@ namespace Products.WebPages
                     _hierarchy.Description = txtDesc.Text;
                     _hierarchy.Level = cmbLevel.SelectedValue.Trim();
                     _hierarchy.User = Session["User"].ToString().Trim();
-                    _hierarchy.Flag = Convert.ToChar("U");
+                    _hierarchy.Flag = 'U';
                     _hierarchy.UpdateInsertRetrieveRecord();
                     ClearFields();
                     LoadHierarchies(Session["User"].ToString().Trim());
@@ -231,15 +231,15 @@ namespace Products.WebPages
                 if (cmbLevel.SelectedValue == "Division")
                 {
                     PopulateDivisionParent();
-                    cmbParent.SelectedValue = Convert.ToInt32(_hierarchy.GetParent(id)).ToString();
+                    cmbParent.SelectedValue = _hierarchy.GetParent(id).ToString();
                 }else if (cmbLevel.SelectedValue == "Class")
                 {
                     PopulateClassParent();
-                    cmbParent.SelectedValue  = Convert.ToInt32(_hierarchy.GetParent(id)).ToString();
+                    cmbParent.SelectedValue  = _hierarchy.GetParent(id).ToString();
                 }else if(cmbLevel.SelectedValue == "Department")
                 {
                     PopulateDepartmentParent();
-                    cmbParent.SelectedValue = Convert.ToInt32(_hierarchy.GetParent(id)).ToString();
+                    cmbParent.SelectedValue = _hierarchy.GetParent(id).ToString();
                 }
                 cpxNewCatPanel.Collapsed = true;
                 cpxNewCatPanel.ClientState = "false";

@@ -171,7 +171,7 @@ namespace Products.WebPages
                    _his.CategoryId = Convert.ToInt32(cmbCategory.SelectedValue);
                    _his.ProductId = Convert.ToInt32(cmbProduct.SelectedValue);
                     _his.User = Session["User"].ToString().Trim();
-                    _his.Flag = Convert.ToChar("I");
+                    _his.Flag = 'I';
                     _his.UpdateInsertRetrieveRecord();
                     ClearFields();
                     LoadProductHistory(Session["User"].ToString().Trim());
@@ -188,7 +188,7 @@ namespace Products.WebPages
                     _his.CategoryId = Convert.ToInt32(cmbCategory.SelectedValue);
                     _his.LocationId = Convert.ToInt32(cmbLocation.SelectedValue);
                     _his.User = Session["User"].ToString().Trim();
-                    _his.Flag = Convert.ToChar("U");
+                    _his.Flag = 'U';
                     _his.UpdateInsertRetrieveRecord();
                     ClearFields();
                     LoadProductHistory(Session["User"].ToString().Trim());
