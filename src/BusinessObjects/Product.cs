@@ -173,8 +173,8 @@ namespace Products.BusinessObjects
         {
             int parsedHierarchyId;
             int.TryParse(hierarchyId, out parsedHierarchyId);
-            string strBuilder = "SELECT P.fld_ID AS [ID],P.fld_uniqueId AS [SKU],P.fld_name AS [NAME],P.fld_description AS [DESC],P.fld_code AS [PRODUCT CODE],L.fld_ID AS [LocationID],L.fld_Name AS [Location],P.fld_quantity AS [Quantity],CASE WHEN P.fld_type='P' THEN 'Product' ELSE CASE WHEN P.fld_type='C' THEN 'Component' ELSE '' END END  AS[TYPE] FROM tblProduct P INNER JOIN tblProductHierarchy PH ON P.fld_Id=PH.fld_ProductId Left JOIN tblLocation L ON L.fld_Id = P.fld_LocationId  WHERE PH.fld_HierarchyId=" + parsedHierarchyId + " order by P.fld_Id desc ";
-            return _dbAccessClass.DBDataset(strBuilder).Tables[0];
+            string sqlString = "SELECT P.fld_ID AS [ID],P.fld_uniqueId AS [SKU],P.fld_name AS [NAME],P.fld_description AS [DESC],P.fld_code AS [PRODUCT CODE],L.fld_ID AS [LocationID],L.fld_Name AS [Location],P.fld_quantity AS [Quantity],CASE WHEN P.fld_type='P' THEN 'Product' ELSE CASE WHEN P.fld_type='C' THEN 'Component' ELSE '' END END  AS[TYPE] FROM tblProduct P INNER JOIN tblProductHierarchy PH ON P.fld_Id=PH.fld_ProductId Left JOIN tblLocation L ON L.fld_Id = P.fld_LocationId  WHERE PH.fld_HierarchyId=" + parsedHierarchyId + " order by P.fld_Id desc ";
+            return _dbAccessClass.DBDataset(sqlString).Tables[0];
         }
         public DataTable LoadHierarchies()
         {

@@ -126,9 +126,9 @@ namespace Products.BusinessObjects
         #region Get Product Specification
         public DataTable GetProductSpecification()
         {
-            var sbSql = "SELECT fld_specName [Name],fld_Id AS [ID],fld_value AS [Value],fld_unit AS [Unit], fld_source AS [Source], fld_comment AS [Comment] FROM tblSpecification";
+            var sqlString = "SELECT fld_specName [Name],fld_Id AS [ID],fld_value AS [Value],fld_unit AS [Unit], fld_source AS [Source], fld_comment AS [Comment] FROM tblSpecification";
 
-            return _dbAccessClass.DBDataset(sbSql).Tables[0];
+            return _dbAccessClass.DBDataset(sqlString).Tables[0];
         }
         #endregion
 
@@ -162,31 +162,31 @@ namespace Products.BusinessObjects
             this.Id = id;
             string transType = "R";
 
-            string sbSql = BuildSqlString(transType, "");
-            DataTable dt = _dbAccessClass.DBDataset(sbSql).Tables[0];
+            string sqlString = BuildSqlString(transType, "");
+            DataTable dt = _dbAccessClass.DBDataset(sqlString).Tables[0];
             GetDetails(dt);
         }
         private string BuildSqlString(string transType, String guid)
         {
 
-            string sbSql = "sp_UIR_Specifications " + _id + "," + _categoryId;
+            string sqlString = "sp_UIR_Specifications " + _id + "," + _categoryId;
 
-            sbSql += ","
+            sqlString += ","
             + _dbAccessClass.DBFormatString(_value) + ","
             + _dbAccessClass.DBFormatString(_name) + ","
             + _dbAccessClass.DBFormatString(_unit);
 
-            sbSql += ","
+            sqlString += ","
                 + _dbAccessClass.DBFormatString(_source) + ","
                 + _dbAccessClass.DBFormatString(_comment);
 
 
-            sbSql += ","
+            sqlString += ","
                + _dbAccessClass.DBFormatString(_user) + ","
                + _dbAccessClass.DBFormatString(transType);
 
 
-            return sbSql;
+            return sqlString;
         }
 
         private void GetDetails(DataTable dt)
