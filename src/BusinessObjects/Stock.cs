@@ -47,10 +47,10 @@ namespace Products.BusinessObjects
 
             if (Flag.Equals('I'))
             {
-                _dbAccessClass.DBInsert(strSql.Remove(((strSql.Length) - 2), 2).ToString().Trim());
+                _dbAccessClass.DBInsert(strSql.Remove(strSql.Length - 2, 2).ToString().Trim());
             }
             else
-                _dbAccessClass.DBInsert(strSql.Remove(((strSql.Length) - 2), 2).ToString().Trim());
+                _dbAccessClass.DBInsert(strSql.Remove(strSql.Length - 2, 2).ToString().Trim());
         }
     }
 }
