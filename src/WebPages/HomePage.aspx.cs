@@ -107,18 +107,18 @@ namespace Products.WebPages
         {
             try
             {
-                int record = Convert.ToInt32(e.CommandArgument.ToString());
-                lblSupplierId.Text = Convert.ToString(_prod.GetSupplierId(record));
-                lblHierachyId.Text = Convert.ToString(_prod.GetHierarchyId(record));
+                int productId = Convert.ToInt32(e.CommandArgument.ToString());
+                lblSupplierId.Text = Convert.ToString(_prod.GetSupplierId(productId));
+                lblHierachyId.Text = Convert.ToString(_prod.GetHierarchyId(productId));
                 if (e.CommandName.Equals("Edit"))
                 {
                     btnAddCat.Text = "Save Update";
                     ClearFields();
-                    LoadProductDetails(record);
+                    LoadProductDetails(productId);
                 }
                 else if (e.CommandName.Equals("View"))
                 {
-                   Response.Redirect("../WebPages/Prod_history.aspx?Id=" + record +"", false);
+                   Response.Redirect("../WebPages/Prod_history.aspx?Id=" + productId +"", false);
                 }
                 else if (e.CommandName.Equals("Complete"))
                 {
@@ -128,7 +128,7 @@ namespace Products.WebPages
                     }
                     else
                     {
-                        _cf.CompleteForum(record);
+                        _cf.CompleteForum(productId);
                         LoadAllProducts(Request.QueryString["HierarchyId"]);
                     }
                 }
