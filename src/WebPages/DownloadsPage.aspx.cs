@@ -14,7 +14,7 @@ namespace Products.WebPages
 {
     public partial class DownloadsPage : System.Web.UI.Page
     {
-        private static string _temporaryFolded = null;
+        private static string _temporaryFolder = null;
 
         private void Page_Load(object sender, EventArgs e)
         {
