@@ -289,10 +289,10 @@ namespace Products.WebPages
                                         else
                                             if (e.CommandName.Equals("DeleteRecord"))
                                             {
-                                                csUploadFiles _uploadFile = new csUploadFiles();
-                                                _uploadFile.Id = Convert.ToInt32(grvStoredFiles.DataKeys[Convert.ToInt32(e.CommandArgument.ToString())].Value);
-                                                _uploadFile.Flag = 'R';
-                                                _uploadFile.InsertDeleteRecord();
+                                                csUploadFiles uploadFile = new csUploadFiles();
+                                                uploadFile.Id = Convert.ToInt32(grvStoredFiles.DataKeys[Convert.ToInt32(e.CommandArgument.ToString())].Value);
+                                                uploadFile.Flag = 'R';
+                                                uploadFile.InsertDeleteRecord();
                                             }
                                     }                                                                                                
                                 break;
